@@ -1,0 +1,68 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Target position for the set-position step, in local coordinates.
+/// </summary>
+public class AIBehaviorParamSetPos : AIBehaviorParamBase
+{
+    public float PosX;
+
+    public float PosY;
+
+    public override void OnGUI()
+    {
+        base.OnGUI();
+
+        if (State.StateGUIItem != null)
+        {
+            // A non-numeric entry throws in float.Parse.
+            PosX = float.Parse(State.StateGUIItem.GUI("PosX"));
+            PosY = float.Parse(State.StateGUIItem.GUI("PosY"));
+        }
+    }
+
+    public override string ToString()
+    {
+        return string.Format("{0};{1}", PosX, PosY);
+    }
+
+    /// <summary>
+    /// Line format is "PosX;PosY". Missing fields keep their current values, 0 by default.
+    /// </summary>
+    public override void Parse(string str)
+    {
+        string[] splits = str.Split(';');
+        int index = 0;
+        if (splits != null && splits.Length > index)
+        {
+            PosX = float.Parse(splits[index]);
+            index++;
+        }
+        if (splits != null && splits.Length > index)
+        {
+            PosY = float.Parse(splits[index]);
+            index++;
+        }
+    }
+
+    public override void InitGUI()
+    {
+        if (_createGUI)
+        {
+            return;
+        }
+        base.InitGUI();
+
+        AddVetical(-1);
+        State.StateGUIItem.CreateGUIControl("PosX_Lbl", GuiControlType.Label, "位置X", new Vector3(0, _curVetical, 0));
+        AddVetical(-1);
+        State.StateGUIItem.CreateGUIControl("PosX", GuiControlType.InputField, PosX.ToString(), new Vector3(0, _curVetical, 0));
+        AddVetical(-1);
+        State.StateGUIItem.CreateGUIControl("PosY_Lbl", GuiControlType.Label, "位置Y", new Vector3(0, _curVetical, 0));
+        AddVetical(-1);
+        State.StateGUIItem.CreateGUIControl("PosY", GuiControlType.InputField, PosY.ToString(), new Vector3(0, _curVetical, 0));
+
+        State.StateGUIItem.SetBackgroundHeight();
+    }
+}

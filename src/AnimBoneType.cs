@@ -1,0 +1,42 @@
+/// <summary>
+/// None is 0, the value of an unset field. Members run 1 to 35 without gaps, not in body order.
+/// </summary>
+public enum AnimBoneType
+{
+    None = 0,
+    Spine = 1,
+    Waist_E = 2,
+    Chest_XW = 3,
+    Chest_E = 4,
+    L_UpperArm_XW = 5,
+    L_UpperArm_E = 6,
+    L_Forearm_XW = 7,
+    R_UpperArm_XW = 8,
+    R_UpperArm_E = 9,
+    R_Forearm_XW = 10,
+    Neck_XW = 11,
+    L_Thigh_XW = 12,
+    L_Thigh_E = 13,
+    L_Calf_XW = 14,
+    R_Thigh_XW = 15,
+    R_Thigh_E = 16,
+    R_Calf_XW = 17,
+    Skirt_After = 18,
+    Pelvis_E = 19,
+    Head = 20,
+    R_Hand = 21,
+    L_Hand_XW = 22,
+    R_Hand_XW = 23,
+    xiongzhen = 24,
+    L_Forearm_E = 25,
+    Neck_E = 26,
+    beibu = 27,
+    Back = 28,
+    wuqi_2 = 29,
+    jiantong = 30,
+    L_Calf_E = 31,
+    R_Calf_E = 32,
+    L_Foot = 33,
+    R_Foot = 34,
+    clothes_Lap = 35
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Only the base time fields; not a gain buff.
+/// </summary>
+public class BuffFixedBodyParam : BuffParamBase
+{
+    public BuffFixedBodyParam()
+        : base()
+    {
+
+    }
+
+    public override void Init(BuffType buffType)
+    {
+        base.Init(buffType);
+        this.GainBuff = false;
+    }
+
+    public override string ToString()
+    {
+        string s = base.ToString();
+        return s;
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Reaady is 0, so an unset field reads as that member.
+/// </summary>
+public enum CharacterState
+{
+    Reaady = 0,
+    Fighting = 1,
+    Dying = 2
+}

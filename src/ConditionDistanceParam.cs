@@ -1,0 +1,79 @@
+using UnityEngine;
+
+/// <summary>
+/// Text form is "Level;Rate;DistanceX;DistanceY". The editor label says the depth distance is a
+/// whole number scaled by 100.
+/// </summary>
+public class ConditionDistanceParam : ConditionParamBase
+{
+    private float _distanceX = 1;
+    private int _distanceY = 30;
+
+    public float DistanceX
+    {
+        get { return _distanceX; }
+        set { _distanceX = value; }
+    }
+    public int DistanceY
+    {
+        get { return _distanceY; }
+        set { _distanceY = value; }
+    }
+    public override string ToString()
+    {
+        return base.ToString() + ";" + string.Format("{0}", this.DistanceX) + ";" + string.Format("{0}", this.DistanceY);
+    }
+
+    /// <summary>
+    /// Unlike the other params, these two fields are not checked for length, so an older string
+    /// holding only "Level;Rate" throws here.
+    /// </summary>
+    public override void Parse(string str)
+    {
+        base.Parse(str);
+        string[] dataArray = str.Split(new char[]{';'});
+        this.DistanceX = float.Parse(dataArray[this._parseIndex]);
+        this._parseIndex++;
+        this.DistanceY = int.Parse(dataArray[this._parseIndex]);
+        this._parseIndex++;
+    }
+
+    public override void OnGUI()
+    {
+        base.OnGUI();
+
+        if (Condition.ConditionGUIItem != null)
+        {
+            DistanceX = float.Parse(Condition.ConditionGUIItem.GUI("DistanceX"));
+        }
+        if (Condition.ConditionGUIItem != null)
+        {
+            DistanceY = int.Parse(Condition.ConditionGUIItem.GUI("DistanceY"));
+        }
+    }
+
+    public override void InitGUI()
+    {
+        if (CreateGUI)
+        {
+            return;
+        }
+
+        base.InitGUI();
+
+        AddVetical(-1);
+        Condition.ConditionGUIItem.CreateGUIControl("DistanceX_Lbl", GuiControlType.Label, "距离X", new Vector3(0, _curVetical, 0));
+        
+        AddVetical(-1);
+        Condition.ConditionGUIItem.CreateGUIControl("DistanceX", GuiControlType.InputField, DistanceX.ToString(), new Vector3(0, _curVetical, 0));
+
+        AddVetical(-1);
+        Condition.ConditionGUIItem.CreateGUIControl("DistanceY_Lbl", GuiControlType.Label, "距离Z(整数,X100)", new Vector3(0, _curVetical, 0));
+        
+        AddVetical(-1);
+        Condition.ConditionGUIItem.CreateGUIControl("DistanceY", GuiControlType.InputField, DistanceY.ToString(), new Vector3(0, _curVetical, 0));
+
+        AddVetical(-1);
+        Condition.ConditionGUIItem.SetBackgroundHeight();
+    }
+}

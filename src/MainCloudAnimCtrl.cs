@@ -1,0 +1,14 @@
+using UnityEngine;
+using GameDB;
+using Spine.Unity;
+
+public class MainCloudAnimCtrl : MonoBehaviour
+{
+	/// <summary>
+	/// Hides the cloud object when called; it stays hidden until something activates it again.
+	/// </summary>
+	public void PlayEndCallback()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class MyEvent : MonoBehaviour {
+	public delegate void MyEventHandler();
+}

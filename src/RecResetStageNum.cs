@@ -1,0 +1,6 @@
+public class RecResetStageNum : RecWebBase
+{
+	public RecResetStageNum()
+	{
+	}
+}

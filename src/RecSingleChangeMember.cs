@@ -1,0 +1,6 @@
+public class RecSingleChangeMember : RecWebBase
+{
+    public RecSingleChangeMember()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public class RecUseTiLi : RecWebBase
+{
+    public RecUseTiLi()
+	{
+	}
+}

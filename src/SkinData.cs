@@ -1,0 +1,16 @@
+/// <summary>
+/// Skin row extending FashionData with a single extra weapon reference.
+/// </summary>
+public class SkinData : FashionData
+{
+    public SkinData()
+    {
+    }
+
+    [CsvColumn]
+    public int MoreWeaponId
+    {
+        get;
+        set;
+    }
+}
