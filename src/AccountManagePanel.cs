@@ -1,6 +1,4 @@
 using UnityEngine;
-using TableTool;
-using ProtoCsharp;
 using Newtonsoft.Json;
 using System.Web;
 

@@ -18,7 +18,7 @@ public class ApplicationLevelManager : MonoBehaviour
     private void Awake()
     {
         // Once login has been passed, later starts open the level instead of the login screen.
-        if(this.SceneNameAtStart == SceneName.Login && GameRunningData.Instance.EnterMainMenu)
+        if(this.SceneNameAtStart == SceneName.MainMenu && GameRunningData.Instance.EnterMainMenu)
         {
             this.SceneNameAtStart = SceneName.Level;
         }
@@ -39,7 +39,7 @@ public class ApplicationLevelManager : MonoBehaviour
 
         this.NextApplicationLevelCtrl = null;
 
-        if(this.SceneNameAtStart == SceneName.Login)
+        if(this.SceneNameAtStart == SceneName.MainMenu)
         {
             GameRunningData.Instance.EnterMainMenu = true;
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Kernel;
 
 /// <summary>
 /// Level panel for attacking mode; sets the mode after the base init.

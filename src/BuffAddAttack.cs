@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Pathfinding;
 
 
 public class BuffAddAttack : BuffBase

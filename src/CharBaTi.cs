@@ -2,6 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using Broadcast;
 
+#if false // kept out of the build: BaTiBrokerStateType.cs holds the built copy
 public enum BaTiBrokerStateType
 {
     None,
@@ -14,6 +15,7 @@ public enum BaTiBrokerStateType
     StartDisappear,
     Disappearing,
 }
+#endif
 
 /// <summary>
 /// Super-armor (BaTi) gauge state machine, advanced once per Update. The path is Create, then

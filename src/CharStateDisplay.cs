@@ -23,7 +23,7 @@ public class CharStateDisplay : MonoBehaviour
         GameObject goInstance = null;
         CharStateDisplay charStateDisplay = null;
 
-        if (passiveSkillType == PassiveSkillType.PassiveSkillNone)
+        if (passiveSkillType == PassiveSkillType.None)
         {
             if (num < 0)
             {
@@ -58,7 +58,7 @@ public class CharStateDisplay : MonoBehaviour
             // Show call before this label returns to the pool.
             charStateDisplay.prefabPath = DamageTextFilePath;
 
-            if (passiveSkillType == PassiveSkillType.PassiveSkillNone)
+            if (passiveSkillType == PassiveSkillType.None)
             {
                 charStateDisplay.ShowContent.text = num.ToString();
             }

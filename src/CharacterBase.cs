@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Broadcast;
-using Pathfinding.RVO;
 using DG.Tweening;
 
 public class CharacterBase : WorldGoods
@@ -1010,7 +1009,7 @@ public class CharacterBase : WorldGoods
         }
 	}
 	
-	public void Die(CharacterBase attackCharacter, bool commitSuicide = false, int breakDir = (int)global::Gravity.GravityForceDirection.Up, float breakRate = 1)
+	public void Die(CharacterBase attackCharacter, bool commitSuicide = false, int breakDir = (int)global::Gravity.GravityForceDirection.Dir_Up, float breakRate = 1)
 	{
 	    // Dying is entered only once; repeated kills are ignored.
 	    if (OneCharacterData.CharacterState == CharacterState.Dying)
@@ -1071,7 +1070,7 @@ public class CharacterBase : WorldGoods
                             _temp = attackCharacter._eventCtrl.SkillCompCtrl.Data.BreakShakeLevel;
                         }
                         
-                        CameraManager.Instance.ShakeScreen2(0.07f, 0.07f, 0.1f, 1, true, ShakeType.ShakePosition, (ShakeLevel)2);
+                        CameraManager.Instance.ShakeScreen2(0.07f, 0.07f, 0.1f, 1, true, ShakeType.ShakePosition, 2);
                     }
                 }
                 
@@ -1292,7 +1291,7 @@ public class CharacterBase : WorldGoods
     int _tempShowDamageHealth;
     int _tempValue;
     public void UpdateHealth(int health, int damageHealth, CharacterBase attackCharacter = null, bool commitSuicide = false, 
-                             int breakDir = (int)global::Gravity.GravityForceDirection.Up, float breakRate = 1, bool force = false, 
+                             int breakDir = (int)global::Gravity.GravityForceDirection.Dir_Up, float breakRate = 1, bool force = false, 
                              List<PassiveSkillType> passiveSkillType = null, bool showDamage = true)
     {
         // As in Attack, health changes are dropped outside Running unless forced or a plot
@@ -1742,7 +1741,7 @@ public class CharacterBase : WorldGoods
         _disappear = true;
     }
     
-    public Transform GetBulletPoint(int index)
+    public Transform GetBulletPoint(int index = 0)
     {
         // An index beyond the configured bullet points falls back to the character's feet.
         if (BulletPoints.Count - 1 >= index)

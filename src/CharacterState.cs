@@ -5,5 +5,7 @@ public enum CharacterState
 {
     Reaady = 0,
     Fighting = 1,
+    Entering = 3,
+    Reviving = 4,
     Dying = 2
 }

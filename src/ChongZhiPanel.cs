@@ -1,5 +1,4 @@
 using UnityEngine;
-using Kernel.Structs;
 
 /// <summary>
 /// Top-up tab: a shop grid set to the top-up type.

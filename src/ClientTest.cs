@@ -1,7 +1,5 @@
 using System;
-using P31RestKit.MiniJSON;
 using ExitGames.Client.Photon;
-using Photon.MmoDemo.Client;
 using UnityEngine;
 
 /// <summary>

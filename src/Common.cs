@@ -519,7 +519,7 @@ public class Common
                 Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_GOLD_AND_GEM.ToString());
             }
         }
-        else if (itemData.ItemType == (int)ItemType.TiLi)
+        else if (itemData.ItemType == (int)ItemType.PhysicalValues)
         {
             if (ProxyUser.Instance.RecLogin != null)
             {
@@ -602,7 +602,7 @@ public class Common
                 }
             }
         }
-        else if (itemData.ItemType == (int)ItemType.WuGongMaterials)
+        else if (itemData.ItemType == (int)ItemType.KungFuFlagmemt)
         {
             if (ProxyUser.Instance.RecLogin != null)
             {
@@ -648,7 +648,7 @@ public class Common
                 }
             }
         }
-        else if (itemData.ItemType == (int)ItemType.VipGold)
+        else if (itemData.ItemType == (int)ItemType.DiamondVIP)
         {
             // The VIP branches need RecLogin to be loaded.
             if (ProxyUser.Instance.RecLogin.UserInfo.VipType != VipType.DiamondVip)
@@ -662,7 +662,7 @@ public class Common
                 Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.UPDRAGE_USER_VIP.ToString());
             }
         }
-        else if (itemData.ItemType == (int)ItemType.VipDiamond)
+        else if (itemData.ItemType == (int)ItemType.GoldVIP)
         {
             if (ProxyUser.Instance.RecLogin.UserInfo.VipType != VipType.GoldVip)
             {
@@ -672,10 +672,10 @@ public class Common
                 Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.UPDRAGE_USER_VIP.ToString());
             }
         }
-        else if (itemData.ItemType == (int)ItemType.VipSilver)
+        else if (itemData.ItemType == (int)ItemType.SilverVIP)
         {
             // Silver is granted only from no VIP, so it never lowers a higher tier.
-            if (ProxyUser.Instance.RecLogin.UserInfo.VipType == VipType.None)
+            if (ProxyUser.Instance.RecLogin.UserInfo.VipType == VipType.NoneVip)
             {
                 ProxyUser.Instance.RecLogin.UserInfo.VipType = VipType.SilverVip;
                 ResetAllVipRefreshData(ProxyUser.Instance.RecLogin);
@@ -705,11 +705,11 @@ public class Common
 
             Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.GET_MONTH_CARD.ToString());
         }
-        else if (itemData.ItemType == (int)ItemType.AddWuXueLv)
+        else if (itemData.ItemType == (int)ItemType.WuGongFastMaxLv)
         {
             Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REQING_WUXUE_FAST_MAX_LV.ToString());
         }
-        else if (itemData.ItemType == (int)ItemType.AddWuXueStep)
+        else if (itemData.ItemType == (int)ItemType.WuGongFastMaxStep)
         {
             Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REQING_WUXUE_FAST_MAX_STEP.ToString());
         }
@@ -865,7 +865,7 @@ public class Common
                 }
             }
         }
-        else if (itemData.ItemType == (int)ItemType.WuGongMaterials)
+        else if (itemData.ItemType == (int)ItemType.KungFuFlagmemt)
         {
             if (ProxyUser.Instance.RecLogin != null)
             {
@@ -1699,7 +1699,7 @@ public class Common
         {
             foreach (CardData cardData in DataManager.CardData.Objects)
             {
-                if (cardData.Level == ((int)CARD_LEVEL.CL_B) || cardData.Level == ((int)CARD_LEVEL.CL_C))
+                if (cardData.Level == ((int)CARD_LEVEL.B) || cardData.Level == ((int)CARD_LEVEL.C))
                 {
                     // A card's ID is looked up directly as an item id, so cards and their items
                     // share ids.
@@ -2031,7 +2031,7 @@ public class Common
 
             fx.transform.localEulerAngles = euler;
 
-            fx.Init(buffFxPath);
+            fx.Init(buffFxPath, 0);
             fx.gameObject.SetActive(true);
         }
         return fx;
@@ -2347,7 +2347,7 @@ public class Common
     public static Color SetVipEffectColor()
     {
         VipType vipType = ProxyUser.Instance.RecLogin.UserInfo.VipType;
-        if (vipType == VipType.None)
+        if (vipType == VipType.NoneVip)
         {
             return Color.white;
         }

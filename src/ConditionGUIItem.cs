@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using PathologicalGames;
 
 /// <summary>
 /// NGUI widget placed on the link between two states. It shows one transition condition and owns
@@ -121,13 +120,13 @@ public class ConditionGUIItem : MonoBehaviour
                 {
                     Debug.LogError(item);
                     //如果立即执行会发现上一个参数的记录仍然保存
-                    ConditionParamBase conditionParam = StateFactory.Instance.CreateConditionParam((ConditionType)menuData.Typee, Condition);
+                    ConditionParamBase conditionParam = StateFactory.Instance.CreateConditionParam((ConditionType)menuData.Typee, Condition, null);
                     Condition.Param = conditionParam;
                     Condition.Param.Condition = Condition;
                     Condition.ConditionType = (ConditionType)menuData.Typee;
 
                     //创建条件
-                    ConditionBase conditionBase = StateFactory.Instance.CreateCondition(Condition.State, Condition.ToState, (ConditionType)menuData.Typee);
+                    ConditionBase conditionBase = StateFactory.Instance.CreateCondition(Condition.State, Condition.ToState, (ConditionType)menuData.Typee, null);
 
                     //将原先的条件替换
                     int index = Condition.State.Conditions.IndexOf(Condition);

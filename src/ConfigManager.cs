@@ -1,9 +1,6 @@
 using UnityEngine;
-using fogs.proto.msg;
 using System;
 using System.Collections.Generic;
-using fogs.proto.config;
-using SimpleJSON;
 
 /// <summary>
 /// Kept across scenes. A second instance destroys its own GameObject and sets _destroy.

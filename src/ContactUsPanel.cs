@@ -1,5 +1,4 @@
 using UnityEngine;
-using TableTool;
 
 /////////////////////////////
 /// 系统管理-联系我们面板

@@ -8,11 +8,11 @@ public class CreatingTown : MonoBehaviour
 	public UILabel Text;
 
 	/// <summary>
-	/// Unlock hides the whole marker; Build and Lock show one of the two children.
+	/// Unlock hides the whole marker; Creating and Lock show one of the two children.
 	/// </summary>
 	public void Init(CreatingTownType type)
 	{
-		if (type == CreatingTownType.Build)
+		if (type == CreatingTownType.Creating)
 		{
 			Root.SetActive(true);
 			CreatingObj.SetActive(true);

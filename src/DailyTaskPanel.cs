@@ -110,7 +110,7 @@ public class DailyTaskPanel : MonoBehaviour {
         List<TaskItem> tempList3 = new List<TaskItem>();
         for (int i = 0; i < _taskItems.Count; i++)
         {
-            if (_taskItems[i].TaskItemStateType == TaskItemStateType.DontFullfill)
+            if (_taskItems[i].TaskItemStateType == TaskItemStateType.CanGet)
             {
                 tempList1.Add(_taskItems[i]);
             }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Kernel.Structs;
 
 /// <summary>
 /// Item tab of the shop: a shared shop grid plus a refresh-tips bar for shop-item refreshes.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Script.Model.Path;
 
 /// <summary>
 /// Login screen label for the chosen server, with a colour-coded load dot.

@@ -715,6 +715,7 @@ public enum RedPointType
     活动_日常任务=112,
     活动_新手任务 = 113,
     活动_充值 = 114,
+    Null = 0,
 }
 
 public enum ResourceLevelType

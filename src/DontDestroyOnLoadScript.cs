@@ -184,4 +184,20 @@ public class DontDestroyOnLoadScript : MonoBehaviour
 			hud.gameObject.SetActive(false);
 		}
 	}
+
+	/// <summary>
+	/// Preloads the town's characters for the player's story stage (the levels passed so far); the
+	/// models in _foreverIn are kept at every stage.
+	/// </summary>
+	public void PreLoadLoadTownByStage()
+	{
+		if (ProxyUser.Instance.RecLogin != null)
+		{
+			_curLoadStage = ProxyUser.Instance.RecLogin.UserInfo.Stage.Count;
+		}
+		foreach (string modelName in _foreverIn)
+		{
+			AddPreLoadCharacter(modelName);
+		}
+	}
 }

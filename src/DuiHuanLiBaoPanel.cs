@@ -1,5 +1,4 @@
 using UnityEngine;
-using TableTool;
 
 /////////////////////////////
 /// 系统管理-兑换礼包面板

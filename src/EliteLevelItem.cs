@@ -174,7 +174,7 @@ public class EliteLevelItem : MonoBehaviour
 
         LevelIndex.text = _data.LevelIndex.ToString();
 
-        var levelReward = Common.GetLevelRewardItems(_data.Id);
+        var levelReward = Common.GetLevelRewardItems(_data.Id, false);
 
         if (_dropItems != null)
         {

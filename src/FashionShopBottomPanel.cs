@@ -101,7 +101,7 @@ public class FashionShopBottomPanel : MonoBehaviour
     public void Invoke_Get()
     {
         // Any result other than "not equipped" counts as owned, so the buy request is never sent.
-        if (FashionUtil.GetFashionEquipType(_fashionData, _manager.CurFashionType) != FashionEquipResult.FASHION_NOT_EQUIP)
+        if (FashionUtil.GetFashionEquipType(_fashionData, _manager.CurFashionType) != FashionEquipType.CanGet)
         {
             HudTips.Instance.PlayTip("已拥有该" + FashionUtil.GetFashionName(_manager.CurFashionType));
             return;

@@ -74,14 +74,14 @@ public class FashionShopItemBase : MonoBehaviour
 
     public virtual void UpdateUI()
     {
-        // Owned, in-shop and set-bonus items show a tip label in place of the price.
+        // Owned, equipped and set-bonus items show a tip label in place of the price.
         if (_getFashionPathType == GetFashionPathType.HasGet)
         {
             TipRoot.gameObject.SetActive(true);
             FashionItem.CostItemDisplayRoot.SetActive(false);
             TipLbl.text = FashionUtil.GetFashionPathTypeStr[_getFashionPathType];
         }
-        else if (_getFashionPathType == GetFashionPathType.InShop)
+        else if (_getFashionPathType == GetFashionPathType.HasEquip)
         {
             TipRoot.gameObject.SetActive(true);
             FashionItem.CostItemDisplayRoot.SetActive(false);

@@ -160,13 +160,13 @@ public class FashionShopMiddlePanel : MonoBehaviour
             }
         }
 
-        // The second pass moves items whose equip type is not None by swapping them along the
+        // The second pass moves items whose equip type is not CanGet by swapping them along the
         // tail. The resulting order depends on this exact swap pattern.
         for (int i = 0; i < _allFashionDatas.Count; i++)
         {
             for (int j = i; j < _allFashionDatas.Count; j++)
             {
-                if (FashionUtil.GetFashionEquipType(_allFashionDatas[i], _manager.CurFashionType) != EquipType.None)
+                if (FashionUtil.GetFashionEquipType(_allFashionDatas[i], _manager.CurFashionType) != FashionEquipType.CanGet)
                 {
                     tempData = _allFashionDatas[i];
                     _allFashionDatas[i] = _allFashionDatas[j];

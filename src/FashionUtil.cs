@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BRILELOR;
 using UnityEngine;
 
 /// <summary>

@@ -287,7 +287,7 @@ public class FightMode3vs3 : FightModeBase
     /// 角色死亡
     /// </summary>
     public override void CharacterDie(CharacterBase attackCharacter, CharacterBase dieCharacter, bool commitSuicide = false
-        , int breakDir = (int)BreakDirection.Middle, float breakRate = 1)
+        , int breakDir = (int)Gravity.GravityForceDirection.Dir_Up, float breakRate = 1)
     {
         base.CharacterDie(attackCharacter, dieCharacter, commitSuicide, breakDir, breakRate);
 

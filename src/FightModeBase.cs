@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using Broadcast;
-using Flyweight;
 using UnityEngine;
 
 #endregion
@@ -175,7 +174,7 @@ public class FightModeBase
                     oneCharacterData.UserLevel = userLevel;
                     oneCharacterData.NickName = roomUserInfo.NickName; //角色昵称初始化
                     oneCharacterData.FightTeam = roomUserInfo.FightTeam;
-                    oneCharacterData.CommucationType = ConnectNetwork ? MSG_COMMUCATION_TYPE.LOCALUSR : MSG_COMMUCATION_TYPE.SINGLE;
+                    oneCharacterData.CommucationType = ConnectNetwork ? MSG_COMMUCATION_TYPE.SEND : MSG_COMMUCATION_TYPE.SINGLE;
                     oneCharacterData.InitPos = new Vector3(
                         0,
                         UnityEngine.Random.Range(-10f, 10f) / 100f, 0);
@@ -205,7 +204,7 @@ public class FightModeBase
                     oneCharacterData.UserLevel = 1;
                     oneCharacterData.NickName = roomUserInfo.NickName; //角色昵称初始化
                     oneCharacterData.FightTeam = roomUserInfo.FightTeam;
-                    oneCharacterData.CommucationType = ConnectNetwork ? MSG_COMMUCATION_TYPE.REMOTE_USR : MSG_COMMUCATION_TYPE.SINGLE;
+                    oneCharacterData.CommucationType = ConnectNetwork ? MSG_COMMUCATION_TYPE.RECEIVE : MSG_COMMUCATION_TYPE.SINGLE;
                     oneCharacterData.InitPos = new Vector3(0, 0, 0);
                     oneCharacterData.CharacterState = CharacterState.Reaady;
                     oneCharacterData.SceneCharacterData.CharacterId = roomUserInfo.CharacterId[j];

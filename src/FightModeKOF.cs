@@ -234,7 +234,7 @@ public class FightModeKOF : FightModeBase
             // The attack team starts on the left facing right, the other team on the right facing
             // left. The positions are in hundredths of a world unit, which the next lines divide
             // by 100.
-            if (character.OneCharacterData.FightTeam == FightTeam.ATTACK)
+            if (character.OneCharacterData.FightTeam == FightTeam.TeamA)
             {
                 initPos = new Vector3(200, -90, 0);
                 character.SetCharacterFlipped(false);

@@ -4,6 +4,7 @@
 public enum FightOverType
 {
     NormalOver = 0,
+    ConventionalDefeat = 0,
     DisConnnectOver = 1,
     TimeOutOver = 2
 }

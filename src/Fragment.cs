@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using JALVEDOR.Game.DataManager;
 
 /// <summary>
 /// Fragment holdings for one hero, mech or weapon identified by BaseID.

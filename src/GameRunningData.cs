@@ -160,7 +160,7 @@ public class GameRunningData : MonoBehaviour
             HudHuoDongPop hud = HudManager.Instance.OpenHud(HudType.HudHuoDongPop) as HudHuoDongPop;
             if (hud != null)
             {
-                hud.SetData(ProxyUser.Instance.RecServerControl.HuoDong, Common.PopNormalGift);
+                hud.SetData(ProxyUser.Instance.RecServerControl.HuoDong, () => Common.PopNormalGift());
                 JustGetServerControl = false;
                 _huodongPop = true;
             }

@@ -1,4 +1,3 @@
-using Torbedex.Util;
 
 //引导条件，能否开启引导
 public class GuideCondition

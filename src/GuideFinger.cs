@@ -1,5 +1,4 @@
 using UnityEngine;
-using Torbedex.Util;
 using DG.Tweening;
 
 public class GuideFinger : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Broadcast;
-using Torbedex.Util;
 
 //引导监听，监听游戏过程中的监听逻辑
 //解锁某系统，过场景

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using Broadcast;
-using Torbedex.Util;
 using DG.Tweening;
 
 //引导管理

@@ -1,4 +1,3 @@
-using Torbedex.Util;
 using UnityEngine;
 
 public class GuideUtil : MonoBehaviour

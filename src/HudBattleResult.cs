@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pomelo.DotNetClient;
 
 /// <summary>
 /// Round-winner panel shown between KOF rounds; 3.5 seconds later it opens the settle screen or

@@ -837,7 +837,7 @@ public class HudBattleTest : HudBase
                 _ulTralSkillUI = null;
             }
 
-            _ulTralSkillUI = Common.CreateUlTralSkillUI(characterData);
+            _ulTralSkillUI = Common.CreateUlTralSkillUI(characterData, 0, true);
             if(_ulTralSkillUI != null)
             {
                 _ulTralSkillUI.transform.parent = UltralSkillUIRoot;

@@ -63,7 +63,7 @@ public class HudBuyFashion : HudBase
         FashionItem.CostItemDisplayRoot.SetActive(false);
 
         // Info is hidden for equipped items and for those that come with a skin.
-        if (FashionUtil.GetFashionEquipType(_fashionData, _fashionType) != EquipType.None || _fashionData.GetBySkin == 1)
+        if (FashionUtil.GetFashionEquipType(_fashionData, _fashionType) != FashionEquipType.CanGet || _fashionData.GetBySkin == 1)
         {
             InfoRoot.SetActive(false);
         }

@@ -99,7 +99,7 @@ public class HudBuyGiftBag : HudBase
     /// reuses the skill preview. The giftId must exist in GiftBagData and its BuyId must resolve,
     /// because both are dereferenced without a null check.
     /// </summary>
-    public void SetData(int giftId, bool isControl, bool testBtn = true, Callback overCallback = null)
+    public void SetData(int giftId, bool isControl = false, bool testBtn = true, Callback overCallback = null)
     {
         _cardData = null;
         _overCallback = overCallback;

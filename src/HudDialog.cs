@@ -80,7 +80,7 @@ public class HudDialog : HudBase
             CancleBtn.SetActive(true);
             CancleBtn.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         }
-        else if (_dialogType == HudDialogType.Both)
+        else if (_dialogType == HudDialogType.OkCancle)
         {
             OkBtn.SetActive(true);
             CancleBtn.SetActive(true);

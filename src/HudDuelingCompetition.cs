@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleFramework;
 using Broadcast;
 /// <summary>
 /// Container with three tabs; SelectSprites must hold at least three entries in award, instruction,

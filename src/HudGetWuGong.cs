@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SampleClassLibrary;
 
 /// <summary>
 /// Shows a newly gained martial skill: its icon, name-text sprites tinted by quality, and its name

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Broadcast;
-using HedgehogTeam.EasyTouch;
-using SoyEngine;
 using UnityEngine;
 
 /// <summary>
@@ -31,12 +29,12 @@ public class HudHuoDongPop : HudBase
         List<HuoDong> huoDongs2 = new List<HuoDong>();
         for (int i = 0; i < huoDongs.Count; i++)
         {
-            if (huoDongs[i].PopType == (int)HudHuoDongPopType.Fuck && Common.IsFirstFuckToday(PlayerPrefsEnum.HuoDongPop, huoDongs[i].Id.ToString()))
+            if (huoDongs[i].PopType == (int)HuoDongPopType.OncePopEveryDay && Common.IsFirstFuckToday(PlayerPrefsEnum.HuoDongPop, huoDongs[i].Id.ToString()))
             {
                 huoDongs2.Add(huoDongs[i]);
                 Common.SaveLastFinishTimeByFuck(PlayerPrefsEnum.HuoDongPop, huoDongs[i].Id.ToString());
             }
-            if (huoDongs[i].PopType == (int)HudHuoDongPopType.Once)
+            if (huoDongs[i].PopType == (int)HuoDongPopType.AlwaysPopEveryDay)
             {
                 huoDongs2.Add(huoDongs[i]);
             }

@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using DG.Tweening.Core;
 using LitJson;
-using SoyEngine;
 using UnityEngine;
 using Object = System.Object;
 

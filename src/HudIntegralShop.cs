@@ -1,6 +1,5 @@
 using UnityEngine;
 using Broadcast;
-using Protocol;
 
 /// <summary>
 /// Points shop screen: bottom currency bar, paid-refresh tips and the shop grid, refreshed through
@@ -18,7 +17,7 @@ public class HudIntegralShop : HudBase
     {
         base.Init();
         m_bottompanel.Init(this, m_type);
-        VipBuyTipsPanel.Init(global::HudType.HudShop, false);
+        VipBuyTipsPanel.Init(global::HudType.HudShop, false, false);
         VipBuyTipsPanel.SetData(VipRefreshType.JiFenShopItemRefresh, string.Empty);
 
         NewShopPanel.Init(HudShopType.JiFen);

@@ -45,7 +45,7 @@ public class HudItemDetail : HudBase
 		{
 			// Hero fragment icons are drawn wider than other items, matching the widths used in
 			// NewItem.
-			if (_data.ItemType == (int)ItemType.HeroFragment)
+			if (_data.ItemType == (int)ItemType.CharacterFlagment)
 			{
 				Icon.width = 80;
 			}

@@ -92,7 +92,7 @@ public class HudLoading : HudBase
         // Muting is lifted only at the end of StartLoadingAnim, so the loading-monitor path leaves
         // this flag set.
         AudioManager.MuteFlag = true;
-        if (levelName == SceneName.Undefined)
+        if (levelName == SceneName.None)
         {
             ServerTest.ServerState = ServerState.Error;
         }

@@ -40,8 +40,8 @@ public class HudLoadingMask : HudBase
 
 	public void UpdateUI()
 	{
-		// Only the None state hides the panel; every other state shows it.
-		if(HudLoadingMaskState == HudLoadingMaskState.None)
+		// Only the Hide state hides the panel; every other state shows it.
+		if(HudLoadingMaskState == HudLoadingMaskState.Hide)
 		{
 			Panel.SetActive(false);
 		}

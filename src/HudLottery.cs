@@ -520,7 +520,7 @@ public class HudLottery : HudBase {
     {
         ReqExchangeItem req = new ReqExchangeItem();
         Dictionary<int, int> buyCards = new Dictionary<int, int>();
-        buyCards.Add((int)ConsumeType.Money, _buyData.GoldCost);
+        buyCards.Add((int)ItemType.Gold, _buyData.GoldCost);
 
         _buyingRewards = Common.GetRewardItemsByStr(_items[_curLotteryIndex].Data.Reward);
         Dictionary<int, int> rewards = new Dictionary<int, int>();
@@ -729,7 +729,7 @@ public class HudLottery : HudBase {
         ReqExchangeItem req = new ReqExchangeItem();
         _refreshing = false;
         Dictionary<int, int> buyCards = new Dictionary<int, int>();
-        buyCards.Add((int)ConsumeType.Money, _refreshCost);
+        buyCards.Add((int)ItemType.Gold, _refreshCost);
 
         Dictionary<int, int> rewards = new Dictionary<int, int>();
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Newbie.Agent;
 using Broadcast;
 
 public class HudLove : HudBase {
@@ -265,7 +264,7 @@ public class HudLove : HudBase {
     }
 
     public override void Invoke_Close() {
-        GameObject go = HudManager.Instance.CloseHud(this.HudType, Invoke_CloseForce, new Callback(this.InvokeCloseCallback));
+        HudBase go = HudManager.Instance.CloseHud(this.HudType, Invoke_CloseForce, new Callback(this.InvokeCloseCallback));
         // The lover card goes back to the pool only when CloseHud returns an object.
         if(go != null) {
             this.LoverPanel.ReturnCardToPool();

@@ -2,14 +2,15 @@ using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening.Core;
 using Broadcast;
-using GameDB;
-using Spine.Unity;
 
 public enum WeatherType
 {
     Snow,
     Rain,
     Sunny,
+    Day = 0,
+    Dusk = 1,
+    Night = 2,
     None
 }
 

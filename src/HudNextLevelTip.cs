@@ -151,7 +151,7 @@ public class HudNextLevelTip : MonoBehaviour
 			if (currentWuxue != null) {
 				nextStepWuGongData = DataManager.GetNextStepWuGongData (currentWuxue);
 			}
-			WuXueItem.SetData (nextStepWuGongData.Id);
+			WuXueItem.SetData (nextStepWuGongData.Id, 0);
 
 			WuXueItem.SelectFxObj.SetActive (false);
 			WuXueItem.EquippedFlag.SetActive (false);

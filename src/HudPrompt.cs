@@ -1,8 +1,6 @@
-using Proto;
 using System.Collections.Generic;
 using Broadcast;
 using UnityEngine;
-using SprotoType;
 /// <summary>
 /// Confirmation popup for finishing a resource stage in one click at a gold cost.
 /// </summary>
@@ -74,7 +72,7 @@ public class HudPrompt:HudBase
          if(ProxyUser.Instance.RecLogin.UserInfo.Gold < needGold)
          {
              var buyHud = HudManager.Instance.OpenHud(HudType.HudBuyGoldOrSilver, true) as HudBuyGoldOrSilver;
-             buyHud.SetData(Common.DiamondType.Silver, needGold,SystemType.Resource_FuBen);
+             buyHud.SetData((int)ItemType.Gold, needGold,SystemType.Resource_FuBen);
              HudManager.Instance.CloseHud(HudType, false, null);
          }
          else

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SimpleFramework;
 using Broadcast;
 /// <summary>
 /// One milestone row in the battle-count reward list; m_type must be set before Init because the

@@ -1,8 +1,5 @@
 using UnityEngine;
-using P31;
-using Proto;
 using Broadcast;
-using SprotoType;
 /// <summary>
 /// 荣耀之路（活动副本）
 /// </summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Broadcast;
-using Script.Model.Path;
 /// <summary>
 /// Server list popup; the rows come from the pool and go back to it in CloseHud.
 /// </summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Kernel.Structs;
 
 /// <summary>
 /// Shop screen with four tabs; tab IDs 1 to 4 map to item, gift pack, top-up and bonus panels.

@@ -133,7 +133,7 @@ public class HudSystemSetting : HudBase
         // This screen closes before the notice HUD opens.
         HudManager.Instance.CloseHud(HudType);
         HudGongGao hud = HudManager.Instance.OpenHud(HudType.HudGongGao) as HudGongGao;
-        hud.SetData();
+        hud.SetData(null);
     }
 
     public void Invoke_ExitApp()

@@ -1,6 +1,4 @@
 using UnityEngine;
-using ProtoCsharp;
-using TableTool;
 using System.Collections.Generic;
 
 /////////////////////////////
@@ -349,9 +347,9 @@ public class HudVipDetail : HudBase
         // Only the first reward entry is checked, x holding the item id.
         int id = (int)_rewards[0].x;
 
-        ItemData itemData = DataManager.NewItemData.GetObject(id);
+        NewItemData itemData = DataManager.NewItemData.GetObject(id);
 
-        if (itemData.ItemType != eItemType.Card)
+        if (itemData.ItemType != (int)ItemType.CharacterFlagment)
         {
             return;
         }

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Broadcast;
 using UnityEngine;
-using TableTool;
-using HotfixLogic;
 
 /// <summary>
 /// 武学面板

@@ -560,7 +560,7 @@ public class HudXiaKe : HudBase {
 			GiftBagType giftBagType = data.GiftBagType;
 
 			// Non-VIP players are not offered gift bags of type BuyGoldVIP.
-			if (ProxyUser.Instance.RecLogin.UserInfo.VipType == VIP_Type._0 && giftBagType == GiftBagType.BuyGoldVIP)
+			if (ProxyUser.Instance.RecLogin.UserInfo.VipType == VipType.NoneVip && giftBagType == GiftBagType.BuyGoldVIP)
 			{
 				return;
 			}

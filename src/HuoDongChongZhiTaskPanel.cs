@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using P31;
-using DataCenter;
 
 public class HuoDongChongZhiTaskPanel : HuoDongSecondPanel 
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Telnefen;
 
 /// <summary>
 /// Start-up scene setup: resets guides, then loads data and login state by which scene this object

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Protocol;
 
 /// <summary>
 /// One leaderboard row: rank badge, level, name, points, team power and three card previews.

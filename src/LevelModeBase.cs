@@ -208,7 +208,7 @@ public class LevelModeBase
                        effs.Add(controller.Data.HitEffect);
                    }
                    BuffType bufftype = (BuffType)controller.Data.BuffType1;
-                   if (bufftype != BuffType.BuffNone && Common.BuffFxs.ContainsKey(bufftype))
+                   if (bufftype != BuffType.None && Common.BuffFxs.ContainsKey(bufftype))
                    {
                        if (!fxs.Contains(Common.BuffFxs[bufftype]))
                        {

@@ -83,7 +83,7 @@ public class LevelResultVictoryPanel : MonoBehaviour
 		// the summed first-pass amount of the same id, so a first-pass entry never gets its own
 		// item.
 		for (int i = 0; i < itemDatas.Count; ++i) {
-			if(itemDatas[i].ItemId != (int)ItemExId.Money_Free_ID && itemDatas[i].ItemId != (int)ItemExId.Money_Stone_Id){
+			if(itemDatas[i].ItemId != (int)ItemType.Silver && itemDatas[i].ItemId != (int)ItemType.Gold){
 				continue;
 			}
 			if(!itemDatas[i].FirstPass)
@@ -108,7 +108,7 @@ public class LevelResultVictoryPanel : MonoBehaviour
 		}
 		
 		for (int i = 0; i < itemDatas.Count; ++i) {
-			if(itemDatas[i].ItemId == (int)ItemExId.Money_Free_ID || itemDatas[i].ItemId == (int)ItemExId.Money_Stone_Id)
+			if(itemDatas[i].ItemId == (int)ItemType.Silver || itemDatas[i].ItemId == (int)ItemType.Gold)
 			{
 				continue;
 			}
@@ -174,7 +174,7 @@ public class LevelResultVictoryPanel : MonoBehaviour
 			for(int i=0;i<_levelStarConditionTypes.Count;++i)
 			{
 				LevelConditionItem item = (Instantiate(GameRunningData.Instance.Load(ResourceType.Hud.ToString()+"/Items/LevelStarConditionItem", 0) as GameObject) as GameObject).GetComponent<LevelConditionItem>();
-				item.Init(_levelStarConditionTypes[i]);
+				item.Init(_levelStarConditionTypes[i], true);
 				item.transform.parent = ConditionRoot.transform;
                 // Unit scale is set after parenting to undo scale inherited from the parent.
                 item.transform.localScale = Vector3.one;                                     // 子背包拉伸问题

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Kernel.Structs;
 
 /// <summary>
 /// Large gift pack picture; shows a gift bag, or a lottery when the ID is not a gift bag.

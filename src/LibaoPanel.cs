@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Kernel.Structs;
 
 /// <summary>
 /// Gift pack tab: a fixed set of large picture entries, each loaded on open.

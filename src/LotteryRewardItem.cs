@@ -45,7 +45,7 @@ public class LotteryRewardItem : MonoBehaviour {
     public void UpdateUI() {
         // For a WuGong item, the first WuGongData whose UpgradeStepItemId2 equals the item ID
         // supplies the icon and the name.
-        if(_data.ItemType == (int)ItemType.WuGong) {
+        if(_data.ItemType == (int)ItemType.KungFuFlagmemt) {
             WuGongData wuGongData = null;
             foreach (WuGongData wgd in DataManager.WuGongData.Objects) {
                 if(wgd.UpgradeStepItemId2 == _data.ID) {
@@ -95,7 +95,7 @@ public class LotteryRewardItem : MonoBehaviour {
                 WeaponRoot.gameObject.SetActive(false);
             }
         }
-        else if(_data.ItemType == (int)ItemType.Character) {
+        else if(_data.ItemType == (int)ItemType.CharacterFlagment) {
             CardInfo _p_card = new CardInfo();
             // The byte cast keeps only the low 8 bits, so IDs above 255 wrap.
             _p_card.CardId = (byte)_data.ID;
@@ -173,10 +173,10 @@ public class LotteryRewardItem : MonoBehaviour {
             }
             // Weapons take the fashion background colour for their quality, while WuGong and
             // characters take the standard quality colour.
-            if (_data.ItemType == (int)ItemType.WuGong) {
+            if (_data.ItemType == (int)ItemType.KungFuFlagmemt) {
                 NameLbl.color = Common.GetQualityColor((QUALITY_EMUM)_data.ItemQuality);
             }
-            else if (_data.ItemType == (int)ItemType.Character) {
+            else if (_data.ItemType == (int)ItemType.CharacterFlagment) {
                 NameLbl.color = Common.GetQualityColor((QUALITY_EMUM)_data.ItemQuality);
             }
             else if (_data.ItemType == (int)ItemType.Weapon) {
@@ -185,7 +185,7 @@ public class LotteryRewardItem : MonoBehaviour {
 		}
 
         // 特殊处理
-        if (HeroCard != null && _data.ItemType == (int)ItemType.Character) {
+        if (HeroCard != null && _data.ItemType == (int)ItemType.CharacterFlagment) {
             if (over) {
                 // The transparent material is set before the black tint is applied.
                 HeroCard.SetDefaultMaterial("TransparentColored");
@@ -202,10 +202,10 @@ public class LotteryRewardItem : MonoBehaviour {
 	}
 
     public void UpdateTextNameDisplay() {
-        if (_data.ItemType == (int)ItemType.WuGong) {
+        if (_data.ItemType == (int)ItemType.KungFuFlagmemt) {
             NameLbl.transform.localPosition = new Vector3(48f, 88f, 0f);
         }
-        else if (_data.ItemType == (int)ItemType.Character) {
+        else if (_data.ItemType == (int)ItemType.CharacterFlagment) {
             NameLbl.transform.localPosition = new Vector3(-2f, 2.82f, 0f);
         }
         else if (_data.ItemType == (int)ItemType.Weapon) {
@@ -217,7 +217,7 @@ public class LotteryRewardItem : MonoBehaviour {
     /// Clearing HeroCard.card after pooling makes SetColor skip the returned card.
     /// </summary>
     public void Return() {
-        if(_data != null && _data.ItemType == (int)ItemType.Character) {
+        if(_data != null && _data.ItemType == (int)ItemType.CharacterFlagment) {
             HeroCard.ReturnCardToPool();
             HeroCard.card = null;
         }

@@ -60,7 +60,7 @@ public class LoveMajorPanel : MonoBehaviour
     {
         RemindTimingLbl.text = "[613923]" + Util.ToTimeMinutes((int)_remindSecond) + "[-]";
         CurMaxMajorCount.text = "[ca0f00]"+_curRemindCount.ToString()+"[-][613923]/" + Common.GetStaticData(StaticDataEnum.MAJOR_COUNT_EVERY_DAY).ToString() + "[-]";
-        if (ProxyUser.Instance.RecLogin.UserInfo.VipType == VipType.None)
+        if (ProxyUser.Instance.RecLogin.UserInfo.VipType == VipType.NoneVip)
         {
             VipTips.gameObject.SetActive(true);
         }
@@ -187,7 +187,7 @@ public class LoveMajorPanel : MonoBehaviour
 
         // Players without VIP get the first silver VIP bundle instead; without one, the flow goes
         // on as normal.
-        if (ProxyUser.Instance.RecLogin.UserInfo.VipType == VipType.None)
+        if (ProxyUser.Instance.RecLogin.UserInfo.VipType == VipType.NoneVip)
         {
             List<GiftBagData> list = null;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;

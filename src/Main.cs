@@ -5,8 +5,6 @@ using DG.Tweening;
 using UnityEngine;
 using System.IO;
 using Broadcast;
-using SanGuo.Core;
-using UnityEngine.SceneManagement;
 
 public class ServerTime : MonoBehaviour
 {
@@ -437,7 +435,7 @@ public static class Util
     /// </summary>
     /// <param name="src"></param>
     /// <returns></returns>
-    public static int[] GetIntArrayFromString(string src, char _split = ',')
+    public static int[] GetIntArrayFromString(this string src, char _split = ',')
     {
         if (string.IsNullOrEmpty(src))
             return null;
@@ -457,7 +455,7 @@ public static class Util
     /// </summary>
     /// <param name="src"></param>
     /// <returns></returns>
-    public static string[] GetStringArrayFromString(string src, char _split = ',')
+    public static string[] GetStringArrayFromString(this string src, char _split = ',')
     {
         // Unlike the int and float versions, empty input returns a one-element array holding an
         // empty string, not null.
@@ -787,16 +785,16 @@ public static class Util
     public static void PVPMatchDailyOnceComplete()
     {
         // The counter only ever increases here; nothing in this method resets it.
-        int daycount = GameStaticData.LoadData<int>("PvpdayNum", 0);
+        int daycount = GameStaticData.LoadData("PvpdayNum", 0);
         daycount++;
-        GameStaticData.SaveData<int>("PvpdayNum", daycount);
+        GameStaticData.SaveData("PvpdayNum", daycount);
     }
 
     public static void PVPMatchWeekOnceComplete()
     {
-        int daycount = GameStaticData.LoadData<int>("PvpweekNum", 0);
+        int daycount = GameStaticData.LoadData("PvpweekNum", 0);
         daycount++;
-        GameStaticData.SaveData<int>("PvpweekNum", daycount);
+        GameStaticData.SaveData("PvpweekNum", daycount);
     }
 
     public static int ReturnIntegralRankAwardID(int rank)

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameDB;
-using Spine.Unity;
 
 public class MainCloudAnimCtrl : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 using System.Collections.Generic;
 
 public class MainLiBaoPanel : MonoBehaviour

@@ -68,9 +68,9 @@ public class MatchInfoPanel : MonoBehaviour
             for (int m = 0; m < info.RoomUserInfos[i].CharacterId.Length; m++)
             {
                 CharacterData data = DataManager.CharacterData.GetObject(info.RoomUserInfos[i].CharacterId[m]);
-                // Any FightTeam other than SelfTeam fills the right-hand cards. The nickname and
+                // Any FightTeam other than TeamA fills the right-hand cards. The nickname and
                 // rank block below writes the right side only for TeamB.
-                if (info.RoomUserInfos[i].FightTeam == FightTeam.SelfTeam)
+                if (info.RoomUserInfos[i].FightTeam == FightTeam.TeamA)
                 {
                     HeroCardsA[m].Scale = 90;
                     CardInfo cardInfo = new CardInfo();
@@ -112,7 +112,7 @@ public class MatchInfoPanel : MonoBehaviour
             }
             // Rank data comes from the paragraph type given to SetData and from this user's Point.
             _data = DataManager.GetParagraphData(_manager.ParagraphType, info.RoomUserInfos[i].Point);
-            if (info.RoomUserInfos[i].FightTeam == FightTeam.SelfTeam)
+            if (info.RoomUserInfos[i].FightTeam == FightTeam.TeamA)
             {
                
                 A_NickName.text = info.RoomUserInfos[i].NickName;

@@ -77,6 +77,7 @@ public class MoppingResultItem : MonoBehaviour
     }
 }
 
+#if false // kept out of the build: Define.cs holds the built copy
 public enum MoppingType
 {
     /// <summary>
@@ -88,3 +89,4 @@ public enum MoppingType
     /// </summary>
     MoppingNormal
 }
+#endif

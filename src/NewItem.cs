@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+#if false // kept out of the build: AlignMentType.cs holds the built copy (with None = 0)
 public enum AlignMentType
 {
 	Horizontal,
@@ -15,6 +16,7 @@ public enum AlignMentType
 	ShowNameAtBottom,
 	BottomNameTopFirstPass,
 }
+#endif
 
 /// <summary>
 /// Item icon widget whose labels, colours and positions depend on m_alignment, which must be set
@@ -59,7 +61,7 @@ public class NewItem : MonoBehaviour {
     /// <param name="ItemID"></param>
     /// <param name="num"></param>
     /// <param name="showFirstPass"></param>
-    public void Init(int ItemID, int num, bool showFirstPass = false)
+    public void Init(int ItemID, int num = 0, bool showFirstPass = false)
     {
         SetSpritesColor(Color.white);
         m_ID = ItemID;
@@ -81,7 +83,7 @@ public class NewItem : MonoBehaviour {
             NewItemData _newItemData = DataManager.NewItemData.GetObject(m_ID, true) as NewItemData;
             if (_newItemData != null)
             {
-                if (_newItemData.ItemType == (int)ItemType.HeroFragment)
+                if (_newItemData.ItemType == (int)ItemType.CharacterFlagment)
                 {
                     m_width = 54;
                 }
@@ -173,8 +175,8 @@ public class NewItem : MonoBehaviour {
 			m_itemname.text = _name;
 		}
 
-		// Both hero and weapon fragments get the fragment marker.
-		if (_data.ItemType == (int)ItemType.HeroFragment || _data.ItemType == (int)ItemType.WeaponFragment) {
+		// Both hero and kung-fu fragments get the fragment marker.
+		if (_data.ItemType == (int)ItemType.CharacterFlagment || _data.ItemType == (int)ItemType.KungFuFlagmemt) {
 		    FragmentIcon.gameObject.SetActive(true);
 		}
         else

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Kernel.Structs;
 
 /// <summary>
 /// One shop offer cell: shows name, picture or card icon, price, discount and sold-out or first-buy
@@ -153,7 +152,7 @@ public class NewShopItem : MonoBehaviour
 			CardRoot.gameObject.SetActive(true);
 			CardFrameLevel.sprite2D = Common.GetItemQualityKuang((QUALITY_EMUM)newItemData.ItemQuality);
 			IconSprite.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures.ToString() + "/Goods/" + newItemData.IconName);
-			if (newItemData.ItemType == (int)ItemType.Card)
+			if (newItemData.ItemType == (int)ItemType.CharacterFlagment)
 			{
 				// Cards use a 94 pixel icon and other items 76.
 				IconSprite.width = 94;
@@ -194,7 +193,7 @@ public class NewShopItem : MonoBehaviour
 			
 			SuiPianNumLbl.gameObject.SetActive(true);
 			SuiPianNumLbl.text = "x" + _rewards[0].y;	
-			if (newItemData.ItemType == (int)ItemType.Card || newItemData.ItemType == (int)ItemType.Gou)
+			if (newItemData.ItemType == (int)ItemType.CharacterFlagment || newItemData.ItemType == (int)ItemType.KungFuFlagmemt)
 			{
 				CardSuiPianFlagObj.SetActive(true);
 			}
@@ -263,13 +262,13 @@ public class NewShopItem : MonoBehaviour
 			if (ProxyUser.Instance.RecLogin.UserInfo.Gold < _buyData.GoldCost)
 			{
 				HudBuyGoldOrSilver hud = HudManager.Instance.OpenHud(HudType.HudBuyGoldOrSilver) as HudBuyGoldOrSilver;
-				hud.SetData((int)CoinType.Gold, _buyData.GoldCost, SystemType.ShopSystem);
+				hud.SetData((int)ItemType.Gold, _buyData.GoldCost, SystemType.ShopSystem);
 			}
 			else
 			{
 				// Item costs are checked against the bag, except the Money item type, which is
 				// checked against the points balance below.
-				if (_buyData.CostItemId != 0 && _buyData.CostItemNum > 0 && _buyData.CostItemId != (int)ItemType.Money)
+				if (_buyData.CostItemId != 0 && _buyData.CostItemNum > 0 && _buyData.CostItemId != (int)ItemType.IntegralMedal)
 				{
 					if (!ProxyUser.Instance.RecLogin.UserInfo.Bag.ContainsKey(_buyData.CostItemId) ||
 					    ProxyUser.Instance.RecLogin.UserInfo.Bag[_buyData.CostItemId] < _buyData.CostItemNum)
@@ -282,7 +281,7 @@ public class NewShopItem : MonoBehaviour
 				}
 
 				//兑换逻辑
-				if (_buyData.CostItemId != 0 && _buyData.CostItemNum > 0 && _buyData.CostItemId == (int)ItemType.Money)
+				if (_buyData.CostItemId != 0 && _buyData.CostItemNum > 0 && _buyData.CostItemId == (int)ItemType.IntegralMedal)
 				{
 					if (ProxyUser.Instance.RecGetUserIntegralData.info.metal < _buyData.CostItemNum)
 					{
@@ -295,7 +294,7 @@ public class NewShopItem : MonoBehaviour
 
 				// The Money item type buys through the points shop request and skips the gold
 				// exchange below.
-				if (_buyData.CostItemId == (int)ItemType.Money)
+				if (_buyData.CostItemId == (int)ItemType.IntegralMedal)
 				{
 					ProxyUser.Instance.ReqBuyIntegralShopItem(_giftBagData, ExchangeSuccess);
 					

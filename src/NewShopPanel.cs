@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Kernel.Structs;
 
 /// <summary>
 /// Grid of shop cells for one tab; the offer list comes from saved IDs, a random draw or the first

@@ -1,5 +1,4 @@
 using System;
-using Fenratro;
 using UnityEngine;
 
 public class PGIAPManager : MonoBehaviour

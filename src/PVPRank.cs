@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SprotoType;
 
 /// <summary>
 /// Fills the looping scroll view with leaderboard rows from ProxyUser.RecRank.

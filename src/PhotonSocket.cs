@@ -2,13 +2,9 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using System.Threading;
 using UnityEngine;
-using PS.DesignPattern;
 
-using MyUtil;
 using Newtonsoft.Json;
-using MyGame;
 using Broadcast;
-using View;
 
 public class PhotonSocket : ExitGames.Client.Photon.IPhotonPeerListener
 {

@@ -31,7 +31,7 @@ public class PlayerInfoItem : MonoBehaviour
 
     public virtual void Init()
     {
-        if (Type == SystemType.Null)
+        if (Type == SystemType.None)
             return;
         // The hero section is always shown unlocked, whatever the unlock check returns.
         if (SystemUtil.IsUnlockSystem(Type) || Type == SystemType.XiaKeSystem)
@@ -130,7 +130,7 @@ public class PlayerInfoItem : MonoBehaviour
     }
     public virtual void UpdateUI()
     {
-        if (Type == SystemType.Null)
+        if (Type == SystemType.None)
             return;
 
         if (Type == SystemType.XiaKeSystem)

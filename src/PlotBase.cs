@@ -3,6 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// 剧情类型
 /// </summary>
+#if false // kept out of the build: Define.cs holds the built copy
 public enum PlotType
 {
     PlotNone = -1,
@@ -13,6 +14,7 @@ public enum PlotType
     PlotCommand = 4, // 剧情指令表
     TimePlot = 5, // 时光节点 （6，7）
 }
+#endif
 
 public class PlotBase
 {

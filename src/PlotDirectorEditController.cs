@@ -126,9 +126,9 @@ public class PlotDirectorEditController : MonoBehaviour
             SingleGameGUIController.Instance.StateNGUIMenu.gameObject.SetActive(false);
         };
         _menuDataList.Add(_menuLevelTop);
-        // Nodes of type 0 or BeginOrEnd get neither a delete entry nor type-change entries, so the
+        // Nodes of type 0 (AIBehaviorNothing) get neither a delete entry nor type-change entries, so the
         // sequence's end markers can't be removed or retyped.
-        if (_State.AIStateData.StateType != 0 && _State.AIStateData.StateType != (int)StateType.BeginOrEnd)
+        if (_State.AIStateData.StateType != 0 && _State.AIStateData.StateType != (int)StateType.AIBehaviorNothing)
         {
             GUIMenuData _menuDelete = new GUIMenuData();
             _menuDelete.Descript = "删除状态";
@@ -153,7 +153,7 @@ public class PlotDirectorEditController : MonoBehaviour
 
         foreach (StateType _type in System.Enum.GetValues(typeof(StateType)))
         {
-            if (_State.AIStateData.StateType == 0 || _State.AIStateData.StateType == (int)StateType.BeginOrEnd)
+            if (_State.AIStateData.StateType == 0 || _State.AIStateData.StateType == (int)StateType.AIBehaviorNothing)
                 continue;
 
             GUIMenuData _menuData = new GUIMenuData();

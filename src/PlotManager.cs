@@ -57,7 +57,7 @@ public class PlotManager
     /// <summary>
     /// 触发剧情
     /// </summary>
-    public PlotBase TriggerPlot(int plotId, Callback endCallback, string param = "")
+    public PlotBase TriggerPlot(int plotId, Callback endCallback = null, string param = "")
     {
         // With JumpPlot set or plot id 0, no plot runs, _isPlotting stays unchanged and nothing is
         // broadcast.

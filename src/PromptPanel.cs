@@ -1,6 +1,4 @@
-using Proto;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Empty component that has no members.

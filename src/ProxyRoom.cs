@@ -5,6 +5,7 @@ using ExitGames.Client.Photon;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
+#if false // kept out of the build: FightOverType.cs holds the built copy
 public enum FightOverType
 {
     //常规击败
@@ -16,6 +17,7 @@ public enum FightOverType
     //时间到
     TimeOutOver = 2,
 }
+#endif
 
 
 public class ProxyRoom : ProxyBase
@@ -285,7 +287,7 @@ public class ProxyRoom : ProxyBase
             {
                 RoomState.RoomUserInfos[i].UserId = ProxyUser.Instance.UserId;
                 RoomState.RoomUserInfos[i].UserState = RoomUserState.Waiting;
-                RoomState.RoomUserInfos[i].FightTeam = enem == FightTeam.Team1 ? FightTeam.Team2 : FightTeam.Team1;
+                RoomState.RoomUserInfos[i].FightTeam = enem == FightTeam.TeamA ? FightTeam.TeamB : FightTeam.TeamA;
                 RoomState.RoomUserInfos[i].CharacterId = new byte[3];
                 RoomState.RoomUserInfos[i].CharacterStars = new int[3];
                 RoomState.RoomUserInfos[i].WeaponIds = new int[3];

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using Broadcast;
-using SampleClassLibrary;
 
 public partial class ProxyUser : ProxyBase
 {

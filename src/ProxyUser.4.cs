@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.GlobalData;
 using UnityEngine;
 using System.Collections.Generic;
 using Broadcast;

@@ -5,7 +5,6 @@ using System.Text;
 using Broadcast;
 using UnityEngine;
 using DG.Tweening;
-using UserStatisticsIncNumber;
 
 
 

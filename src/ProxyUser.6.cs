@@ -415,7 +415,7 @@ public partial class ProxyUser : ProxyBase
         {
             HudBuyGoldOrSilver hudBuyGoldOrSilver =
                 HudManager.Instance.OpenHud(HudType.HudBuyGoldOrSilver, true) as HudBuyGoldOrSilver;
-            hudBuyGoldOrSilver.SetData((int) ConfirmTypes.Gold, costGold - Instance.RecLogin.UserInfo.Gold);
+            hudBuyGoldOrSilver.SetData((int) ItemType.Gold, costGold - Instance.RecLogin.UserInfo.Gold);
             return;
         }
 
@@ -864,7 +864,7 @@ public partial class ProxyUser : ProxyBase
         BroadcastMsg.Instance.Broadcast(MSG_HUD.LOAD_USER_SAVE_SUCCESS_LATER.ToString());
     }
 
-    public void ReqUploadUserSave(Callback successCallback, Action<int> failedCallback, bool tip = false)
+    public void ReqUploadUserSave(Callback successCallback = null, Action<int> failedCallback = null, bool tip = false)
     {
         if (Instance.UserId <= 0)
         {

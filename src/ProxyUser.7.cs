@@ -1,6 +1,5 @@
 using System;
 using System.Web;
-using P31;
 using UnityEngine;
 using DG.Tweening;
 using System.Collections.Generic;

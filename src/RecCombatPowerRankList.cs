@@ -1,4 +1,3 @@
-using PS.DesignPattern;
 using UnityEngine;
 using Newtonsoft.Json;
 using System.Collections.Generic;

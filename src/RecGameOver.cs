@@ -1,9 +1,6 @@
-using PS.DesignPattern;
 using System.Collections.Generic;
 using UnityEngine;
 using Broadcast;
-using View;
-using Util;
 
 /// <summary>
 /// Server-sent end-of-match result. Keys 0 to 4 follow the field order, and SendMessage writes the

@@ -1,9 +1,6 @@
-using PS.DesignPattern;
 using System.Collections.Generic;
 using UnityEngine;
 using Broadcast;
-using View;
-using Util;
 
 /// <summary>
 /// Key 0 must hold a boxed byte. An int there throws on unboxing even when its value would fit in a

@@ -1,9 +1,6 @@
-using PS.DesignPattern;
 using System.Collections.Generic;
 using UnityEngine;
 using Broadcast;
-using View;
-using Util;
 
 /// <summary>
 /// One round's result. Key 0 must be a boxed int and key 1 a boxed byte.

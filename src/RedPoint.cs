@@ -2,11 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
+#if false // kept out of the build: Define.cs holds the built copy
 public enum RedPointType
 {
     Null,
     Hud,
 }
+#endif
 
 public class RedPoint : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using P31;
 using UnityEngine;
 
 public class RedPointMail : MonoBehaviour

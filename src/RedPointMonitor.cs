@@ -130,7 +130,7 @@ public static class RedPointMonitor
             if (vipRefreshData[i].VipRefreshType == VipRefreshType.TiLiRefresh
                 && vipRefreshData[i].VipType == _userSave.UserInfo.VipType)
             {
-                if (_userSave.UserInfo.VipType == VipType.NotVip
+                if (_userSave.UserInfo.VipType == VipType.NoneVip
                     || (_userSave.UserInfo.ResetCount.ContainsKey(2) && _userSave.UserInfo.ResetCount[2] == 0))
                 {
                     return false;
@@ -535,15 +535,15 @@ public static class RedPointMonitor
             {
                 switch (pair.Key)
                 {
-                    case (int)ResourceTypeEnum.Gold:
+                    case (int)ItemType.Gold:
                         if (_userSave.UserInfo.Gold < pair.Value)
                             return false;
                         break;
-                    case (int)ResourceTypeEnum.Silver:
+                    case (int)ItemType.Silver:
                         if (_userSave.UserInfo.Silver < pair.Value)
                             return false;
                         break;
-                    case (int)ResourceTypeEnum.Exp:
+                    case (int)ItemType.Exp:
                         if (_userSave.UserInfo.Exp < pair.Value)
                             return false;
                         break;

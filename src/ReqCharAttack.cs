@@ -1,8 +1,6 @@
 using Broadcast;
-using PS.DesignPattern;
 using System.Collections.Generic;
 using UnityEngine;
-using View;
 
 
 

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using PS.DesignPattern;
 
 public class ReqCombatPowerRankList : ReqWebBase
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BestHTTP;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Fetches achievement progress; no extra fields are sent.

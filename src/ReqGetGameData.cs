@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Proxy.Manager;
 using BestHTTP;
 using UnityEngine;
 

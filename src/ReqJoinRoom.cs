@@ -1,9 +1,6 @@
-using PS.DesignPattern;
 using System.Collections.Generic;
 using UnityEngine;
 using Broadcast;
-using View;
-using Util;
 
 /// <summary>
 /// 加入房间

@@ -1,4 +1,3 @@
-using PS.DesignPattern;
 using System.Collections.Generic;
 
 /// <summary>

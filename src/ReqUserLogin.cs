@@ -1,5 +1,4 @@
 using BestHTTP;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Login with device id, password and optional name and uid.

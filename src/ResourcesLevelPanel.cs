@@ -37,13 +37,13 @@ public class ResourcesLevelPanel : MonoBehaviour
         _levelData = DataManager.NewLevelData.GetObject((int)ResourceLevelType, true);
         // If no server entry matches this type, SetData is never called and the card keeps its
         // scene defaults.
-        for (int i = 0; i < ProxyUser.Instance.RecResourceLevelInfo.info.Length; i++)
+        for (int i = 0; i < ProxyUser.Instance.RecResourceLevelInfo.info.Count; i++)
         {
             if (ProxyUser.Instance.RecResourceLevelInfo.info[i].type == (int)ResourceLevelType)
             {
                 SetData(ProxyUser.Instance.RecResourceLevelInfo.info[i].leftnum,
                     DateTime.Parse(ProxyUser.Instance.RecResourceLevelInfo.info[i].lasttime));
-                DateTime time = Util.GetCurrentTime(); 
+                int time = Util.GetCurrentTime(); 
             }
         }
         

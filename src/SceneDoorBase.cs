@@ -2,6 +2,7 @@ using Broadcast;
 using System;
 using UnityEngine;
 
+#if false // kept out of the build: Define.cs holds the built copy
 public enum SceneDoorState
 {
     Close,
@@ -9,6 +10,7 @@ public enum SceneDoorState
     Open,
     Over,
 }
+#endif
 
 /// <summary>
 /// 场景门组件

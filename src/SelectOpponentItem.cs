@@ -124,7 +124,7 @@ public class SelectOpponentItem : MonoBehaviour
         //直接打
         RecRoomState rrs = new RecRoomState();
         rrs.UserId = ProxyUser.Instance.UserId;
-        rrs.FightModeType = (int)FightModeType.TeSaiPk;
+        rrs.FightModeType = (int)FightModeType.ThreeVSThree;
         rrs.IsPlaying = 0;
         rrs.RoomUserInfos = new RoomUserInfo[2];
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ProtoCsharp;
-using TableTool;
 
 /////////////////////////////
 /// 卡牌信息单元

@@ -105,7 +105,7 @@ public class ServerItem : MonoBehaviour
     }
     public string GetStatusName(ServerStatusType status)
     {
-        if (status == ServerStatusType.NotOpen)
+        if (status == ServerStatusType.Close)
         {
             return "闭关修整";
         }
@@ -128,7 +128,7 @@ public class ServerItem : MonoBehaviour
     }
     public Color GetStatusColor(ServerStatusType status)
     {
-        if (status == ServerStatusType.NotOpen)
+        if (status == ServerStatusType.Close)
         {
             return new Color(154f / 255f, 154f / 255f, 154f / 255f, 1f);
         }

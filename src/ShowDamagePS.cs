@@ -53,7 +53,7 @@ public class ShowDamagePS : MonoBehaviour
     private void Action2()
     {
         Gravity2.enabled = true;
-        Gravity2.Play(-10000, new Vector2(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(0.3f, 0.4f)));
+        Gravity2.Play(-10000, new Vector2(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(0.3f, 0.4f)), null, null);
         PanelEffectAction2.Do(0.2f, false, End);
     }
 

@@ -302,10 +302,10 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动参数");
         AddVetical(_vetical - 10, false);
-        // NormalCameraShake uses the CameraShakeInfo layout. Every other type uses
+        // LerpShake uses the CameraShakeInfo layout. Every other type uses
         // CameraShake2Info. The text is parsed with the format chosen for the current type, so
         // switching type re-reads the old parameter string with the other format.
-        if (skilLCompData.CameraShakeType == (int)CameraShakeBehaviorType.NormalCameraShake)
+        if (skilLCompData.CameraShakeType == (int)CameraShakeBehaviorType.LerpShake)
         {
             CameraShakeInfo cameraShakeInfo = new CameraShakeInfo();
             cameraShakeInfo.Parse(skilLCompData.CameraShakeParam);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PathologicalGames;
 
 /// <summary>
 /// Test-only IMGUI overlay. It lists the role's skills as buttons, fires one on click, and hosts

@@ -35,7 +35,7 @@ public class SliderProgress : MonoBehaviour
     private string _preColorStr;
     private string _laterColorStr;
 
-    public void Init(int curValue, UISlider slider, UILabel curMaxLbl, UILabel IndexLbl, string indexAddString, Dictionary<int, int> progressValues, bool playDangDang)
+    public void Init(int curValue, UISlider slider, UILabel curMaxLbl, UILabel IndexLbl, string indexAddString, Dictionary<int, int> progressValues, bool playDangDang = false)
     {
         _slider = slider;
         _curMaxLbl = curMaxLbl;
@@ -68,7 +68,7 @@ public class SliderProgress : MonoBehaviour
         _changeValue = false;
     }
 
-    public void Play(int newValue,Callback callback)
+    public void Play(int newValue,Callback callback = null)
     {
         _newValue = newValue;
 

@@ -20,7 +20,7 @@ public  class StartMatchInfoPanel:MonoBehaviour
         {
             int userId = ProxyUser.Instance.UserId;
             ProxyRoom.Instance.RoomState = new RecRoomState();
-            ProxyRoom.Instance.RoomState.FightModeType = (byte)FightModeType.Training;
+            ProxyRoom.Instance.RoomState.FightModeType = (byte)FightModeType.SingleTest;
             ProxyRoom.Instance.RoomState.RoomUserInfos = new RoomUserInfo[1];
             ProxyRoom.Instance.RoomState.RoomUserInfos[0].UserId = userId;
             ProxyRoom.Instance.RoomState.RoomUserInfos[0].UserState = RoomUserState.Playing;
@@ -66,7 +66,7 @@ public  class StartMatchInfoPanel:MonoBehaviour
         else
         {
             var levelData = DataManager.NewLevelData.GetObject(ConfigManager.Instance.TestLevel, false);
-            if (ProxyRoom.Instance.RoomState.FightModeType == (byte)FightModeType.Training)
+            if (ProxyRoom.Instance.RoomState.FightModeType == (byte)FightModeType.SingleTest)
             {
                 int levelPersonNum = 3;
                 if (levelData != null)
@@ -146,9 +146,9 @@ public  class StartMatchInfoPanel:MonoBehaviour
         {
             ProxyUser.Instance.UserId = ProxyRoom.Instance.RoomState.RoomUserInfos[0].UserId;
         }
-        if (ProxyRoom.Instance.RoomState.FightModeType != (byte)FightModeType.Training)
+        if (ProxyRoom.Instance.RoomState.FightModeType != (byte)FightModeType.SingleTest)
         {
-            if (ProxyRoom.Instance.RoomState.FightModeType == (byte)FightModeType.PVP)
+            if (ProxyRoom.Instance.RoomState.FightModeType == (byte)FightModeType.KOF)
             {
                 HudMatchInfo hud = HudManager.Instance.OpenHud(HudType.HudMatchInfo) as HudMatchInfo;
                 hud.SetData(PARAGRAPH_TYPE.PVP);

@@ -22,7 +22,7 @@ public class StateFactory
     /// <param name="aiStateData"></param>
     /// <param name="worldGoods"></param>
     /// <returns></returns>
-    public StateBase CreateState(AIStateData aiStateData,WorldGoods worldGoods,AIControllerBase manager)
+    public StateBase CreateState(AIStateData aiStateData,WorldGoods worldGoods,AIControllerBase manager = null)
     {
         // Maps the stored state type to its behaviour class and sets two flags.
         // JudgeConditionWhenEnd is false only for Nothing, Patrol, Hit and CommitSuicide.

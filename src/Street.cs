@@ -1,11 +1,13 @@
 using UnityEngine;
 using System.Collections.Generic;
+using DG.Tweening;
 
 public class Street : MonoBehaviour
 {
     public int StreetId;
 
     SpriteRenderer[] _allSpriteRenderer;
+    Tweener _colorTweener;
 
     public void Init(StreetControl manager, int streetId = 0)
     {
@@ -15,6 +17,29 @@ public class Street : MonoBehaviour
         TransformExtension.DestroyAllChild(transform);
         CreateStreet(streetId);
         _allSpriteRenderer = GetComponentsInChildren<SpriteRenderer>(true);
+    }
+
+    /// <summary>
+    /// Every sprite of the street goes from startColor to endColor over duration seconds.
+    /// </summary>
+    public void ChangeStreetColor(Color startColor, Color endColor, float duration)
+    {
+        if (_colorTweener != null)
+        {
+            _colorTweener.Kill();
+        }
+        Color color = startColor;
+        _colorTweener = DOTween.To(() => color, c =>
+        {
+            color = c;
+            foreach (SpriteRenderer sr in _allSpriteRenderer)
+            {
+                if (sr != null)
+                {
+                    sr.color = c;
+                }
+            }
+        }, endColor, duration);
     }
 
     /// <summary>

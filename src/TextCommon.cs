@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using fogs.proto.msg;
-using fogs.proto.config;
 
 public class TextCommon
 {

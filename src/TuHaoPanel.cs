@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening.Core;
-using Exchange;
 using LitJson;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TableTool;
 
 /////////////////////////////
 ///  VIP说明

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Broadcast;
-using Prinetix.Android.Common;
 using UnityEngine;
 using Newtonsoft.Json;
 
@@ -2361,7 +2360,7 @@ public class WebServerMonitor : MonoBehaviour {
                     LoginData.UserInfo.ActiveValue += item.Value;
                     AttachBack.Add(6, LoginData.UserInfo.ActiveValue);
                     break;
-                case ItemType.Vip0:
+                case ItemType.SilverVIP:
                     // A VIP item only upgrades, never downgrades, and resets all VIP refresh
                     // counts.
                     if ((int)LoginData.UserInfo.VipType < 1)
@@ -2371,7 +2370,7 @@ public class WebServerMonitor : MonoBehaviour {
                         AttachBack.Add(7, item.Value);
                     }
                     break;
-                case ItemType.Vip1:
+                case ItemType.GoldVIP:
                     if ((int)LoginData.UserInfo.VipType < 2)
                     {
                         LoginData.UserInfo.VipType = VipType.GoldVip;
@@ -2379,7 +2378,7 @@ public class WebServerMonitor : MonoBehaviour {
                         AttachBack.Add(8, item.Value);
                     }
                     break;
-                case ItemType.Vip2:
+                case ItemType.DiamondVIP:
                     if ((int)LoginData.UserInfo.VipType < 3)
                     {
                         LoginData.UserInfo.VipType = VipType.DiamondVip;
@@ -2387,7 +2386,7 @@ public class WebServerMonitor : MonoBehaviour {
                         AttachBack.Add(12, item.Value);
                     }
                     break;
-                case ItemType.MonthCardItem:
+                case ItemType.MonthCard:
                     // A month card adds a fixed MONTH_CARD_DAY days. The item's amount is not
                     // used.
                     LoginData.UserInfo.MonthCardRemindTime += Common.MONTH_CARD_DAY;

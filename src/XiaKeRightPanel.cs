@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sample.ClientData;
 using System.Collections.Generic;
 using Broadcast;
 
@@ -642,7 +641,7 @@ public class XiaKeRightPanel : MonoBehaviour
 			int giftId = Common.GetPopGiftId(_selectCardInfo.CardId);
 			// Gold-VIP gift packs need at least silver VIP, so non-VIP players get a tip instead
 			// of the purchase screen.
-			if (giftId != 0 && DataManager.GiftBagData.GetObject(giftId).GiftBagType == GiftBagType.BuyGoldVIP && ProxyUser.Instance.RecLogin.UserInfo.VipType == VipType.NoVip)
+			if (giftId != 0 && DataManager.GiftBagData.GetObject(giftId).GiftBagType == GiftBagType.BuyGoldVIP && ProxyUser.Instance.RecLogin.UserInfo.VipType == VipType.NoneVip)
 			{
 				HudTips.Instance.PlayTip("请先购买白银VIP");
 				return;

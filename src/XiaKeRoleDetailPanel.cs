@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sample.ClientData;
 using System.Collections.Generic;
 
 /// <summary>

@@ -129,7 +129,7 @@ public class XiaKeUpgradeProgressPanel : MonoBehaviour
                 {
                     // VIP-purchase packs are skipped for players below that tier, and the click
                     // then does nothing.
-                    if (ProxyUser.Instance.RecLogin.UserInfo.VipType <= VipType.NoVip)
+                    if (ProxyUser.Instance.RecLogin.UserInfo.VipType <= VipType.NoneVip)
                     {
                         if (DataManager.GiftBagData.GetObject(giftId).GiftBagType == GiftBagType.BuyGoldVIP || DataManager.GiftBagData.GetObject(giftId).GiftBagType == GiftBagType.BuyDiamondVIP)
                         {

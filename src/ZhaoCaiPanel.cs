@@ -1,5 +1,4 @@
 using UnityEngine;
-using Kernel.Structs;
 
 /// <summary>
 /// Bonus offer tab: a shop grid set to the bonus type.
