@@ -46,9 +46,11 @@ public class HudMainMenu : HudBase
 
         System.Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
 
-        if (PlayerPrefsUtil.HasKey(PlayerPrefsEnum.UserName.ToString()))
+        if (PlayerPrefsUtil.HasKey(PlayerPrefsEnum.UserName.ToString(), true))
         {
-            UserName.text = PlayerPrefsUtil.GetString(PlayerPrefsEnum.UserName.ToString()).ToString();
+            // After a login the stored name is encoded (MemoryTools.bianma); the new player's one is not.
+            string userName = PlayerPrefsUtil.GetString(PlayerPrefsEnum.UserName.ToString(), string.Empty, true);
+            UserName.text = MemoryTools.jiema(userName).Length > 0 ? MemoryTools.jiema(userName) : userName;
         }
 
         VersionNum.text = "游戏版本: " + ConfigManager.Instance.Version.ToString() + "." + ConfigManager.Instance.SonVersion.ToString();

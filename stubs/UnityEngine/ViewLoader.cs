@@ -13,7 +13,7 @@
 //                        lists/arrays "a, b, c", or the field line alone followed by indented "- item" lines.
 // Inspector slots: a GameObject/Component field of a game component that the view leaves unset gets the child object named
 // like the field (created when missing) carrying that component; recursively for game components, max depth 4, and not for a
-// type already on the path. Loaded views are inactive assets (no Awake/OnEnable); Instantiate makes the live copy.
+// type already on the path; an unset list/array field is empty, not null. Loaded views are inactive assets (no Awake/OnEnable); Instantiate makes the live copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -283,6 +283,8 @@ namespace UnityEngine
             {
                 var ft = f.FieldType;
                 if (!IsGame(f.DeclaringType) || f.IsDefined(typeof(HideInInspector), true)) continue;
+                if (Cloner.ElementType(ft) != null && f.GetValue(comp) == null)
+                    f.SetValue(comp, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
                 if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || Cloner.IsEngineBase(ft) && ft != typeof(Transform))) continue;
                 if (f.GetValue(comp) as Object != null || chain.Contains(ft)) continue;
                 var child = comp.transform.Find(f.Name);
