@@ -48,6 +48,9 @@ public class CallJavaManager
     public void Buy(BuyData _payItem, string _receiverName, string _receiveMethod) {
         if (Content != null) {
             Content.Call("Billing", _payItem.PayCode, _receiverName, _receiveMethod);
+        } else {
+            // No billing service here: it answers unpaid, through the callback the native side calls, on a coming frame.
+            Loom.QueueOnMainThread(() => { GameObject receiver = GameObject.Find(_receiverName); if (receiver != null) receiver.SendMessage(_receiveMethod, "FAILED;-1"); });
         }
     }
     public void PaySuccessByUserId(string userId, string deviceId) {

@@ -382,6 +382,9 @@ public class HudBase : MonoBehaviour
             _openPending = true;
             return;
         }
+        // Started here too: an Init override without the base call (HudBuyFashion) still finishes opening.
+        _opening = true;
+        _stageTiming = 0;
         Init();
     }
 

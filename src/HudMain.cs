@@ -223,7 +223,7 @@ public class HudMain : HudBase
             ProxyUser.Instance.HandleLoverActiveFlag();
             ProxyUser.Instance.ReqAttackDefenceHealth(false, true);
             CollectInfoManager.TalkingDataEvent(TalkingDataEvent.Player_Level, newLv.ToString(), string.Empty, string.Empty);
-            ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.UserLevel, ProxyUser.Instance.RecLogin.UserInfo.Lv, 0, TaskAchieveType.Normal);
+            ProxyUser.Instance.UserStatistics.AddStatistics(UserStatisticsType.UserLevel, ProxyUser.Instance.RecLogin.UserInfo.Lv, 0, TaskAchieveType.Normal, true);
         }
 
         MainTopPanel.UpdateUI();

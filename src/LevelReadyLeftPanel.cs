@@ -119,7 +119,7 @@ public class LevelReadyLeftPanel : MonoBehaviour {
 			_conditionItems = new List<LevelConditionItem> ();
 			// Each id in StarConditions becomes one marker, 80 units apart at 0.6 scale; a marker
 			// is lit only if the saved stage record lists that condition.
-			int[] lists = Util.GetIntArrayFromString (data.StarConditions);
+			int[] lists = Util.GetIntArrayFromString (data.StarConditions, ';');
 			for (int i = 0; i < lists.Length; i++) {
 				LevelConditionItem levelConditionItem = ((GameObject)Instantiate (GameRunningData.Instance.Load (ResourceType.Hud + "/Items/LevelStarConditionItem") as GameObject)).GetComponent<LevelConditionItem> ();
 				levelConditionItem.Init ((LevelStarConditionType)lists [i], false);
@@ -147,7 +147,7 @@ public class LevelReadyLeftPanel : MonoBehaviour {
 			}
 		}
 		
-		int[] appoints = Util.GetIntArrayFromString (data.AppointCharacterIds);
+		int[] appoints = Util.GetIntArrayFromString (data.AppointCharacterIds, ';');
 
 		// No appointed characters means a head-count limit; otherwise the names are joined with
 		// commas, e.g. three ids give "A,B,C".

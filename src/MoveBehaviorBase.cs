@@ -542,9 +542,10 @@ public class MoveBehaviorBase
 
         _moveRange.yMin = _nextRange.yMin + _limitRandomMinYOffset;
         _moveRange.yMax = _nextRange.yMax + _limitRandomMaxYOffset;
-
-        // Only the y bounds of _moveRange are set here; the x clamping reads scene or camera
-        // bounds directly.
+        // The x bounds are the scene's (HudBattleTest clamps the role's next step to them); the
+        // position clamping itself reads scene or camera bounds directly.
+        _moveRange.xMin = _nextRange.xMin;
+        _moveRange.xMax = _nextRange.xMax;
         IsEntering = false;
     }
 

@@ -173,9 +173,8 @@ public class PhotonSocket : ExitGames.Client.Photon.IPhotonPeerListener
             return;
         }
 
-        // The thread has usually finished already. Disposing the timer is what stops the Service
-        // calls.
-        _thread.Abort();
+        // The thread has finished once it created the timer (Thread.Abort is not supported on
+        // .NET): disposing the timer is what stops the Service calls.
         if (_timer != null)
         {
             _timer.Dispose();

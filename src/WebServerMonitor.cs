@@ -1400,7 +1400,7 @@ public class WebServerMonitor : MonoBehaviour {
                 stageInfo.StarConditionType = reqLogin.StarConditionType;
                 recLogin.UserInfo.Stage.Add(reqLogin.LevelId, stageInfo);
             }
-            recLogin.UserInfo.Stage[reqLogin.LevelId].PassCount++;
+            recLogin.UserInfo.Stage[reqLogin.LevelId].PassCount += reqLogin.Count;
             rec.Attach = _addItem(ref reqLogin.Items);
             if (reqLogin.CostGold > 0)
             {

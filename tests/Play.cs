@@ -20,7 +20,12 @@ public sealed class Play : IDisposable
     public string DataDir { get; private set; }
 
     /// <summary>Starts the game; a run given the data folder of an earlier one is the same device starting again.</summary>
-    public Play(string dataDir = null)
+    public Play(string dataDir = null) : this(dataDir, null)
+    {
+    }
+
+    /// <summary>Starts a second game (another device: set GAME_DEVICE_ID first) against serverOf's server stand-in.</summary>
+    public Play(string dataDir, Play serverOf)
     {
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "wuxia-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataDir);
@@ -28,13 +33,16 @@ public sealed class Play : IDisposable
         Console.SetError(_errors);
         var context = new GameContext();
         var session = context.LoadFromAssemblyName(new AssemblyName("Player")).GetType("Session");
-        _session = Activator.CreateInstance(session, new object[] { false });
+        _session = Activator.CreateInstance(session, serverOf == null ? new object[] { false } : new object[] { serverOf.Port("HttpPort"), serverOf.Port("RoomPort") });
         _run = session.GetMethod("Run");
     }
+
+    int Port(string name) { return (int)_session.GetType().GetProperty(name).GetValue(_session); }
 
     /// <summary>Runs the commands and returns what they printed.</summary>
     public string Do(params string[] commands)
     {
+        Console.SetError(_errors);
         var output = new StringBuilder();
         foreach (var c in commands)
         {

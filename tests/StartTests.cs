@@ -49,6 +49,12 @@ public class StartTests
         {
             play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6");
             Assert.Equal(town, play.Do("show " + Top));
+
+            // The back key closes the open nest panel first.
+            play.Do("click UI Root/AllHuds/ShowHudRoot/HudMain/NoNestCommonPanel/MainMiddlePanel/Love", "wait 2");
+            Assert.Contains("HudLove", play.Do("show UI Root/AllHuds/ShowHudRoot"));
+            play.Do("key Escape", "wait 2");
+            Assert.DoesNotContain("HudLove", play.Do("show UI Root/AllHuds/ShowHudRoot"));
         }
     }
 

@@ -23,17 +23,29 @@ public class Session
     {
         string dataDir = Path.Combine(Application.persistentDataPath, "server");
         _server = fixedPorts ? Server.GameServer.Start(dataDir, 18080, 18055) : Server.GameServer.Start(dataDir);
-        if (!fixedPorts)
-        {
-            Network.ClearMappings();
-            foreach (var line in File.ReadAllLines(Path.Combine(Engine.ResourcesRoot, "hosts.map")).Reverse())
-            {
-                string[] fromTo = line.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (fromTo.Length == 2)
-                    Network.AddMapping(fromTo[0], fromTo[1].Replace(":18080", ":" + _server.HttpPort).Replace(":18055", ":" + _server.RoomPort));
-            }
-        }
+        if (!fixedPorts) MapHosts(_server.HttpPort, _server.RoomPort);
         Scenes.Start();
+    }
+
+    /// <summary>Starts the game only, against a server stand-in already running on these ports (a second player in a test).</summary>
+    public Session(int httpPort, int roomPort)
+    {
+        MapHosts(httpPort, roomPort);
+        Scenes.Start();
+    }
+
+    public int HttpPort { get { return _server.HttpPort; } }
+    public int RoomPort { get { return _server.RoomPort; } }
+
+    static void MapHosts(int httpPort, int roomPort)
+    {
+        Network.ClearMappings();
+        foreach (var line in File.ReadAllLines(Path.Combine(Engine.ResourcesRoot, "hosts.map")).Reverse())
+        {
+            string[] fromTo = line.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (fromTo.Length == 2)
+                Network.AddMapping(fromTo[0], fromTo[1].Replace(":18080", ":" + httpPort).Replace(":18055", ":" + roomPort));
+        }
     }
 
     public void Frame(float dt)
@@ -63,11 +75,14 @@ public class Session
             case "release": UIClick.Press(Find(rest), false); break;
             case "drag":
                 string[] d = rest.Split(' ');
-                UIClick.Drag(Find(d[0]), new Vector2(float.Parse(d[1], CultureInfo.InvariantCulture), float.Parse(d[2], CultureInfo.InvariantCulture)));
+                int n = d.Length;
+                UIClick.Drag(Find(string.Join(" ", d, 0, n - 2)), new Vector2(float.Parse(d[n - 2], CultureInfo.InvariantCulture), float.Parse(d[n - 1], CultureInfo.InvariantCulture)));
                 break;
             case "type":
-                string[] t2 = rest.Split(new[] { ' ' }, 2);
-                Find(t2[0]).GetComponent<UIInput>().value = t2.Length > 1 ? t2[1] : "";
+                // The path may hold spaces ("UI Root/..."): it ends at the first space after which an object is found.
+                int sp = rest.IndexOf(' ');
+                while (sp >= 0 && Engine.FindByPath(rest.Substring(0, sp)) == null) sp = rest.IndexOf(' ', sp + 1);
+                Find(sp >= 0 ? rest.Substring(0, sp) : rest).GetComponent<UIInput>().value = sp >= 0 ? rest.Substring(sp + 1) : "";
                 break;
             case "key": Input.SimulateKeyPress((KeyCode)Enum.Parse(typeof(KeyCode), rest)); break;
             case "gui": GUI.Press(rest); break;
@@ -80,7 +95,7 @@ public class Session
     public void Stop()
     {
         Engine.SendToAll("OnApplicationQuit");
-        _server.Stop();
+        if (_server != null) _server.Stop();
     }
 
     static GameObject Find(string path)

@@ -43,6 +43,9 @@ namespace Server
         // What REQ_START_PVP tells the client to connect to (goes through the client's host map).
         public string RoomAddress;
 
+        // Called with one line per request answered, when set (e.g. Console.Error.WriteLine).
+        public Action<string> Log;
+
         public static GameServer Start(string dataDir, int httpPort = 0, int roomPort = 0)
         {
             var s = new GameServer();
@@ -124,7 +127,10 @@ namespace Server
                 }
                 if (form != null && form.ContainsKey("opc"))
                 {
-                    Text(ctx, Web.Handle(form));
+                    string reply = Web.Handle(form);
+                    Text(ctx, reply);
+                    Log?.Invoke("web " + (reply.Length > 200 ? reply.Substring(0, 200) + "..." : reply));
+                    return;
                 }
                 else if (path.EndsWith("/servertime.php", StringComparison.OrdinalIgnoreCase))
                 {
@@ -152,9 +158,11 @@ namespace Server
                 {
                     Bytes(ctx, path.EndsWith(".zip", StringComparison.OrdinalIgnoreCase) ? PackedPng() : BlankPng, "image/png");
                 }
+                Log?.Invoke(ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery);
             }
             catch (Exception e)
             {
+                Log?.Invoke("failed: " + e);
                 try
                 {
                     ctx.Response.StatusCode = 500;

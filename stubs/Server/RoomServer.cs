@@ -58,7 +58,7 @@ namespace Server
         }
 
         private readonly GameServer _server;
-        private readonly object _gate = new object();
+        private readonly object _gate;   // the server state: one lock for the web requests and the rooms
         private readonly Dictionary<string, KeyValuePair<int, bool>> _sessions = new Dictionary<string, KeyValuePair<int, bool>>();
         private readonly List<Player> _waiting = new List<Player>();
         private readonly List<Player> _all = new List<Player>();
@@ -75,6 +75,7 @@ namespace Server
         internal RoomServer(GameServer server)
         {
             _server = server;
+            _gate = server.State;
         }
 
         internal void Start(int port)
@@ -146,12 +147,19 @@ namespace Server
                     {
                         lock (_gate)
                         {
-                            Operation(p, m.Code, m.Parameters);
+                            try
+                            {
+                                Operation(p, m.Code, m.Parameters);
+                            }
+                            catch (Exception e) when (e is InvalidCastException || e is KeyNotFoundException || e is NullReferenceException || e is IndexOutOfRangeException)
+                            {
+                                _server.Log?.Invoke("room: bad operation " + m.Code + ": " + e.Message);
+                            }
                         }
                     }
                 }
             }
-            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidDataException || e is EndOfStreamException)
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidDataException || e is EndOfStreamException || e is SocketException)
             {
             }
             lock (_gate)
@@ -382,6 +390,18 @@ namespace Server
         }
 
         private void Tick()
+        {
+            try
+            {
+                TickLocked();
+            }
+            catch (Exception e)
+            {
+                _server.Log?.Invoke("room: " + e.Message);
+            }
+        }
+
+        private void TickLocked()
         {
             lock (_gate)
             {

@@ -33,14 +33,14 @@ namespace Server
     public class Battle                // one line of the integral match history (战报)
     {
         public string Time;
-        public int Result;             // 1 won, 0 lost
-        public int Type;               // 1 attacked, 3 was attacked
-        public int Point;
+        public int Result;             // 1 won, -1 lost (as IntegralZhaoBaoItem reads them)
+        public int Type;               // 1 attacked, 0 was attacked
+        public int Point;              // the points after the fight
         public int Cp;
         public int OpponentUid;
         public string Name;
         public string Chars;
-        public int DtPoint;
+        public int DtPoint;            // the points won or lost
     }
 
     public class User
@@ -62,6 +62,7 @@ namespace Server
         public bool Skilled;           // marked as an old (skilled) player who can invite
         public int InviteCount;
         public bool InviteAwardTaken;
+        public int BlackList;          // blacklist bits as UserTag.BlackListType carries them (4 = integral match, ...); set by the operator
         public HashSet<string> UsedCdKeys = new HashSet<string>();
 
         // Duel (PvP)

@@ -3,7 +3,8 @@
 // Form: opc (WEB_MSG_TYPE number), userid, sid, idg, pv, env, the request's own fields, and hash = md5 (lower-case hex) of
 // the field values ordered by field name (default string order) followed by the secret key. A bad hash is refused.
 // Reply: "<opc>|<json>|" - ReqWebBase takes the text between the first two '|' and deserializes the Rec* class of the
-// type; Result 0 is success (other codes are the ones the client's handlers know), ErrMsg a note, Attach unused.
+// type; Result 0 is success (other codes are the ones the client's handlers know), ErrMsg a note, Attach item totals
+// the server keeps (medals).
 // '|' inside the JSON is written as \u007c so the split stays right; profiles travel URL-encoded as the client decodes them.
 using System;
 using System.Collections.Generic;
@@ -20,6 +21,7 @@ namespace Server
     {
         public const string SecretKey = "SECRET_KEY_PLACEHOLDER";
         private const int RobotUidBase = 900000;
+        private const int RankAwardPlaces = 20;   // the ranks RankAwardData.csv awards
 
         private readonly GameServer _server;
         private ServerState S { get { return _server.State; } }
@@ -110,6 +112,8 @@ namespace Server
                     return UserLogin(f);
                 case 9: // REQ_SERVER_CONTROL
                     return ServerControl(u, Get(f, "deviceid"));
+                case 15: // REQ_MAX_PAY_USER (a public ranking: the activities hud asks it before any registration)
+                    return MaxPayUser();
             }
             if (u == null)
             {
@@ -142,8 +146,6 @@ namespace Server
                 case 14: // REQ_SAVE_USER_TAGS
                     u.Tags[Get(f, "key")] = Get(f, "value");
                     return new { Result = 0 };
-                case 15: // REQ_MAX_PAY_USER
-                    return MaxPayUser();
                 case 16: // REQ_PICK_CDKEY
                     return PickCdKey(u, Get(f, "cdkey").Trim());
                 case 17: // REQ_GET_INVITE_AWARD
@@ -179,12 +181,8 @@ namespace Server
                 case 76: // REQ_GET_MRT_DATA: this season's leaders
                 {
                     var top = S.PvpRanking().Where(x => x.PvpTotal > 0).Take(3).Select((x, i) => new { rank = i + 1, total = x.PvpTotal, pvppoint = x.PvpPoint, winrate = (float)x.PvpWin / x.PvpTotal, name = x.Name, card1 = x.Dressed(x.Pvp[0]), card2 = x.Dressed(x.Pvp[1]), card3 = x.Dressed(x.Pvp[2]) }).ToList();
-                    var ranklist = new Dictionary<int, object>();
-                    if (top.Count > 0)
-                    {
-                        ranklist[1] = top;
-                    }
-                    return new { Result = 0, ranklist = ranklist };
+                    // Keyed by season: the client shows the last key + 1 as the current season and reads that key unchecked.
+                    return new { Result = 0, ranklist = new Dictionary<int, object> { { 0, top } } };
                 }
                 case 77: // REQ_START_PVP: where the room server is and the session to present there
                 {
@@ -238,14 +236,18 @@ namespace Server
                     u.Challenges = n;
                     return new { Result = 0, CurNum = n };
                 }
-                case 86: // REQ_JIFENSHAI_RESULT
+                case 86: // REQ_JIFENSHAI_RESULT (refused to a player blacklisted from the integral match)
+                    if ((u.BlackList & 4) != 0)
+                    {
+                        return Error(-612004, "blacklisted");
+                    }
                     return IntegralResult(u, GetInt(f, "winuid"), GetInt(f, "loseuid"));
                 case 87: // REQ_INTEGRAL_ZHANBAO
                     return new { Result = 0, history = u.History.AsEnumerable().Reverse().Take(20).Select(h => new { time = h.Time, result = h.Result, type = h.Type, point = h.Point, cp = h.Cp, opponent_uid = h.OpponentUid, name = h.Name, chars = h.Chars, dtpoint = h.DtPoint }).ToList() };
-                case 88: // REQ_INTEGRAL_RANK_AWARD: once a week, for the current rank
+                case 88: // REQ_INTEGRAL_RANK_AWARD: once a week, for the current rank among the awarded places
                 {
                     int rank = ServerState.RankOf(S.IntegralRanking(), u);
-                    int code = rank > 0 && u.RankAwardWeek != u.Week ? 1 : 0;
+                    int code = rank > 0 && rank <= RankAwardPlaces && u.RankAwardWeek != u.Week ? 1 : 0;
                     if (code == 1)
                     {
                         u.RankAwardWeek = u.Week;
@@ -267,7 +269,7 @@ namespace Server
                     }
                     u.Metal -= cost;
                     u.RankFlag[GetInt(f, "awid")] = 1;
-                    return new { Result = 0, id = GetInt(f, "awid").ToString(), appr = true };
+                    return new { Result = 0, id = GetInt(f, "awid").ToString(), appr = true, Attach = new Dictionary<int, int> { { 3, u.Metal } } };
                 }
                 case 91: // REQ_RESET_INTEGRAL_SHOP
                     u.RankFlag.Clear();
@@ -287,13 +289,14 @@ namespace Server
                     t.Praise++;
                     return new { Result = 0 };
                 }
-                case 94: // REQ_DEFAULT_MAIL: the welcome mail, once
+                case 94: // REQ_DEFAULT_MAIL: the welcome mails (a gift, a notice without attachment), once
                 {
                     var mails = new List<Mail>();
                     if (!u.DefaultMailSent)
                     {
                         u.DefaultMailSent = true;
                         mails.Add(AddMail(u, "欢迎少侠", "欢迎来到江湖，这是一份见面礼。", "1:100;2:10000"));
+                        mails.Add(AddMail(u, "江湖告示", "七日登录、通关冒险均有好礼，详见活动。", ""));
                     }
                     return new { Result = 0, Mail = mails.Select(m => Bean(u, m)).ToList() };
                 }
@@ -400,10 +403,40 @@ namespace Server
             {
                 Result = 0,
                 CouldLogin = 1,
-                SwitchControl = new { CouldLogin = 1, CG = 1, PvpRealRate = 1f, BeautyClothes = 4, ShuangXiuSound = 1, OneKeyFullLv = 1, LoginBtn = 1, OneKeyJueXueFullStage = 1, RedPacket = 0, LargeGoods = 1, ThreeRMBGoods = 1, Share = 1, SaveBtn = 1, CardName = 1, QQBtn = 1, GenDefaultMail = 1, ADOpen = 0 },
-                UserTag = new { BlackListType = 0, DeviceChanged = u != null && Moved(u, device) ? 1 : 0, Pwd = u != null ? u.Key : "" }
+                SwitchControl = new { CouldLogin = 1, CG = 1, PvpRealRate = 1f, BeautyClothes = 4, ShuangXiuSound = 1, OneKeyFullLv = 1, LoginBtn = 1, OneKeyJueXueFullStage = 1, RedPacket = 1, LargeGoods = 1, ThreeRMBGoods = 1, Share = 1, SaveBtn = 1, CardName = 1, QQBtn = 1, GenDefaultMail = 1, ADOpen = 0 },
+                UserTag = new { BlackListType = u != null ? u.BlackList : 0, DeviceChanged = u != null && Moved(u, device) ? 1 : 0, Pwd = u != null ? u.Key : "" },
+                Announcement = new { ID = 1, Content = "少侠好！\n新服开放，每日登录可领七日好礼，通关冒险解锁城中各处。" },
+                HuoDong = Events,
+                RedPacket = RedPackets,
+                AccumulateCharge = Charge
             };
         }
+
+        // The red-envelope cat (ZhaoCaiMao): the n-th envelope costs Cost gold and gives Cost x a random rate in
+        // MinProperty..MaxProperty. The top-up event (累计充值): one task per tier, ChargeNum yuan for Awards "id:num;id:num".
+        private static readonly object[] RedPackets =
+        {
+            new { Cost = 10, Min = 12, Max = 20, MinProperty = 1.2f, MaxProperty = 2f },
+            new { Cost = 50, Min = 60, Max = 100, MinProperty = 1.2f, MaxProperty = 2f },
+            new { Cost = 100, Min = 120, Max = 200, MinProperty = 1.2f, MaxProperty = 2f }
+        };
+
+        private static readonly object Charge = new
+        {
+            ActivityInfo = new { ID = 1, ST = "2020-01-01 00:00:00", ET = "2099-12-31 23:59:59" },
+            Awards = new[] { new { Id = 1, ChargeNum = 6f, Awards = "1:60;2:10000" }, new { Id = 2, ChargeNum = 30f, Awards = "1:300;102:10" } }
+        };
+
+        // The event banners (HuoDong, shown by PopIndex, highest first): PopType 2 once a day, 3 every login; a tap inside
+        // UITriggerArea ("xmin;xmax;ymin;ymax" of the picture) opens the hud named by JumpToUI. Pictures are blank.
+        // PopType 0 is not popped: it shows only in the activities hud (isSingleTab: a tab of its own; "chargering": the
+        // top-up ranking over it).
+        private static readonly object[] Events =
+        {
+            new { Id = 1, ActivityType = "", StartTime = "2020-01-01 00:00:00", EndTime = "2099-12-31 23:59:59", BgImg = "huodong_1", JumpToUI = "HudLevelMap", UITriggerArea = "0;1;0;1", WebUrl = "", Title = "闯荡江湖", Description = "通关冒险，解锁城中各处", PopType = 2, PopIndex = 2, isSingleTab = false },
+            new { Id = 2, ActivityType = "", StartTime = "2020-01-01 00:00:00", EndTime = "2099-12-31 23:59:59", BgImg = "huodong_2", JumpToUI = "", UITriggerArea = "", WebUrl = "", Title = "七日好礼", Description = "每日登录领取奖励", PopType = 3, PopIndex = 1, isSingleTab = false },
+            new { Id = 3, ActivityType = "chargering", StartTime = "2020-01-01 00:00:00", EndTime = "2099-12-31 23:59:59", BgImg = "huodong_3", JumpToUI = "HudShop", UITriggerArea = "0;1;0;1", WebUrl = "", Title = "累充排行", Description = "累计充值排行榜", PopType = 0, PopIndex = 0, isSingleTab = true }
+        };
 
         // True when the account was taken over by another device (it registered or logged in there later).
         private static bool Moved(User u, string device)
@@ -620,19 +653,19 @@ namespace Server
                 S.Roll(x);
                 bool w = x == winner;
                 x.Point += w ? 15 : -lose;
-                x.Metal += w ? 10 : 3;
+                x.Metal += w ? 10 : 5;
                 User y = x == u ? other : u;
                 x.History.Add(new Battle
                 {
                     Time = Now(),
-                    Result = w ? 1 : 0,
-                    Type = x == u ? 1 : 3,
-                    Point = w ? 15 : -lose,
+                    Result = w ? 1 : -1,
+                    Type = x == u ? 1 : 0,
+                    Point = x.Point,
                     Cp = y != null ? y.Cp : 0,
                     OpponentUid = y != null ? y.Uid : (won ? loseUid : winUid),
                     Name = y != null ? y.Name : "",
                     Chars = y != null ? string.Join(";", y.Rank.Select(c => c.IdStar())) : string.Join(";", u.Rank.Select(c => c.IdStar())),
-                    DtPoint = 0
+                    DtPoint = w ? 15 : -lose
                 });
             }
             return new { Result = 0, WinAddScore = 15, LoseAddScore = -lose };
@@ -647,7 +680,7 @@ namespace Server
 
         private static object Bean(User u, Mail m)
         {
-            return new { Id = m.Id, Send_ID = "0", Receive_ID = u.Uid.ToString(), Title = m.Title, Content = m.Content, Attachment = m.Attachment, Send_Time = m.SendTime, IsPicked = m.Picked };
+            return new { Id = m.Id, Send_ID = "系统", Receive_ID = u.Uid.ToString(), Title = m.Title, Content = m.Content, Attachment = m.Attachment, Send_Time = m.SendTime, IsPicked = m.Picked };
         }
 
         private static List<Mail> MailsIn(User u, string ids)

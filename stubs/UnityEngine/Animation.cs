@@ -1,5 +1,13 @@
 // Stand-in for UnityEngine's animation types (Animator, AnimatorStateInfo, RuntimeAnimatorController, Animation, AnimationClip; engine not available here): they remember which state or clip was played, nothing is animated.
+// An Animator whose controller has state data (a text file Resources/<path>.txt loaded as the RuntimeAnimatorController,
+// e.g. "runtimeAnimatorController: @Animator/YangGuo_Fight" in a model view) plays it in the frame loop: one state a line,
+//   <State> <length s> <then> [<Method>@<time s>[:<arg>] ...]      then = loop | stay | <next state>; '#' starts a comment
+// Play(state) starts the state's clock (all layers share it); while the Animator is enabled the clock runs at speed, each
+// event calls Method(arg) at its time on the Animator's GameObject (as an animation event: every component with that
+// method, the arg converted to its parameter), and at its length the state loops, stays, or plays the next state.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -27,6 +35,17 @@ namespace UnityEngine
         // The default normalizedTime keeps a state that is already playing on that layer going.
         public void Play(string stateName, int layer, float normalizedTime)
         {
+            if (runtimeAnimatorController != null && runtimeAnimatorController.states != null)
+            {
+                RuntimeAnimatorController.State s;
+                if (!runtimeAnimatorController.states.TryGetValue(stateName, out s)) return;
+                if (_cur == s && float.IsNegativeInfinity(normalizedTime)) return;
+                _cur = s;
+                _clock = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * s.length;
+                _fired = 0;
+                while (_fired < s.events.Count && s.events[_fired].time < _clock) _fired++;
+                return;
+            }
             if (layer < 0)
             {
                 layer = 0;
@@ -55,8 +74,36 @@ namespace UnityEngine
             Play(stateName, -1, float.NegativeInfinity);
         }
 
+        // The state data's clock: events due by now fire in order, then the state's end is handled.
+        private RuntimeAnimatorController.State _cur;
+        private float _clock;
+        private int _fired;
+
+        private void Update()
+        {
+            if (_cur == null) return;
+            var s = _cur;
+            _clock += Time.deltaTime * speed;
+            while (_cur == s && _fired < s.events.Count && s.events[_fired].time <= _clock)
+            {
+                var e = s.events[_fired++];
+                foreach (var c in gameObject.GetComponents<Component>())
+                {
+                    var m = Engine.FindMethod(c.GetType(), e.method, -1);
+                    if (m == null || c.destroyed) continue;
+                    var ps = m.GetParameters();
+                    Engine.Call(c, m, ps.Length == 0 ? null : new[] { e.arg == null ? null : Convert.ChangeType(e.arg, ps[0].ParameterType, CultureInfo.InvariantCulture) });
+                }
+            }
+            if (_cur != s || _clock < s.length) return;
+            if (s.then == "loop") { _clock -= s.length; _fired = 0; }
+            else if (s.then == "stay") _clock = s.length;
+            else Play(s.then, -1, 0f);
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
+            if (_cur != null) return new AnimatorStateInfo(_cur.name, _cur.length > 0f ? _clock / _cur.length : 1f);
             if (layerIndex < 0 || layerIndex >= _states.Length || _states[layerIndex] == null)
             {
                 return new AnimatorStateInfo(_lastState, 0f);
@@ -96,6 +143,34 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object
     {
+        internal sealed class State
+        {
+            public string name, then;
+            public float length;
+            public readonly List<(float time, string method, string arg)> events = new List<(float, string, string)>();
+        }
+
+        internal Dictionary<string, State> states;
+
+        internal static RuntimeAnimatorController Parse(string text)
+        {
+            var c = new RuntimeAnimatorController { states = new Dictionary<string, State>() };
+            foreach (var raw in text.Split('\n'))
+            {
+                var w = raw.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                if (w.Length < 3) continue;
+                var s = new State { name = w[0], length = float.Parse(w[1], CultureInfo.InvariantCulture), then = w[2] };
+                for (int i = 3; i < w.Length; i++)
+                {
+                    var at = w[i].Split('@');
+                    var tArg = at[1].Split(new[] { ':' }, 2);
+                    s.events.Add((float.Parse(tArg[0], CultureInfo.InvariantCulture), at[0], tArg.Length > 1 ? tArg[1] : null));
+                }
+                s.events.Sort((a, b) => a.time.CompareTo(b.time));
+                c.states[s.name] = s;
+            }
+            return c;
+        }
     }
 
     public class AnimationClip : Object

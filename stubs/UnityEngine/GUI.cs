@@ -8,7 +8,8 @@ namespace UnityEngine
     //   GUI.Drawn         what the last pass drew, one line per control, e.g. "label: text", "button: text", "toggle: [x] text",
     //                     "field: text", "area: text", "box: text", "window: title", "toolbar: a|[b]|c", "slider: 0.5".
     //   GUI.Press(text)   in the next pass, the first Button, Toggle or Toolbar entry with that text is pressed
-    //                     (Button returns true, Toggle flips, Toolbar returns that entry's index).
+    //                     (Button returns true, Toggle flips, Toolbar returns that entry's index);
+    //                     "label = value" types value into the first TextField/TextArea drawn after a Label with that text.
     public static class GUI
     {
         public delegate void WindowFunction(int id);
@@ -16,6 +17,7 @@ namespace UnityEngine
         public static readonly List<string> Drawn = new List<string>();
         private static string _pending;
         private static string _active;
+        private static string _pendingField, _pendingValue, _activeField, _activeValue, _lastLabel;
 
         public static Color color = Color.white;
 
@@ -24,11 +26,33 @@ namespace UnityEngine
             Drawn.Clear();
             _active = _pending;
             _pending = null;
+            _activeField = _pendingField;
+            _activeValue = _pendingValue;
+            _pendingField = null;
+            _lastLabel = null;
         }
 
         public static void Press(string text)
         {
+            int eq = text.IndexOf(" = ");
+            if (eq >= 0)
+            {
+                _pendingField = text.Substring(0, eq);
+                _pendingValue = text.Substring(eq + 3);
+                return;
+            }
             _pending = text;
+        }
+
+        // The typed value for a field drawn right after the label named in Press, else the field's own text.
+        private static string Typed(string text)
+        {
+            if (_activeField != null && _activeField == _lastLabel)
+            {
+                _activeField = null;
+                return _activeValue;
+            }
+            return text;
         }
 
         private static bool Take(string text)
@@ -41,8 +65,8 @@ namespace UnityEngine
             return false;
         }
 
-        public static void Label(Rect position, string text) { Drawn.Add("label: " + text); }
-        public static void Label(Rect position, string text, GUIStyle style) { Drawn.Add("label: " + text); }
+        public static void Label(Rect position, string text) { Drawn.Add("label: " + text); _lastLabel = text; }
+        public static void Label(Rect position, string text, GUIStyle style) { Label(position, text); }
         public static void Box(Rect position, string text) { Drawn.Add("box: " + text); }
 
         public static bool Button(Rect position, string text)
@@ -68,12 +92,14 @@ namespace UnityEngine
 
         public static string TextField(Rect position, string text)
         {
+            text = Typed(text);
             Drawn.Add("field: " + text);
             return text;
         }
 
         public static string TextArea(Rect position, string text)
         {
+            text = Typed(text);
             Drawn.Add("area: " + text);
             return text;
         }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Resources and TextAsset (engine not available here): tables and views read from Engine.ResourcesRoot, blank placeholders for missing art.
+// Stand-in for UnityEngine's Resources and TextAsset (engine not available here): tables and views read from Engine.ResourcesRoot, blank placeholders for missing art, animator controllers from their state data (.txt, see Animator).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +23,8 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        // Text files are read again once rewritten (the developers' editors save tables with SaveEditorData).
+        private static readonly Dictionary<string, KeyValuePair<string, DateTime>> stamps = new Dictionary<string, KeyValuePair<string, DateTime>>();
         private static readonly string[] TextExt = { ".csv", ".txt", ".bytes", ".json", ".xml" };
         private static readonly HashSet<string> Art = new HashSet<string>
         {
@@ -40,7 +42,7 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             string key = type.Name + ":" + path;
-            if (cache.TryGetValue(key, out var hit) && hit != null) return hit;
+            if (cache.TryGetValue(key, out var hit) && hit != null && !(stamps.TryGetValue(key, out var st) && File.GetLastWriteTimeUtc(st.Key) != st.Value)) return hit;
             Object o = null;
             string file = Path.Combine(Engine.ResourcesRoot, path);
             if (type == typeof(GameObject) || type == typeof(Object))
@@ -50,8 +52,15 @@ namespace UnityEngine
             if (o == null && (type == typeof(TextAsset) || type == typeof(Object)))
             {
                 foreach (var ext in TextExt)
-                    if (File.Exists(file + ext)) { o = new TextAsset(File.ReadAllBytes(file + ext)); break; }
+                    if (File.Exists(file + ext))
+                    {
+                        o = new TextAsset(File.ReadAllBytes(file + ext));
+                        stamps[key] = new KeyValuePair<string, DateTime>(file + ext, File.GetLastWriteTimeUtc(file + ext));
+                        break;
+                    }
             }
+            if (o == null && type == typeof(RuntimeAnimatorController) && File.Exists(file + ".txt"))
+                o = RuntimeAnimatorController.Parse(File.ReadAllText(file + ".txt"));
             if (o == null && Art.Contains(type.Name) && !type.IsAbstract)
                 o = (Object)Activator.CreateInstance(type, true);
             if (o == null) return null;

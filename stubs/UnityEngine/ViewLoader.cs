@@ -10,10 +10,11 @@
 //                        missing objects on the path are created and a missing component of the field's type is added;
 //                        other engine assets "@Res/Path" (Resources.Load); EventDelegate-like values (a type with a
 //                        (MonoBehaviour, string) constructor) "path:Type.Method" or "path:Method" ("Method" alone = on the root);
-//                        lists/arrays "a, b, c", or the field line alone followed by indented "- item" lines.
+//                        lists/arrays "a, b, c", or the field line alone followed by indented "- item" lines;
+//                        a [Serializable] class value (alone or as a "-" list item): its field lines indented below it.
 // Inspector slots: a GameObject/Component field of a game component that the view leaves unset gets the child object named
 // like the field (created when missing) carrying that component; recursively for game components, max depth 4, and not for a
-// type already on the path; an unset list/array field is empty, not null. Loaded views are inactive assets (no Awake/OnEnable); Instantiate makes the live copy.
+// type already on the path; a field set to "none" stays empty (a slot the code fills at run time); an unset list/array field is empty, not null. Loaded views are inactive assets (no Awake/OnEnable); Instantiate makes the live copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,6 +33,7 @@ namespace UnityEngine
         private static readonly Regex KeyValue = new Regex(@"^([A-Za-z_][A-Za-z0-9_]*)\s*:(?:\s+(.*)|\s*)$");
         private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         private static string file;
+        private static readonly HashSet<KeyValuePair<object, string>> leftEmpty = new HashSet<KeyValuePair<object, string>>();
         private static int indexed;
 
         internal static GameObject Load(string path)
@@ -67,6 +69,7 @@ namespace UnityEngine
                 foreach (var a in assigns.Where(a => !IsDelegateField(a.Key, a.Value))) Assign(root, a.Key, a.Value);
                 foreach (var a in assigns.Where(a => IsDelegateField(a.Key, a.Value))) Assign(root, a.Key, a.Value);
                 FillSlots(root);
+                leftEmpty.Clear();
                 return root;
             }
             finally { Engine.buildingAsset--; }
@@ -138,7 +141,7 @@ namespace UnityEngine
 
         private static Type MemberType(MemberInfo m) { return (m as FieldInfo)?.FieldType ?? (m as PropertyInfo)?.PropertyType; }
 
-        private static void Assign(GameObject root, Component comp, Line l)
+        private static void Assign(GameObject root, object comp, Line l)
         {
             var m = KeyValue.Match(l.text);
             if (!m.Success) { Warn(l.no, "expected 'field: value': " + l.text); return; }
@@ -154,7 +157,8 @@ namespace UnityEngine
                 {
                     var items = l.kids.Count > 0 ? l.kids.Select(k => k.text.StartsWith("-") ? k.text.Substring(1).Trim() : k.text).ToList()
                         : value.Length == 0 ? new List<string>() : value.Split(',').Select(s => s.Trim()).ToList();
-                    var vals = items.Select(s => Convert(s, elem, root, l.no)).Where(x => x != null).ToList();
+                    var vals = IsRecord(elem) ? l.kids.Select(k => Record(root, elem, k)).ToList()
+                        : items.Select(s => Convert(s, elem, root, l.no)).Where(x => x != null).ToList();
                     if (type.IsArray)
                     {
                         var arr = Array.CreateInstance(elem, vals.Count);
@@ -168,10 +172,21 @@ namespace UnityEngine
                         v = list;
                     }
                 }
-                else v = Convert(value, type, root, l.no);
+                else v = IsRecord(type) ? Record(root, type, l) : Convert(value, type, root, l.no);
+                if (v == null && elem == null) leftEmpty.Add(new KeyValuePair<object, string>(comp, member.Name));
                 if (member is FieldInfo fi) fi.SetValue(comp, v); else ((PropertyInfo)member).SetValue(comp, v);
             }
             catch (Exception e) { Warn(l.no, m.Groups[1].Value + ": " + e.Message); }
+        }
+
+        // A [Serializable] plain class (e.g. a list entry of a component): its fields are the indented lines below it.
+        private static bool IsRecord(Type t) { return t.IsClass && t.IsSerializable && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !IsDelegateLike(t); }
+
+        private static object Record(GameObject root, Type t, Line l)
+        {
+            var o = Activator.CreateInstance(t);
+            foreach (var f in l.kids) Assign(root, o, f);
+            return o;
         }
 
         private static float[] Floats(string s)
@@ -286,7 +301,7 @@ namespace UnityEngine
                 if (Cloner.ElementType(ft) != null && f.GetValue(comp) == null)
                     f.SetValue(comp, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
                 if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || Cloner.IsEngineBase(ft) && ft != typeof(Transform))) continue;
-                if (f.GetValue(comp) as Object != null || chain.Contains(ft)) continue;
+                if (f.GetValue(comp) as Object != null || chain.Contains(ft) || leftEmpty.Contains(new KeyValuePair<object, string>(comp, f.Name))) continue;
                 var child = comp.transform.Find(f.Name);
                 if (child == null)
                 {

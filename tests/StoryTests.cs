@@ -1,0 +1,199 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+/// <summary>Story, guides and shared pop-ups (issue 18): plots in the town and in a level's waves, the level-2 fight
+/// guide, a system's unlock guide, the item details and the awards pop-up.</summary>
+public class StoryTests
+{
+    const string Huds = "UI Root/AllHuds/ShowHudRoot";
+    const string Menu = Huds + "/HudMainMenu";
+    const string T = Huds + "/HudMain/NoNestCommonPanel";
+    const string Tips = Huds + "/HudTips/ParentRoot/m_tipslabel";
+    const string Dialog = Huds + "/HudPlotDialog";
+    const string Skills = Huds + "/HudBattleTest/RootOffset/Skills";
+    const string Joystick = Huds + "/HudBattleTest/RootOffset/Joystick";
+
+    /// <summary>A registered device whose profile has the given adventure levels passed, with both heroes.</summary>
+    static string Device(int passed)
+    {
+        string dir;
+        using (var play = new Play())
+        {
+            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 2");
+            dir = play.DataDir;
+        }
+        string path = Path.Combine(dir, "prefs.json");
+        var prefs = JObject.Parse(File.ReadAllText(path));
+        var login = JObject.Parse(prefs["REQ_LOGIN_WEB"][1].ToString());
+        var stage = new JObject();
+        for (int i = 1; i <= passed; i++) stage[i.ToString()] = JObject.Parse("{\"PassCount\":1,\"StarConditionType\":[0]}");
+        login["UserInfo"]["Stage"] = stage;
+        login["UserInfo"]["Cards"] = JObject.Parse("{\"102\":1,\"138\":1}");
+        login["UserInfo"]["BattleCards"] = JArray.Parse("[102,138]");
+        prefs["REQ_LOGIN_WEB"][1] = login.ToString();
+        File.WriteAllText(path, prefs.ToString());
+        return dir;
+    }
+
+    static Play Town(string dir)
+    {
+        var play = new Play(dir);
+        play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6");
+        return play;
+    }
+
+    static void GoToFight(Play play, int level)
+    {
+        play.Do("click " + T + "/MainBottomPanel/LevelMap", "wait 1",
+            "click " + Huds + "/HudLevelMap/Root/MapItemsRoot/" + level + "(Clone)", "wait 1",
+            "click " + Huds + "/HudLevelReady/LevelReadyBottomPanel/GoBtn", "wait 2.5");
+    }
+
+    static string Show(Play play, string path)
+    {
+        try { return play.Do("show " + path); }
+        catch (ArgumentException) { return ""; }
+    }
+
+    /// <summary>Strikes until the path shows the text (at most 60 strikes); true when it did.</summary>
+    static bool AttackUntil(Play play, string path, string text)
+    {
+        for (int i = 0; i < 60; i++)
+        {
+            if (Show(play, path).Contains(text)) return true;
+            play.Do("click " + Skills + "/Attack", "wait 0.5");
+        }
+        return Show(play, path).Contains(text);
+    }
+
+    [Fact]
+    public void ChapterEndStoryPlaysInTheTownCaptionByCaptionAndChainsToItsDialog()
+    {
+        using (var play = Town(Device(8)))
+        {
+            GoToFight(play, 9);
+            Assert.True(AttackUntil(play, Huds + "/HudLevelResult/LevelResultVictoryPanel/Title", "胜利"));
+            play.Do("wait 2.5", "click " + Huds + "/HudLevelResult/LevelResultVictoryPanel/CloseBtn", "wait 4");
+
+            // the chapter's story (plot 100001): captions one after another, the earlier ones stay for the last
+            string story = Show(play, Huds + "/HudPlotStory");
+            Assert.Contains("Lbl1 \"风陵渡的山贼一扫而空\"", story);
+            Assert.DoesNotContain("Lbl2", story);
+            play.Do("wait 3");
+            Assert.Contains("Lbl2 \"杨过的名号渐渐在江湖上传开\"", Show(play, Huds + "/HudPlotStory"));
+            play.Do("click " + Huds + "/HudPlotStory/Bg", "wait 0.2");
+            Assert.Contains("Lbl3 \"第一章 风陵渡 完\"", Show(play, Huds + "/HudPlotStory"));
+
+            // its last caption chains to a dialog; a tap while a line is typed shows the whole line, not the next one
+            play.Do("wait 3.5");
+            Assert.DoesNotContain("HudPlotStory", Show(play, Huds));
+            play.Do("click " + Dialog + "/Content", "wait 0.1");
+            Assert.Contains("Content \"风陵渡的事总算了结了。\"", Show(play, Dialog));
+            play.Do("click " + Dialog + "/Content", "wait 0.1", "click " + Dialog + "/Content", "wait 0.1");
+            Assert.Contains("Content \"下一站，襄阳城！\"", Show(play, Dialog));
+            play.Do("click " + Dialog + "/Content", "wait 0.5");
+            Assert.DoesNotContain("HudPlotDialog", Show(play, Huds));
+        }
+    }
+
+    [Fact]
+    public void LevelTwoOpensWithItsWavePlotAndIsPlayedThroughItsFightGuide()
+    {
+        using (var play = Town(Device(1)))
+        {
+            GoToFight(play, 2);
+            play.Do("wait 2");
+            // the first wave's plot: lines typed one by one, a tap completes one, the next tap goes on, skip ends it
+            play.Do("click " + Dialog + "/Content", "wait 0.1");
+            Assert.Contains("Content \"风陵渡口夜色正浓，听说有山贼在此作乱。\"", Show(play, Dialog));
+            play.Do("click " + Dialog + "/Content", "wait 0.1", "click " + Dialog + "/Content", "wait 0.1");
+            Assert.Contains("NameLbl \"船夫\"", Show(play, Dialog));
+            play.Do("click " + Dialog + "/SkipBtn", "wait 0.5");
+            Assert.DoesNotContain("HudPlotDialog", Show(play, Huds));
+
+            // the level's own guide: walk to the marker, the bandits come and the finger points at the ultimate
+            Assert.Contains("向右移动", Show(play, Tips));
+            play.Do("press " + Joystick, "drag " + Joystick + " 200 0", "wait 1", "release " + Joystick, "wait 1");
+            Assert.Contains("施展绝招", Show(play, Tips));
+            Assert.Contains("Finger(Clone)", Show(play, Skills + "/Skill2"));
+            // a harmless mistake: the attack button is not the one pointed at, the guide waits
+            play.Do("click " + Skills + "/Attack", "wait 0.5");
+            Assert.Contains("施展绝招", Show(play, Tips));
+            play.Do("click " + Skills + "/Skill2", "wait 2");
+
+            // the bandits fall: the chief comes with his line (no skip while the guide holds it); the attack ends it
+            Assert.True(AttackUntil(play, Tips, "山贼头目来了"));
+            play.Do("wait 1.5");
+            string chief = Show(play, Dialog);
+            Assert.Contains("NameLbl \"山贼头目\"", chief);
+            Assert.DoesNotContain("SkipBtn", chief);
+            play.Do("click " + Skills + "/Attack", "wait 1");
+            Assert.DoesNotContain("HudPlotDialog", Show(play, Huds));
+            Assert.Contains("霸体", Show(play, Tips));
+            play.Do("click " + Skills + "/Skill1", "wait 0.5");
+
+            // the guard breaks, the chief falls: the pass plot (director: bars, the hero's line), then the result
+            Assert.True(AttackUntil(play, Huds, "HudPlotDirector"));
+            Assert.True(AttackUntil(play, Huds + "/HudLevelResult/LevelResultVictoryPanel/Title", "胜利"));
+            Assert.Contains("\"2\"", JObject.Parse(JObject.Parse(play.Prefs)["REQ_LOGIN_WEB"][1].ToString())["UserInfo"]["Stage"].ToString());
+        }
+    }
+
+    [Fact]
+    public void UnlockGuideLeadsButtonByButtonComesBackUntilFinishedAndNotAfter()
+    {
+        string dir = Device(3);
+        const string equip = T + "/MainBottomPanel/Equip";
+        const string item = Huds + "/HudEquip/EquipItemsGrid/EquipItem(Clone)#";
+        using (var play = Town(dir))
+        {
+            // the equipment unlocks at 1-3: its guide points the finger at the town's equipment button
+            Assert.Contains("装备已开启", Show(play, Tips));
+            Assert.Contains("Finger(Clone)", Show(play, equip));
+        }
+        using (var play = Town(dir))
+        {
+            // left unfinished, it comes back on the next start; pressing the button moves it on to the ring
+            Assert.Contains("Finger(Clone)", Show(play, equip));
+            play.Do("click " + equip, "wait 2");
+            Assert.Contains("戒指", Show(play, Tips));
+            Assert.Contains("Finger(Clone)", Show(play, item + "3"));
+            // a harmless mistake: another piece is pressed, the guide stays on the ring
+            play.Do("click " + item + "0", "wait 0.5");
+            Assert.Contains("Finger(Clone)", Show(play, item + "3"));
+            play.Do("click " + item + "3", "wait 0.5");
+            Assert.DoesNotContain("戒指", Show(play, Tips));
+        }
+        using (var play = Town(dir))
+        {
+            // finished: it does not come back
+            Assert.DoesNotContain("装备已开启", Show(play, Tips));
+            Assert.DoesNotContain("Finger(Clone)", Show(play, equip));
+        }
+    }
+
+    [Fact]
+    public void ItemDetailsOpenFromAnItemAndTheMaskClosesThem()
+    {
+        using (var play = Town(Device(1)))
+        {
+            string day = Huds + "/HudDailyAward/Panel/ItemRoot/DailyAwardItem(Clone)#";
+            play.Do("click " + day + "1/ItemRoot/Item(Clone)", "wait 0.5");
+            string detail = Show(play, Huds + "/HudItemDetail");
+            Assert.Contains("Name \"[2bb6ff]杨过碎片[-]\"", detail);
+            Assert.Contains("Content \"集齐后可招募或升星杨过。\"", detail);
+            // another item: the same pop-up shows that one
+            play.Do("click " + day + "2/ItemRoot/Item(Clone)", "wait 0.5");
+            Assert.Contains("元宝", Show(play, Huds + "/HudItemDetail"));
+            play.Do("click " + Huds + "/HudItemDetail/Mask(Clone)", "wait 0.5");
+            Assert.DoesNotContain("HudItemDetail", Show(play, Huds));
+            // a harmless mistake: a locked system's button only tells when it opens
+            play.Do("click " + T + "/MainBottomPanel/WuXue", "wait 0.2");
+            Assert.Contains("通关", Show(play, Tips));
+            Assert.DoesNotContain("HudWuXue", Show(play, Huds));
+        }
+    }
+}
