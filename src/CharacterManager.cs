@@ -169,7 +169,7 @@ public class CharacterManager
             foreach (CharacterBase other in characters)
             {
                 if (other == null || other == character || !other.gameObject.activeSelf
-                    || other.OneCharacterData.CharacterState != CharacterState.Fighting
+                    || (other.OneCharacterData.CharacterState != CharacterState.Fighting && other.OneCharacterData.CharacterState != CharacterState.Reaady)
                     || (other.CharacterData != null && other.CharacterData.IsObstacle)
                     || !Common.IncludeCharacterType(EffectTargetType.Enemy, selfType, other.OneCharacterData.SceneCharacterData.CharacterType))
                 {

@@ -319,7 +319,7 @@ public class EliteLevelItem : MonoBehaviour
             return;
         }
 
-        var starConditions = Util.GetIntArrayFromString(_manager.CurrEliteLevelItem._data.StarConditions);
+        var starConditions = Util.GetIntArrayFromString(_manager.CurrEliteLevelItem._data.StarConditions, ';');
         _manager.EliteLevelConditionPanel.gameObject.SetActive(true);
         _manager.EliteLevelConditionPanel.Init(starConditions);
     }

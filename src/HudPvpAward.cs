@@ -14,7 +14,7 @@ public class AwardItem : MonoBehaviour
     public GameObject BtnRoot;
     public GameObject YiLing;
     /// <summary>
-    /// Static, so one pending request blocks claim buttons on every row; it is only set here.
+    /// Static, so one pending request blocks claim buttons on every row until the hud redraws on the reply.
     /// </summary>
     public static bool buttonhasdown = false;
     public PVP_AWARD_TYPE m_type;
@@ -242,6 +242,7 @@ public class HudPvpAward : HudBase
 
     private void UpdateHud()
     {
+        AwardItem.buttonhasdown = false;
         if (ProxyUser.Instance.RecPVPInfo == null)
         {
             return;

@@ -31,42 +31,42 @@ public class TaskManager
         }
     }
     /// <summary>
-    /// Keys are daily task ids (= UserStatisticsType, the statistic each row counts); ids with no entry fall back to the task's own Title in
+    /// Keys are daily task ids; ids with no entry fall back to the task's own Title in
     /// GetDailyTaskTitle. In each template {0} is AchieveValue1 and {1}, where present, is the
     /// target text.
     /// </summary>
     private void Init()
     {
-        TaskTitles.Add(7, "[623323]装备升级[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(14, "[623323]道具商城任意购买[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(2, "[623323]通关精英副本[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(1, "[623323]通关普通副本[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(9, "[623323]绝学升级[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(18, "[623323]情缘定情[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(12, "[623323]情缘双修[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(16, "[623323]战力排行榜点赞[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(3, "[623323]赏金进行[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(4, "[623323]历练进行[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(6, "[623323]武林大会挑战[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(5, "[623323]华山论剑挑战[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(8, "[623323]装备进阶[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(10, "[623323]绝学进阶[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(1, "[623323]装备升级[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(2, "[623323]道具商城任意购买[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(3, "[623323]通关精英副本[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(4, "[623323]通关普通副本[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(5, "[623323]绝学升级[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(6, "[623323]情缘定情[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(7, "[623323]情缘双修[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(8, "[623323]战力排行榜点赞[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(9, "[623323]赏金进行[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(10, "[623323]历练进行[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(11, "[623323]武林大会挑战[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(12, "[623323]华山论剑挑战[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(13, "[623323]装备进阶[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(14, "[623323]绝学进阶[cd280d]{0}[-]次[-]");
         TaskTitles.Add(15, "[623323][cd280d]月卡用户[-][-]");
-        TaskTitles.Add(11, "[623323]任意侠客升星[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(23, "[623323]试用任意侠客[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(13, "[623323]补充体力[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(28, "[623323]出战[cd280d]{1}[-]\n\"武林大会\"胜利[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(26, "[623323]出战[cd280d]{1}[-]\n\"冒险\"通关[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(27, "[623323]出战[cd280d]{1}[-]\n\"侠客岛\"通关[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(29, "[623323]出战[cd280d]{1}[-]\n\"华山论剑\"胜利[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(17, "[623323]累计一键双修[cd280d]{0}[-]次[-]");
-        TaskTitles.Add(21, "[623323]收集[cd280d]{0}[-]名侠客[-]");
-        TaskTitles.Add(22, "[623323]拥有[cd280d]{0}[-]个绝学[-]");
+        TaskTitles.Add(16, "[623323]任意侠客升星[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(17, "[623323]试用任意侠客[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(18, "[623323]补充体力[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(19, "[623323]出战[cd280d]{1}[-]\n\"武林大会\"胜利[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(20, "[623323]出战[cd280d]{1}[-]\n\"冒险\"通关[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(21, "[623323]出战[cd280d]{1}[-]\n\"侠客岛\"通关[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(22, "[623323]出战[cd280d]{1}[-]\n\"华山论剑\"胜利[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(23, "[623323]累计一键双修[cd280d]{0}[-]次[-]");
+        TaskTitles.Add(24, "[623323]收集[cd280d]{0}[-]名侠客[-]");
+        TaskTitles.Add(25, "[623323]拥有[cd280d]{0}[-]个绝学[-]");
         
-        // There is no entry for id 25 (PassChapter), so that task shows its configured Title instead.
-        TaskTitles.Add(24, "[623323]用户等级达到[cd280d]{0}级[-][-]");
-        TaskTitles.Add(20, "[623323]解锁[cd280d]{0}[-]位双修人物[-]");
-        TaskTitles.Add(19, "[623323]{1}好感度达到[cd280d]{0}级[-][-]");
+        // There is no entry for id 26, so that task shows its configured Title instead.
+        TaskTitles.Add(27, "[623323]用户等级达到[cd280d]{0}级[-][-]");
+        TaskTitles.Add(28, "[623323]解锁[cd280d]{0}[-]位双修人物[-]");
+        TaskTitles.Add(29, "[623323]{1}好感度达到[cd280d]{0}级[-][-]");
 
         // Id 30 is the template that CreateChongZhiTaskDatas clones once per top-up tier.
         TaskTitles.Add(30, "[623323]累计充值\n[cd280d]{0}元[-][-]");

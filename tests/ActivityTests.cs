@@ -123,14 +123,18 @@ public class ActivityTests
         string dir = Device(9, info => { info["Exp"] = 1000; info["Gold"] = 30; });
         using (var play = Town(dir))
         {
+            // something to take: the town's activity button and the tabs show it
+            Assert.Contains("RedPointObj", play.Do("show " + T + "/MainBottomPanel/HuoDong"));
             // the red envelope: one opened for 10 gold, the next (50) lacks gold and offers the shop
             play.Do("click " + T + "/MainBottomPanel/HongBao", "wait 1");
+            Assert.Contains("RedPointObj", play.Do("show " + HuoDong + "/Tabs/ZhaoCaiMao"));
             string cat = HuoDong + "/ZhaoCaiMao";
             Assert.Contains("CostGoldLbl \"10\"", play.Do("show " + cat));
             play.Do("click " + cat + "/OpenBtn", "wait 1");
             int gold = (int)Info(play)["Gold"];
             Assert.InRange(gold, 30 - 10 + 12, 30 - 10 + 20);
             Assert.Contains("RemindCountLbl \"2\"", play.Do("show " + cat));
+            Assert.DoesNotContain("RedPointObj", play.Do("show " + HuoDong + "/Tabs/ZhaoCaiMao"));
             play.Do("click " + cat + "/OpenBtn", "wait 0.5");
             Assert.Contains("还需" + (50 - gold) + "金砖,是否前往购买?", play.Do("show " + Huds + "/HudDialog"));
             Assert.Equal(gold, (int)Info(play)["Gold"]);
@@ -144,8 +148,10 @@ public class ActivityTests
             play.Do("click " + HuoDong + "/Tabs/XinShou", "wait 0.5");
             string level = HuoDong + "/XinShou/DailyTaskPanel/ScrollView/Grid/DailyTaskItem(Clone)#0";
             Assert.Contains("ProgressLbl \"[5bd202]5/5[-]\"", play.Do("show " + level));
+            Assert.Contains("RedPointObj", play.Do("show " + HuoDong + "/Tabs/XinShou"));
             play.Do("click " + level + "/CanGetFlag", "wait 1");
             Assert.Equal(gold + 50, (int)Info(play)["Gold"]);
+            Assert.DoesNotContain("RedPointObj", play.Do("show " + HuoDong + "/Tabs/XinShou"));
             // top-up tiers from the server's event; the go-to opens the shop's top-up tab
             play.Do("click " + HuoDong + "/Tabs/ChongZhi", "wait 0.5");
             string chongZhi = play.Do("show " + HuoDong + "/ChongZhi");

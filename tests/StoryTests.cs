@@ -64,7 +64,10 @@ public class StoryTests
         for (int i = 0; i < 60; i++)
         {
             if (Show(play, path).Contains(text)) return true;
-            play.Do("click " + Skills + "/Attack", "wait 0.5");
+            // the attack button is hidden while a director plot plays
+            try { play.Do("click " + Skills + "/Attack"); }
+            catch (ArgumentException) { }
+            play.Do("wait 0.5");
         }
         return Show(play, path).Contains(text);
     }
@@ -176,9 +179,9 @@ public class StoryTests
     }
 
     [Fact]
-    public void ItemDetailsOpenFromAnItemAndTheMaskClosesThem()
+    public void PopUpsShowAnItemsDetailsAndTheGainsThenGoAway()
     {
-        using (var play = Town(Device(1)))
+        using (var play = Town(Device(2)))
         {
             string day = Huds + "/HudDailyAward/Panel/ItemRoot/DailyAwardItem(Clone)#";
             play.Do("click " + day + "1/ItemRoot/Item(Clone)", "wait 0.5");
@@ -194,6 +197,15 @@ public class StoryTests
             play.Do("click " + T + "/MainBottomPanel/WuXue", "wait 0.2");
             Assert.Contains("通关", Show(play, Tips));
             Assert.DoesNotContain("HudWuXue", Show(play, Huds));
+
+            // gains float up in the awards pop-up (the welcome mail's gold and silver), which then closes itself
+            play.Do("click " + T + "/MainTopPanel/MailBtn", "wait 1", "click " + Huds + "/HudCreateName/OkBtn", "wait 3",
+                "click " + Huds + "/HudMail/currMail/ReceiveBtn", "wait 0.3");
+            string gains = Show(play, Huds + "/HudAwardsPanel/ItemRoot");
+            Assert.Contains("m_itemname \"元宝\"", gains);
+            Assert.Contains("m_numLabel \"1.0w\"", gains);
+            play.Do("wait 2");
+            Assert.DoesNotContain("HudAwardsPanel", Show(play, Huds));
         }
     }
 }

@@ -25,6 +25,7 @@ public static class Scenes
         cm.UseLocalData = true;
         cm.SystemAllOpen = false; // the release scene's value: systems unlock with the adventure (SystemData)
         cm.UnlockAllLevel = false; // likewise: adventure levels open one by one (UnlockAllLevel=true is the dev switch that opens them all)
+        cm.MatchReallyMan = true; // the duel asks for a real opponent (at the server's PvpRealRate); false = always a robot
         cm.TestServerTime = System.Environment.GetEnvironmentVariable("GAME_SERVER_TIME"); // the inspector's test clock (servertime_2.php?dt=)
         cm.ShowFpsFrame = System.Environment.GetEnvironmentVariable("GAME_SHOW_FPS") == "1"; // developer switch: the frame-rate label (ShowFPS)
         cm.PhotonLog = System.Environment.GetEnvironmentVariable("GAME_PHOTON_LOG") == "1"; // developer switch: the duel's logs (KofTestPanel, Hud3vs3 readouts)

@@ -1,0 +1,154 @@
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+/// <summary>Heroes (HudXiaKe), the hero trial fight and fashion (HudFashionShop, the hero screen's weapon / skin pages).</summary>
+public class HeroTests
+{
+    const string Menu = "UI Root/AllHuds/ShowHudRoot/HudMainMenu";
+    const string Huds = "UI Root/AllHuds/ShowHudRoot";
+    const string Town = Huds + "/HudMain/NoNestCommonPanel";
+    const string Hud = Huds + "/HudXiaKe";
+    const string Right = Hud + "/XiaKeRightPanel";
+    const string Detail = Right + "/RoleDetailPanel";
+    const string TianFu = Right + "/XiaKeTianFuPanel";
+    const string Shop = Huds + "/HudFashionShop";
+    const string Buy = Huds + "/HudBuyFashion/Panel/InfoRoot";
+    const string Fashion = Hud + "/XiaKeFashionPanel/Panel/Something/BtnRoot";
+
+    [Fact]
+    public void FragmentsRecruitAHeroAndRaiseAStarShortOnesOpenTheirSources()
+    {
+        using (var play = Town1(Profile(1)))
+        {
+            play.Do("click " + Town + "/MainBottomPanel/XiaKe", "wait 0.3");
+            Assert.Contains("m_tipslabel \"[fee11b]侠客[-] 通关 [fee11b]1-2[-] 后开启\"", play.Do("show " + Huds + "/HudTips"));
+            Assert.DoesNotContain("HudXiaKe", play.Do("show " + Huds));
+        }
+        using (var play = Town1(Profile(2, "{\"Bag\":{\"102\":25,\"138\":10}}")))
+        {
+            play.Do("click " + Town + "/MainBottomPanel/XiaKe", "wait 2");
+            string hero = play.Do("show " + Detail);
+            Assert.Contains("RoleZhanLi \"战力: 1935\"", hero);
+            Assert.Contains("CurMaxSuiPianLbl \"25/20\"", hero);
+
+            // The locked hero: no power, recruit with its 10 fragments; its picture shows.
+            play.Do("click " + Hud + "/XiaKeLeftPanel/Grid/Card(Clone)#1", "wait 0.5");
+            hero = play.Do("show " + Detail);
+            Assert.Contains("RoleZhanLi \"战力: --\"", hero);
+            Assert.Contains("ZhaoMuFlag \"招募\"", hero);
+            play.Do("click " + Detail + "/UpgradeBtn", "wait 1");
+            Assert.Contains("HudCardPreview", play.Do("show " + Huds));
+            play.Do("click " + Huds + "/HudCardPreview/Panel/CloseBtn", "wait 0.5");
+            Assert.Contains("RoleZhanLi \"战力: 2322\"", play.Do("show " + Detail));
+
+            // The owned hero: the talent panel, star 1 -> 2 for 20 fragments, the next talent opens.
+            play.Do("click " + Hud + "/XiaKeLeftPanel/Grid/Card(Clone)#0", "wait 0.5", "click " + Detail + "/UpgradeBtn", "wait 0.5");
+            Assert.Contains("TianFuName \"古墓心法\"", play.Do("show " + TianFu));
+            play.Do("click " + TianFu + "/ProgressPanel/UpgradeBtn", "wait 1");
+            string success = play.Do("show " + Hud + "/XiakeUpStarSuccessPanel");
+            Assert.Contains("CurZDL \"2902\"", success);
+            Assert.Contains("TianFuName \"玉女素心\"", success);
+            Assert.Contains("CurMaxSuiPianLbl \"5/40\"", play.Do("show " + TianFu + "/ProgressPanel"));
+
+            // 5 of 40: the fragments' sources instead of a star.
+            play.Do("click " + Hud + "/XiakeUpStarSuccessPanel", "click " + TianFu + "/ProgressPanel/UpgradeBtn", "wait 1");
+            Assert.Contains("NameLbl \"杨过碎片\"", play.Do("show " + Huds + "/HudGoodsGetPath"));
+            var user = Login(play);
+            Assert.Equal(2, (int)user["Cards"]["102"]);
+            Assert.Equal(1, (int)user["Cards"]["138"]);
+            Assert.Equal(5, (int)user["Bag"]["102"]);
+            Assert.Equal(0, (int)user["Bag"]["138"]);
+            Assert.DoesNotContain("Exception", play.Errors);
+        }
+    }
+
+    [Fact]
+    public void TrialFightsWithTheChosenHeroAndComesBackToTheHeroScreen()
+    {
+        using (var play = Town1(Profile(2)))
+        {
+            play.Do("click " + Town + "/MainBottomPanel/XiaKe", "wait 2",
+                "click " + Hud + "/XiaKeLeftPanel/Grid/Card(Clone)#1", "wait 0.5", "click " + Right + "/RightBtnsPanel/UseBtn", "wait 8");
+            string fight = play.Do("show");
+            Assert.StartsWith("scene Test", fight);
+            Assert.Contains("NameLbl \"神雕大侠\"", play.Do("show " + Huds + "/HudSingle"));
+            play.Do("click " + Huds + "/HudBattleTest/RootOffset/PauseRoot/Pause", "wait 0.5", "click " + Huds + "/HudPause/Panel/Exit", "wait 8");
+            Assert.StartsWith("scene Level", play.Do("show"));
+            Assert.Contains("cardname \"杨过\"", play.Do("show " + Right + "/Hero"));
+            Assert.False(Login(play)["Cards"]["138"] != null, "a trial does not recruit the hero");
+        }
+    }
+
+    [Fact]
+    public void FashionIsBoughtWithItsCoinsEquippedOnItsHeroAndRaisesPower()
+    {
+        using (var play = Town1(Profile(5, "{\"WeaponCoin\":150,\"SkinCoin\":250}")))
+        {
+            play.Do("click " + Town + "/MainMiddlePanel/FashionShop", "wait 2");
+            string zdl = play.Do("show " + Huds + "/HudMain/NestCommonPanel/ZDL");
+            // Too few skin coins: the price, the tip and no Buy button.
+            play.Do("click " + Shop + "/Tabs/SkinTab", "wait 0.5", "click " + Shop + "/SkinPanel/ItemRoot/FashionShopItem(Clone)#1/Root/BuyBtn", "wait 0.5");
+            string buy = play.Do("show " + Buy);
+            Assert.Contains("NotEnoughTips \"时装币不足通过活动获取\"", buy);
+            Assert.DoesNotContain("BuyBtn", buy);
+            play.Do("click " + Huds + "/HudBuyFashion/Panel/CloseBtn", "wait 0.5");
+
+            // A weapon for 100 of 150 weapon coins: the gain pop-up and +20 attack (+70 power).
+            play.Do("click " + Shop + "/Tabs/WeaponTab", "wait 0.5", "click " + Shop + "/WeaponPanel/ItemRoot/FashionShopItem(Clone)#4/Root/BuyBtn", "wait 0.5",
+                "click " + Buy + "/BuyBtn", "wait 1");
+            Assert.Contains("TitleLbl \"获得新神兵\"", play.Do("show " + Huds + "/HudGetFashion"));
+            Assert.Equal("ZDL \"4709\"\n", play.Do("show " + Huds + "/HudMain/NestCommonPanel/ZDL").Replace("\r", ""));
+            Assert.Equal("ZDL \"4639\"\n", zdl.Replace("\r", ""));
+            play.Do("click " + Huds + "/HudGetFashion/Panel", "wait 0.5");
+            Assert.Contains("CoinNum \"50\"", play.Do("show " + Shop + "/WeaponPanel/CoinNum"));
+
+            // Its tile leads to the hero's weapon page; equip it there, back in the shop it is equipped.
+            play.Do("click " + Shop + "/WeaponPanel/ItemRoot/FashionShopItem(Clone)#4/Root/LookBtn", "wait 2");
+            Assert.Contains("LeftBtnLbl \"装  备\"", play.Do("show " + Fashion));
+            play.Do("click " + Fashion + "/LeftBtn", "wait 0.5");
+            Assert.Contains("LeftBtnLbl \"已装备\"", play.Do("show " + Fashion));
+            play.Do("click " + Huds + "/HudMain/NestCommonPanel/CloseBtn", "wait 2");
+            Assert.Contains("TipLbl \"[5bd202]已装备[-]\"", play.Do("show " + Shop + "/WeaponPanel/ItemRoot/FashionShopItem(Clone)#4"));
+            var user = Login(play);
+            Assert.Equal(801, (int)user["EquipWeapons"]["102"]);
+            Assert.Equal(50, (int)user["WeaponCoin"]);
+            Assert.Equal(250, (int)user["SkinCoin"]);
+            Assert.DoesNotContain("Exception", play.Errors);
+        }
+    }
+
+    /// <summary>The game in the town of the given device data.</summary>
+    static Play Town1(string dir)
+    {
+        var play = new Play(dir);
+        play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6");
+        return play;
+    }
+
+    static JObject Login(Play play)
+    {
+        return (JObject)JObject.Parse(JObject.Parse(play.Prefs)["REQ_LOGIN_WEB"][1].ToString())["UserInfo"];
+    }
+
+    /// <summary>A player's device data with the first stages passed and profile values merged in.</summary>
+    static string Profile(int stages, string userInfo = null)
+    {
+        string dir;
+        using (var play = new Play())
+        {
+            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 2");
+            dir = play.DataDir;
+        }
+        string path = Path.Combine(dir, "prefs.json");
+        var prefs = JObject.Parse(File.ReadAllText(path));
+        var login = JObject.Parse(prefs["REQ_LOGIN_WEB"][1].ToString());
+        var stage = new JObject();
+        for (int i = 1; i <= stages; i++) stage[i.ToString()] = JObject.Parse("{\"PassCount\":1,\"StarConditionType\":[]}");
+        login["UserInfo"]["Stage"] = stage;
+        if (userInfo != null) ((JObject)login["UserInfo"]).Merge(JObject.Parse(userInfo));
+        prefs["REQ_LOGIN_WEB"][1] = login.ToString();
+        File.WriteAllText(path, prefs.ToString());
+        return dir;
+    }
+}
