@@ -4,13 +4,11 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Play;
 
 /// <summary>Server choice, registration and names, account login, password, cloud save and settings.</summary>
 public class AccountTests
 {
-    const string Huds = "UI Root/AllHuds/ShowHudRoot";
-    const string Menu = Huds + "/HudMainMenu";
-    const string Top = Huds + "/HudMain/NoNestCommonPanel/MainTopPanel";
     const string Name = Huds + "/HudCreateName";
     const string Set = Huds + "/HudSystemSetting/ParentRoot";
     const string Account = Set + "/SecondPanels/AccountManagePanel/MainPanel";
@@ -43,7 +41,7 @@ public class AccountTests
     public void ANetworkedFeatureAsksForANameAndRefusedNamesGetTheirMessage()
     {
         string dir, name;
-        using (var play = InTown())
+        using (var play = Play.InTown(Play.Device(1)))
         {
             dir = play.DataDir;
             play.Do("click " + Top + "/HeadBtn", "wait 2");
@@ -73,7 +71,7 @@ public class AccountTests
         // A second device on the same server cannot take that name.
         WithDevice("device-0002", () =>
         {
-            using (var play = InTown(ServerOf(dir)))
+            using (var play = Play.InTown(Play.Device(1, dir: ServerOf(dir))))
             {
                 play.Do("click " + Top + "/HeadBtn", "wait 2");
                 Assert.Equal("该昵称已存在", Tip(play, "type " + Name + "/NickNameInput " + name, "click " + Name + "/OkBtn", "wait 1"));
@@ -86,7 +84,7 @@ public class AccountTests
     public void AccountLoginBringsTheSavedProfileToAnotherDeviceAndTheOldOneIsAskedToLogIn()
     {
         string dirA, name, uid, key;
-        using (var play = InTown())
+        using (var play = Play.InTown(Play.Device(1)))
         {
             dirA = play.DataDir;
             Register(play, out uid, out name, out key);
@@ -131,7 +129,7 @@ public class AccountTests
     [Fact]
     public void ChangingThePasswordChecksItAndChangesTheAccountKey()
     {
-        using (var play = InTown())
+        using (var play = Play.InTown(Play.Device(1)))
         {
             string uid, name, key;
             Register(play, out uid, out name, out key, close: false);
@@ -148,14 +146,14 @@ public class AccountTests
             Assert.Equal("修改成功", change("newpass1", "newpass1"));
             Assert.Equal("newpass1", (string)Server(play.DataDir).First().Json["Key"]);
             Assert.DoesNotContain("HudChangePassword", play.Do("show " + Huds));
-            Assert.Contains("\"ReqKey\":\"newpass1\"", Profile(play.DataDir).ToString(Newtonsoft.Json.Formatting.None));
+            Assert.Contains("\"ReqKey\":\"newpass1\"", Play.Profile(play.DataDir).ToString(Newtonsoft.Json.Formatting.None));
         }
     }
 
     [Fact]
     public void CloudSaveWaitsOutItsCooldownThenUploadsAndLoadsByKey()
     {
-        using (var play = InTown())
+        using (var play = Play.InTown(Play.Device(1)))
         {
             string uid, name, key;
             Register(play, out uid, out name, out key);
@@ -173,7 +171,7 @@ public class AccountTests
             Assert.Equal(200, (int)Server(play.DataDir).First().Save["UserInfo"]["Gold"]);
 
             Assert.Equal("读取存档成功", Tip(play, "click " + Account + "/LoadBtn", "wait 1"));
-            Assert.Equal(200, (int)Profile(play.DataDir)["UserInfo"]["Gold"]);
+            Assert.Equal(200, (int)play.UserInfo["Gold"]);
         }
     }
 
@@ -181,7 +179,7 @@ public class AccountTests
     public void SettingsKeepTheSwitchesAndAGiftCodeGivesItsItemsOnce()
     {
         string dir;
-        using (var play = InTown())
+        using (var play = Play.InTown(Play.Device(1)))
         {
             dir = play.DataDir;
             string uid, name, key;
@@ -207,9 +205,9 @@ public class AccountTests
             Assert.DoesNotContain("HudSystemSetting", huds);
         }
 
-        using (var play = new Play(dir))
+        using (var play = Play.InTown(dir))
         {
-            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6", "click " + Top + "/SettingBtn", "wait 1");
+            play.Do("click " + Top + "/SettingBtn", "wait 1");
             string main = play.Do("show " + Set + "/MainPanel");
             Assert.Contains("OFF \"音乐 关\"", main);
             Assert.Contains("OFF \"音效 关\"", main);
@@ -218,20 +216,6 @@ public class AccountTests
     }
 
     // ---- helpers ----
-
-    /// <summary>A new player (on a new device folder, or the given one) who has passed stage 1, standing in the town.</summary>
-    static Play InTown(string dir = null)
-    {
-        using (var first = new Play(dir))
-        {
-            first.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 2");
-            dir = first.DataDir;
-        }
-        PassStageOne(dir);
-        var play = new Play(dir);
-        play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6");
-        return play;
-    }
 
     static void WithDevice(string device, Action run)
     {
@@ -296,22 +280,5 @@ public class AccountTests
     static string Decode(string bits)
     {
         return System.Text.Encoding.Unicode.GetString(Enumerable.Range(0, bits.Length / 8).Select(i => Convert.ToByte(bits.Substring(i * 8, 8), 2)).ToArray());
-    }
-
-    static JObject Profile(string dir)
-    {
-        var prefs = JObject.Parse(File.ReadAllText(Path.Combine(dir, "prefs.json")));
-        return JObject.Parse(prefs["REQ_LOGIN_WEB"][1].ToString());
-    }
-
-    /// <summary>Records stage 1 as passed in the saved profile, as WebServerMonitor.OnPassLevel does after the fight.</summary>
-    static void PassStageOne(string dir)
-    {
-        string path = Path.Combine(dir, "prefs.json");
-        var prefs = JObject.Parse(File.ReadAllText(path));
-        var login = Profile(dir);
-        login["UserInfo"]["Stage"] = JObject.Parse("{\"1\":{\"PassCount\":1,\"StarConditionType\":[]}}");
-        prefs["REQ_LOGIN_WEB"][1] = login.ToString();
-        File.WriteAllText(path, prefs.ToString());
     }
 }

@@ -2,15 +2,14 @@ using System;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Play;
 
 /// <summary>The developer tools inside the game (issue 19): the frame-rate label and the developers' panel of the single
 /// fight with its skill, AI and plot editors, which save into the tables under the program's Resources/Data.</summary>
 public class DevToolTests
 {
-    const string Menu = "UI Root/AllHuds/ShowHudRoot/HudMainMenu";
     const string Panel = "UI Root/SingleGameGUIController";
     const string States = Panel + "/StateGUIController/StatesRoot";
-    const string Tips = "UI Root/AllHuds/ShowHudRoot/HudTips/ParentRoot/m_tipslabel";
 
     /// <summary>A developer switch (an environment variable the player reads) turned on while the test runs.</summary>
     sealed class Switch : IDisposable

@@ -1,9 +1,9 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// Elite levels, resource trials, the sweep and the item-source finder (issue 10). Each test starts a player whose
@@ -12,68 +12,19 @@ using Xunit;
 /// </summary>
 public class EliteTests
 {
-    const string Huds = "UI Root/AllHuds/ShowHudRoot";
-    const string Menu = Huds + "/HudMainMenu";
-    const string T = Huds + "/HudMain/NoNestCommonPanel";
-    const string Tips = Huds + "/HudTips/ParentRoot/m_tipslabel";
     const string Card = Huds + "/HudEliteLevel/EliteLevelMiddlePanel/ScrollView/ItemRoot/EliteLevelItem#";
     const string EliteBottom = Huds + "/HudEliteLevel/EliteLevelBottomPanel/";
     const string Mop = Huds + "/HudMopping/";
-    const string Result = Huds + "/HudLevelResult";
 
     /// <summary>A device past chapter 1 (levels 1-9 with three stars), its profile's UserInfo changed further by edit.</summary>
     static string Device(Action<JObject> edit)
     {
-        string dir;
-        using (var play = new Play())
-        {
-            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 2");
-            dir = play.DataDir;
-        }
-        string path = Path.Combine(dir, "prefs.json");
-        var prefs = JObject.Parse(File.ReadAllText(path));
-        var login = JObject.Parse(prefs["REQ_LOGIN_WEB"][1].ToString());
-        var info = (JObject)login["UserInfo"];
-        info["Stage"] = new JObject(Enumerable.Range(1, 9).Select(i => new JProperty(i.ToString(), Stage(1, "0,1,2"))));
-        edit(info);
-        prefs["REQ_LOGIN_WEB"][1] = login.ToString();
-        File.WriteAllText(path, prefs.ToString());
-        return dir;
+        return Play.Device(9, edit, stars: "0,1,2");
     }
 
     static JObject Stage(int passCount, string stars)
     {
         return JObject.Parse("{\"PassCount\":" + passCount + ",\"StarConditionType\":[" + stars + "]}");
-    }
-
-    static JObject Info(Play play)
-    {
-        return (JObject)JObject.Parse(JObject.Parse(play.Prefs)["REQ_LOGIN_WEB"][1].ToString())["UserInfo"];
-    }
-
-    /// <summary>Starts the device and enters the town.</summary>
-    static Play Town(string dir)
-    {
-        var play = new Play(dir);
-        play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6");
-        return play;
-    }
-
-    /// <summary>Presses the attack button until the given text shows (at most 60 strikes); true when it did.</summary>
-    static bool AttackUntil(Play play, string path, string text)
-    {
-        for (int i = 0; i < 60; i++)
-        {
-            if (Shows(play, path, text)) return true;
-            play.Do("click " + Huds + "/HudBattleTest/RootOffset/Skills/Attack", "wait 0.5");
-        }
-        return Shows(play, path, text);
-    }
-
-    static bool Shows(Play play, string path, string text)
-    {
-        try { return play.Do("show " + path).Contains(text); }
-        catch (ArgumentException) { return false; }
     }
 
     /// <summary>Drags the elite list by dx and lets it centre on the nearest card.</summary>
@@ -87,9 +38,9 @@ public class EliteTests
     {
         // Level 2001 used up today (3 of 3) with two stars; 2002 is the next, 2003 beyond it.
         string dir = Device(info => info["Stage"]["2001"] = Stage(3, "0,1"));
-        using (var play = Town(dir))
+        using (var play = Play.InTown(dir))
         {
-            play.Do("click " + T + "/MainMiddlePanel/EliteLevel", "wait 2");
+            play.Do("click " + Town + "/MainMiddlePanel/EliteLevel", "wait 2");
             Assert.Contains("TimesToPass \"0\"", play.Do("show " + Card + "0"));
             Assert.Equal(2, Regex.Matches(play.Do("show " + Card + "0/UnlockedRoot/Star"), "^ +[123]$", RegexOptions.Multiline).Count);
             Assert.Contains("TimesToPass \"3\"", play.Do("show " + Card + "1"));
@@ -111,18 +62,18 @@ public class EliteTests
             play.Do("click " + EliteBottom + "GoBtn", "wait 0.5");
             Assert.Contains("LeftBtnLbl \"免费重置挑战次数\"", play.Do("show " + Huds + "/HudBuyTips"));
             play.Do("click " + Huds + "/HudBuyTips/Panel/LeftBtn", "wait 1");
-            Assert.Equal(0, (int)Info(play)["Stage"]["2001"]["PassCount"]);
+            Assert.Equal(0, (int)play.UserInfo["Stage"]["2001"]["PassCount"]);
             Assert.Contains("LevelNameLbl \"雾锁侠客岛\"", play.Do("show " + Huds + "/HudLevelReady/LevelReadyLeftPanel"));
 
             // the fight, won as in the adventure: one attempt and 12 stamina taken, the third star kept, back to the list
-            int tiLi = (int)Info(play)["TiLi"];
+            int tiLi = (int)play.UserInfo["TiLi"];
             play.Do("click " + Huds + "/HudLevelReady/LevelReadyBottomPanel/GoBtn", "wait 4");
             Assert.StartsWith("scene Test\n", play.Do("show"));
-            Assert.True(AttackUntil(play, Result, "胜利"));
-            var stage = Info(play)["Stage"]["2001"];
+            Assert.True(play.AttackUntil(Result, "胜利"));
+            var stage = play.UserInfo["Stage"]["2001"];
             Assert.Equal(1, (int)stage["PassCount"]);
             Assert.Equal(3, stage["StarConditionType"].Count());
-            Assert.Equal(tiLi - 12, (int)Info(play)["TiLi"]);
+            Assert.Equal(tiLi - 12, (int)play.UserInfo["TiLi"]);
             play.Do("wait 2.5", "click " + Result + "/LevelResultVictoryPanel/CloseBtn", "wait 8");
             Assert.Contains("TimesToPass \"2\"", play.Do("show " + Card + "0"));
         }
@@ -142,9 +93,9 @@ public class EliteTests
         });
         const string Silver = Huds + "/HudResources/ResourcesShangJinPanel";
         const string Exp = Huds + "/HudResources/ResourcesLiLianPanel";
-        using (var play = Town(dir))
+        using (var play = Play.InTown(dir))
         {
-            play.Do("click " + T + "/MainMiddlePanel/Resources", "wait 1");
+            play.Do("click " + Town + "/MainMiddlePanel/Resources", "wait 1");
             Assert.Contains("今日剩余[-][ef1e02]3[-]", play.Do("show " + Silver));
             string exp = play.Do("show " + Exp);
             Assert.Contains("今日剩余[-][ef1e02]2[-]", exp);
@@ -155,11 +106,11 @@ public class EliteTests
             Assert.Contains("请稍后再来", play.Do("show " + Tips));
 
             // the silver trial's fight: 500 + 10 a level, one try taken and the cool-down started
-            int silver = (int)Info(play)["Silver"];
+            int silver = (int)play.UserInfo["Silver"];
             play.Do("click " + Silver, "wait 4");
-            Assert.True(AttackUntil(play, Result, "银币"));
+            Assert.True(play.AttackUntil(Result, "银币"));
             Assert.Contains("RewardNumLbl \"x 530\"", play.Do("show " + Result));
-            Assert.Equal(silver + 530, (int)Info(play)["Silver"]);
+            Assert.Equal(silver + 530, (int)play.UserInfo["Silver"]);
             play.Do("wait 2.5", "click " + Result + "/HudLevelResourceResult/CloseBtn", "wait 8");
             string back = play.Do("show " + Silver);
             Assert.Contains("今日剩余[-][ef1e02]2[-]", back);
@@ -170,11 +121,11 @@ public class EliteTests
             string prompt = play.Do("show " + Huds + "/HudPrompt");
             Assert.Contains("快速完成经验关卡", prompt);
             Assert.Contains("CostGoldLbl \"20\"", prompt);
-            int gold = (int)Info(play)["Gold"];
+            int gold = (int)play.UserInfo["Gold"];
             play.Do("click " + Huds + "/HudPrompt/Panel/CommitBtn", "wait 1");
             Assert.Contains("RewardNumLbl \"x 460\"", play.Do("show " + Result));
-            Assert.Equal(gold - 20, (int)Info(play)["Gold"]);
-            Assert.Equal(760, (int)Info(play)["Exp"]);
+            Assert.Equal(gold - 20, (int)play.UserInfo["Gold"]);
+            Assert.Equal(760, (int)play.UserInfo["Exp"]);
             play.Do("click " + Result + "/HudLevelResourceResult/CloseBtn", "wait 2");
             Assert.Contains("今日次数已用完", play.Do("show " + Exp));
             play.Do("click " + Exp + "/YiJianBtn", "wait 0.2");
@@ -191,19 +142,19 @@ public class EliteTests
             info["TiLi"] = 40;
         });
         const string Map = Huds + "/HudLevelMap/Root/MapItemsRoot/";
-        using (var play = Town(dir))
+        using (var play = Play.InTown(dir))
         {
-            play.Do("click " + T + "/MainBottomPanel/LevelMap", "wait 1", "click " + Map + "2(Clone)", "wait 1",
+            play.Do("click " + Town + "/MainBottomPanel/LevelMap", "wait 1", "click " + Map + "2(Clone)", "wait 1",
                 "click " + Huds + "/HudLevelReady/LevelReadyBottomPanel/MopRoot", "wait 0.5");
             Assert.Contains("MoppingMultiplyLbl \"扫荡 [ffff00]5[-] 次\"", play.Do("show " + Mop + "BeginMoppingPanel"));
-            var before = Info(play);
+            var before = play.UserInfo;
 
             // once: 6 stamina, level 2's 120 silver and 70 exp
             play.Do("click " + Mop + "BeginMoppingPanel/MoppingMultiplyToggle", "click " + Mop + "BeginMoppingPanel/BeginBtn", "wait 2");
             string running = play.Do("show " + Mop + "MoppingRunningPanel");
             Assert.Contains("CountLbl \"第1次\"", running);
             Assert.DoesNotContain("第2次", running);
-            var once = Info(play);
+            var once = play.UserInfo;
             Assert.Equal(34, (int)once["TiLi"]);
             Assert.Equal((int)before["Silver"] + 120, (int)once["Silver"]);
             Assert.Equal((int)before["Exp"] + 70, (int)once["Exp"]);
@@ -211,7 +162,7 @@ public class EliteTests
             // five times: 30 stamina, 5 x the rewards, the level's pass count with them
             play.Do("click " + Mop + "MoppingRunningPanel/MoppingMultiplyToggle", "click " + Mop + "MoppingRunningPanel/ContinueBtn", "wait 6");
             Assert.Contains("CountLbl \"第5次\"", play.Do("show " + Mop + "MoppingRunningPanel"));
-            var five = Info(play);
+            var five = play.UserInfo;
             Assert.Equal(4, (int)five["TiLi"]);
             Assert.Equal((int)once["Silver"] + 600, (int)five["Silver"]);
             Assert.Equal(7, (int)five["Stage"]["2"]["PassCount"]);
@@ -219,7 +170,7 @@ public class EliteTests
             // without the stamina for five more, the stamina offer opens and nothing is taken
             play.Do("click " + Mop + "MoppingRunningPanel/ContinueBtn", "wait 0.5");
             Assert.Contains("LeftBtnLbl \"免费购买体力\"", play.Do("show " + Huds + "/HudBuyTips"));
-            Assert.Equal(4, (int)Info(play)["TiLi"]);
+            Assert.Equal(4, (int)play.UserInfo["TiLi"]);
 
             // a level won with two stars refuses the sweep
             play.Do("click " + Huds + "/HudBuyTips/Panel/CloseBtn", "click " + Mop + "CloseBtn", "wait 0.5",
@@ -240,9 +191,9 @@ public class EliteTests
         });
         const string Equip = Huds + "/HudEquip/";
         const string Row = Huds + "/HudGoodsGetPath/Panel/RightPanel/ScrollView/Grid/GoodsGetItem#";
-        using (var play = Town(dir))
+        using (var play = Play.InTown(dir))
         {
-            play.Do("click " + T + "/MainBottomPanel/Equip", "wait 2", "click " + Equip + "EquipStepPanel/StepBtn", "wait 1");
+            play.Do("click " + Town + "/MainBottomPanel/Equip", "wait 2", "click " + Equip + "EquipStepPanel/StepBtn", "wait 1");
             Assert.Contains("NameLbl \"精铁\"", play.Do("show " + Huds + "/HudGoodsGetPath/Panel/LeftPanel"));
             Assert.Contains("DescriptLbl \"侠客岛  第1关\"", play.Do("show " + Row + "0"));
             Assert.Contains("TitleLbl \"腊八粥会\"", play.Do("show " + Row + "1"));
@@ -262,7 +213,7 @@ public class EliteTests
             play.Do("click " + Equip + "EquipStepPanel/StepBtn", "wait 1", "click " + Row + "0", "wait 0.5");
             Assert.Contains("还差3个", play.Do("show " + Mop + "BeginMoppingPanel/ItemNeedLbl"));
             play.Do("click " + Mop + "BeginMoppingPanel/BeginBtn", "wait 4");
-            var info = Info(play);
+            var info = play.UserInfo;
             int runs = (int)info["Stage"]["2001"]["PassCount"];
             Assert.InRange(runs, 1, 3);
             Assert.Equal(80 - 12 * runs, (int)info["TiLi"]);

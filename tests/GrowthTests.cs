@@ -1,6 +1,5 @@
-using System.IO;
-using Newtonsoft.Json.Linq;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// Growth of the hero between fights (issue 12): equipment level and step (HudEquip), martial arts learned, raised and
@@ -9,20 +8,17 @@ using Xunit;
 /// </summary>
 public class GrowthTests
 {
-    const string Menu = "UI Root/AllHuds/ShowHudRoot/HudMainMenu";
-    const string Town = "UI Root/AllHuds/ShowHudRoot/HudMain/NoNestCommonPanel/MainBottomPanel";
-    const string Huds = "UI Root/AllHuds/ShowHudRoot/";
-    const string Equip = Huds + "HudEquip/";
-    const string WuXue = Huds + "HudWuXue/";
+    const string Equip = Huds + "/HudEquip/";
+    const string WuXue = Huds + "/HudWuXue/";
 
     [Fact]
     public void EquipmentLevelsUpWithSilverAndStepsUpWithMaterials()
     {
         // Level 5 (exp 1000); the weapon is one level under the cap, 5 iron for one step, 1400 silver after the level.
-        string dir = Profile("\"Exp\":1000,\"Silver\":1800,\"Bag\":{\"401\":5},\"Equip\":{\"1000\":4,\"2000\":1,\"3000\":1,\"4000\":1,\"5000\":1,\"6000\":1}");
-        using (var play = new Play(dir))
+        string dir = Play.Device(4, "{\"Exp\":1000,\"Silver\":1800,\"Bag\":{\"401\":5},\"Equip\":{\"1000\":4,\"2000\":1,\"3000\":1,\"4000\":1,\"5000\":1,\"6000\":1}}");
+        using (var play = Play.InTown(dir))
         {
-            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6", "click " + Town + "/Equip", "wait 2");
+            play.Do("click " + Town + "/MainBottomPanel/Equip", "wait 2");
             string panel = play.Do("show " + Equip + "EquipUpgradePanel");
             Assert.Contains("ItemLvValue \"4\"", panel);
             Assert.Contains("Attack \"40[FFFFFF] +5[-]\"", panel);
@@ -37,7 +33,7 @@ public class GrowthTests
 
             // The cap: a piece may not pass the player's level.
             play.Do("click " + Equip + "EquipUpgradePanel/UpgradeBtn", "wait 0.2");
-            Assert.Contains("\"装备等级不能大于玩家等级\"", play.Do("show " + Huds + "HudTips"));
+            Assert.Contains("\"装备等级不能大于玩家等级\"", play.Do("show " + Huds + "/HudTips"));
 
             // Step 0 -> 1 with 3 iron and 500 silver: the piece becomes id 1001 (+1) and keeps its level.
             play.Do("click " + Equip + "EquipStepPanel/StepBtn", "wait 2");
@@ -46,18 +42,18 @@ public class GrowthTests
 
             // The armour's step wants 3 iron, 2 are left: the item-source finder opens on iron.
             play.Do("click " + Equip + "EquipItemsGrid/EquipItem(Clone)#1", "click " + Equip + "EquipStepPanel/StepBtn", "wait 1");
-            Assert.Contains("NameLbl \"精铁\"", play.Do("show " + Huds + "HudGoodsGetPath"));
-            play.Do("click " + Huds + "HudGoodsGetPath/Panel/CloseBtn", "wait 1");
+            Assert.Contains("NameLbl \"精铁\"", play.Do("show " + Huds + "/HudGoodsGetPath"));
+            play.Do("click " + Huds + "/HudGoodsGetPath/Panel/CloseBtn", "wait 1");
 
             // The weapon's next step costs 1500 silver, 900 are left: the silver offer opens instead.
             play.Do("click " + Equip + "EquipItemsGrid/EquipItem(Clone)#0", "click " + Equip + "EquipStepPanel/StepBtn", "wait 1");
-            Assert.Contains("当前所需银两不足", play.Do("show " + Huds + "HudBuyGoldOrSilver"));
+            Assert.Contains("当前所需银两不足", play.Do("show " + Huds + "/HudBuyGoldOrSilver"));
 
             // A slot above the player's level only tells when it opens.
             play.Do("click " + Equip + "EquipItemsGrid/EquipItem(Clone)#4", "wait 0.2");
-            Assert.Contains("\"10级解锁\"", play.Do("show " + Huds + "HudTips"));
+            Assert.Contains("\"10级解锁\"", play.Do("show " + Huds + "/HudTips"));
 
-            var user = User(play);
+            var user = play.UserInfo;
             Assert.Equal(5, (int)user["Equip"]["1001"]);
             Assert.Null(user["Equip"]["1000"]);
             Assert.Equal(2, (int)user["Bag"]["401"]);
@@ -68,10 +64,10 @@ public class GrowthTests
     [Fact]
     public void MartialArtsAreLearnedRaisedAndTakenIntoTheFight()
     {
-        string dir = Profile("\"Silver\":6000,\"Bag\":{\"701\":32,\"702\":3}");
-        using (var play = new Play(dir))
+        string dir = Play.Device(4, "{\"Silver\":6000,\"Bag\":{\"701\":32,\"702\":3}}");
+        using (var play = Play.InTown(dir))
         {
-            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6", "click " + Town + "/WuXue", "wait 2");
+            play.Do("click " + Town + "/MainBottomPanel/WuXue", "wait 2");
             const string Middle = WuXue + "WuXueMiddlePanel/";
             const string Lock = Middle + "WuXueStepPanel/WuXueLockPanel/";
             string middle = play.Do("show " + Middle);
@@ -94,26 +90,26 @@ public class GrowthTests
             play.Do("click " + WuXue + "WuXueLeftPanel/ScrollView/WuXueItemsGrid/1", "wait 0.5");
             Assert.Contains("NoEnoughMaterialLbl \"残页不足，无法学习\"", play.Do("show " + Lock));
             play.Do("click " + Lock + "StudyBtn", "wait 1");
-            Assert.Contains("NameLbl \"寒冰剑残页\"", play.Do("show " + Huds + "HudGoodsGetPath"));
-            play.Do("click " + Huds + "HudGoodsGetPath/Panel/CloseBtn", "wait 1");
+            Assert.Contains("NameLbl \"寒冰剑残页\"", play.Do("show " + Huds + "/HudGoodsGetPath"));
+            play.Do("click " + Huds + "/HudGoodsGetPath/Panel/CloseBtn", "wait 1");
 
             // The fight's choice: a locked art is refused, the learned one is taken out and back in.
             const string Use = WuXue + "WuXueSettingPanel/SelectUseRoot/WuXueSelectUseItem(Clone)";
             play.Do("click " + WuXue + "SettingBtn", "wait 0.5", "click " + Use + "#2", "wait 0.2");
-            Assert.Contains("\"绝学还未解锁\"", play.Do("show " + Huds + "HudTips"));
+            Assert.Contains("\"绝学还未解锁\"", play.Do("show " + Huds + "/HudTips"));
             play.Do("click " + Use + "#0", "wait 0.5");
-            Assert.Equal("[]", User(play)["EquipedWuGong"].ToString(Newtonsoft.Json.Formatting.None));
+            Assert.Equal("[]", play.UserInfo["EquipedWuGong"].ToString(Newtonsoft.Json.Formatting.None));
             play.Do("click " + Use + "#0", "wait 0.5");
             Assert.Contains("IndexLbl \"1\"", play.Do("show " + Use + "#0"));
 
-            var user = User(play);
+            var user = play.UserInfo;
             Assert.Equal("[102]", user["EquipedWuGong"].ToString(Newtonsoft.Json.Formatting.None));
 
             // The next fight: the martial-art button holds the chosen art (one flag for one art) and strikes with it.
-            const string Button = Huds + "HudBattleTest/RootOffset/Skills/WuGong";
-            play.Do("click " + Huds + "HudMain/NestCommonPanel/CloseBtn", "wait 1", "click " + Town + "/LevelMap", "wait 2",
-                "click " + Huds + "HudLevelMap/Root/MapItemsRoot/5(Clone)", "wait 2",
-                "click " + Huds + "HudLevelReady/LevelReadyBottomPanel/GoBtn", "wait 20");
+            const string Button = Huds + "/HudBattleTest/RootOffset/Skills/WuGong";
+            play.Do("click " + Huds + "/HudMain/NestCommonPanel/CloseBtn", "wait 1", "click " + Town + "/MainBottomPanel/LevelMap", "wait 2",
+                "click " + Huds + "/HudLevelMap/Root/MapItemsRoot/5(Clone)", "wait 2",
+                "click " + Huds + "/HudLevelReady/LevelReadyBottomPanel/GoBtn", "wait 20");
             string button = play.Do("show " + Button);
             Assert.Contains("Flag1", button);
             Assert.DoesNotContain("Flag2", button);
@@ -123,38 +119,5 @@ public class GrowthTests
             Assert.Equal(2, (int)user["Bag"]["701"]);
             Assert.Equal(1800, (int)user["Silver"]);
         }
-    }
-
-    /// <summary>The saved profile (the local server's login reply) of the running game.</summary>
-    static JObject User(Play play)
-    {
-        return (JObject)JObject.Parse(JObject.Parse(play.Prefs)["REQ_LOGIN_WEB"][1].ToString())["UserInfo"];
-    }
-
-    /// <summary>
-    /// A device whose player has passed adventure levels 1-4 (as WebServerMonitor.OnPassLevel records them) and owns
-    /// what <paramref name="user"/> sets (UserInfo fields as JSON).
-    /// </summary>
-    static string Profile(string user)
-    {
-        string dir;
-        using (var play = new Play())
-        {
-            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 2");
-            dir = play.DataDir;
-        }
-        string path = Path.Combine(dir, "prefs.json");
-        var prefs = JObject.Parse(File.ReadAllText(path));
-        var login = JObject.Parse(prefs["REQ_LOGIN_WEB"][1].ToString());
-        var info = (JObject)login["UserInfo"];
-        info["Stage"] = new JObject();
-        for (int level = 1; level <= 4; level++)
-        {
-            info["Stage"][level.ToString()] = JObject.Parse("{\"PassCount\":1,\"StarConditionType\":[]}");
-        }
-        info.Merge(JObject.Parse("{" + user + "}"), new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
-        prefs["REQ_LOGIN_WEB"][1] = login.ToString();
-        File.WriteAllText(path, prefs.ToString());
-        return dir;
     }
 }

@@ -1,13 +1,9 @@
-using System.IO;
-using Newtonsoft.Json.Linq;
 using Xunit;
+using static Play;
 
 /// <summary>Heroes (HudXiaKe), the hero trial fight and fashion (HudFashionShop, the hero screen's weapon / skin pages).</summary>
 public class HeroTests
 {
-    const string Menu = "UI Root/AllHuds/ShowHudRoot/HudMainMenu";
-    const string Huds = "UI Root/AllHuds/ShowHudRoot";
-    const string Town = Huds + "/HudMain/NoNestCommonPanel";
     const string Hud = Huds + "/HudXiaKe";
     const string Right = Hud + "/XiaKeRightPanel";
     const string Detail = Right + "/RoleDetailPanel";
@@ -19,13 +15,13 @@ public class HeroTests
     [Fact]
     public void FragmentsRecruitAHeroAndRaiseAStarShortOnesOpenTheirSources()
     {
-        using (var play = Town1(Profile(1)))
+        using (var play = Play.InTown(Play.Device(1)))
         {
             play.Do("click " + Town + "/MainBottomPanel/XiaKe", "wait 0.3");
             Assert.Contains("m_tipslabel \"[fee11b]侠客[-] 通关 [fee11b]1-2[-] 后开启\"", play.Do("show " + Huds + "/HudTips"));
             Assert.DoesNotContain("HudXiaKe", play.Do("show " + Huds));
         }
-        using (var play = Town1(Profile(2, "{\"Bag\":{\"102\":25,\"138\":10}}")))
+        using (var play = Play.InTown(Play.Device(2, "{\"Bag\":{\"102\":25,\"138\":10}}")))
         {
             play.Do("click " + Town + "/MainBottomPanel/XiaKe", "wait 2");
             string hero = play.Do("show " + Detail);
@@ -54,7 +50,7 @@ public class HeroTests
             // 5 of 40: the fragments' sources instead of a star.
             play.Do("click " + Hud + "/XiakeUpStarSuccessPanel", "click " + TianFu + "/ProgressPanel/UpgradeBtn", "wait 1");
             Assert.Contains("NameLbl \"杨过碎片\"", play.Do("show " + Huds + "/HudGoodsGetPath"));
-            var user = Login(play);
+            var user = play.UserInfo;
             Assert.Equal(2, (int)user["Cards"]["102"]);
             Assert.Equal(1, (int)user["Cards"]["138"]);
             Assert.Equal(5, (int)user["Bag"]["102"]);
@@ -66,7 +62,7 @@ public class HeroTests
     [Fact]
     public void TrialFightsWithTheChosenHeroAndComesBackToTheHeroScreen()
     {
-        using (var play = Town1(Profile(2)))
+        using (var play = Play.InTown(Play.Device(2)))
         {
             play.Do("click " + Town + "/MainBottomPanel/XiaKe", "wait 2",
                 "click " + Hud + "/XiaKeLeftPanel/Grid/Card(Clone)#1", "wait 0.5", "click " + Right + "/RightBtnsPanel/UseBtn", "wait 8");
@@ -76,14 +72,14 @@ public class HeroTests
             play.Do("click " + Huds + "/HudBattleTest/RootOffset/PauseRoot/Pause", "wait 0.5", "click " + Huds + "/HudPause/Panel/Exit", "wait 8");
             Assert.StartsWith("scene Level", play.Do("show"));
             Assert.Contains("cardname \"杨过\"", play.Do("show " + Right + "/Hero"));
-            Assert.False(Login(play)["Cards"]["138"] != null, "a trial does not recruit the hero");
+            Assert.False(play.UserInfo["Cards"]["138"] != null, "a trial does not recruit the hero");
         }
     }
 
     [Fact]
     public void FashionIsBoughtWithItsCoinsEquippedOnItsHeroAndRaisesPower()
     {
-        using (var play = Town1(Profile(5, "{\"WeaponCoin\":150,\"SkinCoin\":250}")))
+        using (var play = Play.InTown(Play.Device(5, "{\"WeaponCoin\":150,\"SkinCoin\":250}")))
         {
             play.Do("click " + Town + "/MainMiddlePanel/FashionShop", "wait 2");
             string zdl = play.Do("show " + Huds + "/HudMain/NestCommonPanel/ZDL");
@@ -110,45 +106,11 @@ public class HeroTests
             Assert.Contains("LeftBtnLbl \"已装备\"", play.Do("show " + Fashion));
             play.Do("click " + Huds + "/HudMain/NestCommonPanel/CloseBtn", "wait 2");
             Assert.Contains("TipLbl \"[5bd202]已装备[-]\"", play.Do("show " + Shop + "/WeaponPanel/ItemRoot/FashionShopItem(Clone)#4"));
-            var user = Login(play);
+            var user = play.UserInfo;
             Assert.Equal(801, (int)user["EquipWeapons"]["102"]);
             Assert.Equal(50, (int)user["WeaponCoin"]);
             Assert.Equal(250, (int)user["SkinCoin"]);
             Assert.DoesNotContain("Exception", play.Errors);
         }
-    }
-
-    /// <summary>The game in the town of the given device data.</summary>
-    static Play Town1(string dir)
-    {
-        var play = new Play(dir);
-        play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6");
-        return play;
-    }
-
-    static JObject Login(Play play)
-    {
-        return (JObject)JObject.Parse(JObject.Parse(play.Prefs)["REQ_LOGIN_WEB"][1].ToString())["UserInfo"];
-    }
-
-    /// <summary>A player's device data with the first stages passed and profile values merged in.</summary>
-    static string Profile(int stages, string userInfo = null)
-    {
-        string dir;
-        using (var play = new Play())
-        {
-            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 2");
-            dir = play.DataDir;
-        }
-        string path = Path.Combine(dir, "prefs.json");
-        var prefs = JObject.Parse(File.ReadAllText(path));
-        var login = JObject.Parse(prefs["REQ_LOGIN_WEB"][1].ToString());
-        var stage = new JObject();
-        for (int i = 1; i <= stages; i++) stage[i.ToString()] = JObject.Parse("{\"PassCount\":1,\"StarConditionType\":[]}");
-        login["UserInfo"]["Stage"] = stage;
-        if (userInfo != null) ((JObject)login["UserInfo"]).Merge(JObject.Parse(userInfo));
-        prefs["REQ_LOGIN_WEB"][1] = login.ToString();
-        File.WriteAllText(path, prefs.ToString());
-        return dir;
     }
 }

@@ -1,13 +1,10 @@
 using System;
-using System.IO;
-using Newtonsoft.Json.Linq;
 using Xunit;
+using static Play;
 
 /// <summary>The love and beauty system (HudLove), opened from the town's Love building.</summary>
 public class LoveTests
 {
-    const string Menu = "UI Root/AllHuds/ShowHudRoot/HudMainMenu";
-    const string Top = "UI Root/AllHuds/ShowHudRoot/HudMain/NoNestCommonPanel/MainTopPanel";
     const string Hud = "UI Root/AllHuds/ShowHudRoot/HudLove";
     const string Right = Hud + "/LoveRightPanel";
     const string Major = Right + "/LoveMajorPanel";
@@ -18,7 +15,7 @@ public class LoveTests
     [Fact]
     public void LockedSystemVeilsTheBeautyAndEveryActionOnlyTips()
     {
-        using (var play = Love(Profile(1)))
+        using (var play = Love(Play.Device(1)))
         {
             string hud = play.Do("show " + Hud);
             Assert.Contains("LoverDialog \"通过第6关就能一起双修噢\"", hud);
@@ -34,7 +31,7 @@ public class LoveTests
     [Fact]
     public void FirstBeautyIsOpenTheOthersAreLockedWithTheirConditions()
     {
-        using (var play = Love(Profile(6)))
+        using (var play = Love(Play.Device(6)))
         {
             string hud = play.Do("show " + Hud);
             Assert.Contains("ChineseNameLbl \"[fcdda1]程英[-]\"", hud);
@@ -57,7 +54,7 @@ public class LoveTests
     [Fact]
     public void ShuangXiuSpendsTheDailyCountThenBuyTipsResetsIt()
     {
-        using (var play = Love(Profile(6)))
+        using (var play = Love(Play.Device(6)))
         {
             for (int i = 0; i < 5; i++) play.Do("click " + Major + "/MajorBtn", "wait 0.3");
             Assert.Contains("CurMaxMajorCount \"[ca0f00]0[-][613923]/5[-]\"", play.Do("show " + Major));
@@ -68,7 +65,7 @@ public class LoveTests
             Assert.Contains("LeftBtnLbl \"免费重置双修次数\"", tips);
             play.Do("click UI Root/AllHuds/ShowHudRoot/HudBuyTips/Panel/LeftBtn", "wait 1");
             Assert.Contains("CurMaxMajorCount \"[ca0f00]4[-][613923]/5[-]\"", play.Do("show " + Major));
-            var lover = Login(play)["BeautyInfo"]["1"];
+            var lover = play.UserInfo["BeautyInfo"]["1"];
             Assert.Equal(60, (int)lover["Happiness"]);
         }
     }
@@ -76,7 +73,7 @@ public class LoveTests
     [Fact]
     public void GiftsRaiseLikingTheFirstIsFreeAndShortSilverOpensTheBuyPrompt()
     {
-        using (var play = Love(Profile(6, "{\"BeautyInfo\":{\"1\":{\"Liking\":95}}}")))
+        using (var play = Love(Play.Device(6, "{\"BeautyInfo\":{\"1\":{\"Liking\":95}}}")))
         {
             play.Do("click " + Right + "/Tabs/LikingTab", "wait 0.2");
             Assert.Contains("AttackLbl \"+0\"", play.Do("show " + Hud + "/LoveGFXPanel"));
@@ -85,11 +82,11 @@ public class LoveTests
             Assert.Contains("AttackLbl \"+10\"", play.Do("show " + Hud + "/LoveGFXPanel"));
             play.Do("click " + Gifts + "/Gift2/SendBtn", "wait 1.5");
             Assert.Contains("SilverNum \"500\"", play.Do("show " + Top));
-            Assert.Equal(135, (int)Login(play)["BeautyInfo"]["1"]["Liking"]);
+            Assert.Equal(135, (int)play.UserInfo["BeautyInfo"]["1"]["Liking"]);
 
             play.Do("click " + Gifts + "/Gift3/SendBtn", "wait 0.5");
             Assert.Contains("HudBuyGoldOrSilver", play.Do("show UI Root/AllHuds/ShowHudRoot"));
-            Assert.Equal(135, (int)Login(play)["BeautyInfo"]["1"]["Liking"]);
+            Assert.Equal(135, (int)play.UserInfo["BeautyInfo"]["1"]["Liking"]);
         }
     }
 
@@ -101,7 +98,7 @@ public class LoveTests
         Environment.SetEnvironmentVariable("GAME_SERVER_TIME", "2025-03-01 " + time);
         try
         {
-            using (var play = Love(Profile(6)))
+            using (var play = Love(Play.Device(6)))
             {
                 play.Do("click " + Right + "/Tabs/TiLiTab", "wait 0.2");
                 string meals = play.Do("show " + Meals);
@@ -122,18 +119,18 @@ public class LoveTests
     [Fact]
     public void HappinessRewardsAreTakenOnceAndOnlyWhenReached()
     {
-        using (var play = Love(Profile(6, "{\"BeautyInfo\":{\"1\":{\"Happiness\":35}}}")))
+        using (var play = Love(Play.Device(6, "{\"BeautyInfo\":{\"1\":{\"Happiness\":35}}}")))
         {
             play.Do("click " + Boxes + "/Box2", "wait 1", "click " + Boxes + "/Box2", "wait 1", "click " + Boxes + "/Box3", "wait 1");
             Assert.Contains("SilverNum \"3000\"", play.Do("show " + Top));
-            Assert.Equal("[2]", Login(play)["BeautyInfo"]["1"]["ReceivedRewards"].ToString(Newtonsoft.Json.Formatting.None));
+            Assert.Equal("[2]", play.UserInfo["BeautyInfo"]["1"]["ReceivedRewards"].ToString(Newtonsoft.Json.Formatting.None));
         }
     }
 
     [Fact]
     public void RulePanelOpensWithTheMealHoursAndCloses()
     {
-        using (var play = Love(Profile(6)))
+        using (var play = Love(Play.Device(6)))
         {
             play.Do("click " + Hud + "/RuleBtn", "wait 0.2");
             Assert.Contains("12：00~14:00、18:00~20:00、21:00~23:00", play.Do("show " + Hud + "/LoveRulePanel"));
@@ -145,35 +142,8 @@ public class LoveTests
     /// <summary>The game after the town's Love building was tapped.</summary>
     static Play Love(string dir)
     {
-        var play = new Play(dir);
-        play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6",
-            "click UI Root/AllHuds/ShowHudRoot/HudMain/NoNestCommonPanel/MainMiddlePanel/Love", "wait 2");
+        var play = Play.InTown(dir);
+        play.Do("click UI Root/AllHuds/ShowHudRoot/HudMain/NoNestCommonPanel/MainMiddlePanel/Love", "wait 2");
         return play;
-    }
-
-    static JObject Login(Play play)
-    {
-        return (JObject)JObject.Parse(JObject.Parse(play.Prefs)["REQ_LOGIN_WEB"][1].ToString())["UserInfo"];
-    }
-
-    /// <summary>A player's device data with the first stages passed (as WebServerMonitor.OnPassLevel records them) and profile values merged in.</summary>
-    static string Profile(int stages, string userInfo = null)
-    {
-        string dir;
-        using (var play = new Play())
-        {
-            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 2");
-            dir = play.DataDir;
-        }
-        string path = Path.Combine(dir, "prefs.json");
-        var prefs = JObject.Parse(File.ReadAllText(path));
-        var login = JObject.Parse(prefs["REQ_LOGIN_WEB"][1].ToString());
-        var stage = new JObject();
-        for (int i = 1; i <= stages; i++) stage[i.ToString()] = JObject.Parse("{\"PassCount\":1,\"StarConditionType\":[]}");
-        login["UserInfo"]["Stage"] = stage;
-        if (userInfo != null) ((JObject)login["UserInfo"]).Merge(JObject.Parse(userInfo));
-        prefs["REQ_LOGIN_WEB"][1] = login.ToString();
-        File.WriteAllText(path, prefs.ToString());
-        return dir;
     }
 }

@@ -1,12 +1,9 @@
-using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Play;
 
 public class StartTests
 {
-    const string Menu = "UI Root/AllHuds/ShowHudRoot/HudMainMenu";
-    const string Top = "UI Root/AllHuds/ShowHudRoot/HudMain/NoNestCommonPanel/MainTopPanel";
-
     [Fact]
     public void NewPlayerSeesTheMenuAndIsSentToTheFirstFight()
     {
@@ -26,17 +23,10 @@ public class StartTests
     [Fact]
     public void PlayerWhoPassedStageOneReachesTheTownAndComesBackTheSame()
     {
-        string dir;
-        using (var play = new Play())
-        {
-            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 2");
-            dir = play.DataDir;
-        }
-        PassStageOne(dir);
+        string dir = Play.Device(1);
         string town;
-        using (var play = new Play(dir))
+        using (var play = Play.InTown(dir))
         {
-            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6");
             town = play.Do("show " + Top);
         }
         Assert.Contains("GoldNum \"100\"", town);
@@ -45,9 +35,8 @@ public class StartTests
         Assert.Contains("PlayerLv \"1\"", town);
         Assert.Matches("PlayerName \"[^\"]+\"", town);
 
-        using (var play = new Play(dir))
+        using (var play = Play.InTown(dir))
         {
-            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6");
             Assert.Equal(town, play.Do("show " + Top));
 
             // The back key closes the open nest panel first.
@@ -56,22 +45,5 @@ public class StartTests
             play.Do("key Escape", "wait 2");
             Assert.DoesNotContain("HudLove", play.Do("show UI Root/AllHuds/ShowHudRoot"));
         }
-    }
-
-    static JObject Profile(string dir)
-    {
-        var prefs = JObject.Parse(File.ReadAllText(Path.Combine(dir, "prefs.json")));
-        return JObject.Parse(prefs["REQ_LOGIN_WEB"][1].ToString());
-    }
-
-    /// <summary>Records stage 1 as passed in the saved profile, as WebServerMonitor.OnPassLevel does after the fight.</summary>
-    static void PassStageOne(string dir)
-    {
-        string path = Path.Combine(dir, "prefs.json");
-        var prefs = JObject.Parse(File.ReadAllText(path));
-        var login = Profile(dir);
-        login["UserInfo"]["Stage"] = JObject.Parse("{\"1\":{\"PassCount\":1,\"StarConditionType\":[]}}");
-        prefs["REQ_LOGIN_WEB"][1] = login.ToString();
-        File.WriteAllText(path, prefs.ToString());
     }
 }

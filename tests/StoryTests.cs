@@ -1,55 +1,17 @@
 using System;
-using System.IO;
-using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
+using static Play;
 
 /// <summary>Story, guides and shared pop-ups (issue 18): plots in the town and in a level's waves, the level-2 fight
 /// guide, a system's unlock guide, the item details and the awards pop-up.</summary>
 public class StoryTests
 {
-    const string Huds = "UI Root/AllHuds/ShowHudRoot";
-    const string Menu = Huds + "/HudMainMenu";
-    const string T = Huds + "/HudMain/NoNestCommonPanel";
-    const string Tips = Huds + "/HudTips/ParentRoot/m_tipslabel";
     const string Dialog = Huds + "/HudPlotDialog";
-    const string Skills = Huds + "/HudBattleTest/RootOffset/Skills";
-    const string Joystick = Huds + "/HudBattleTest/RootOffset/Joystick";
 
     /// <summary>A registered device whose profile has the given adventure levels passed, with both heroes.</summary>
     static string Device(int passed)
     {
-        string dir;
-        using (var play = new Play())
-        {
-            play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 2");
-            dir = play.DataDir;
-        }
-        string path = Path.Combine(dir, "prefs.json");
-        var prefs = JObject.Parse(File.ReadAllText(path));
-        var login = JObject.Parse(prefs["REQ_LOGIN_WEB"][1].ToString());
-        var stage = new JObject();
-        for (int i = 1; i <= passed; i++) stage[i.ToString()] = JObject.Parse("{\"PassCount\":1,\"StarConditionType\":[0]}");
-        login["UserInfo"]["Stage"] = stage;
-        login["UserInfo"]["Cards"] = JObject.Parse("{\"102\":1,\"138\":1}");
-        login["UserInfo"]["BattleCards"] = JArray.Parse("[102,138]");
-        prefs["REQ_LOGIN_WEB"][1] = login.ToString();
-        File.WriteAllText(path, prefs.ToString());
-        return dir;
-    }
-
-    static Play Town(string dir)
-    {
-        var play = new Play(dir);
-        play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6");
-        return play;
-    }
-
-    static void GoToFight(Play play, int level)
-    {
-        play.Do("click " + T + "/MainBottomPanel/LevelMap", "wait 1",
-            "click " + Huds + "/HudLevelMap/Root/MapItemsRoot/" + level + "(Clone)", "wait 1",
-            "click " + Huds + "/HudLevelReady/LevelReadyBottomPanel/GoBtn", "wait 2.5");
+        return Play.Device(passed, Play.BothHeroesInBattle, stars: "0");
     }
 
     static string Show(Play play, string path)
@@ -58,27 +20,13 @@ public class StoryTests
         catch (ArgumentException) { return ""; }
     }
 
-    /// <summary>Strikes until the path shows the text (at most 60 strikes); true when it did.</summary>
-    static bool AttackUntil(Play play, string path, string text)
-    {
-        for (int i = 0; i < 60; i++)
-        {
-            if (Show(play, path).Contains(text)) return true;
-            // the attack button is hidden while a director plot plays
-            try { play.Do("click " + Skills + "/Attack"); }
-            catch (ArgumentException) { }
-            play.Do("wait 0.5");
-        }
-        return Show(play, path).Contains(text);
-    }
-
     [Fact]
     public void ChapterEndStoryPlaysInTheTownCaptionByCaptionAndChainsToItsDialog()
     {
-        using (var play = Town(Device(8)))
+        using (var play = Play.InTown(Device(8)))
         {
-            GoToFight(play, 9);
-            Assert.True(AttackUntil(play, Huds + "/HudLevelResult/LevelResultVictoryPanel/Title", "胜利"));
+            play.EnterLevelFight(9);
+            Assert.True(play.AttackUntil(Huds + "/HudLevelResult/LevelResultVictoryPanel/Title", "胜利", buttonMayHide: true));
             play.Do("wait 2.5", "click " + Huds + "/HudLevelResult/LevelResultVictoryPanel/CloseBtn", "wait 4");
 
             // the chapter's story (plot 100001): captions one after another, the earlier ones stay for the last
@@ -105,9 +53,9 @@ public class StoryTests
     [Fact]
     public void LevelTwoOpensWithItsWavePlotAndIsPlayedThroughItsFightGuide()
     {
-        using (var play = Town(Device(1)))
+        using (var play = Play.InTown(Device(1)))
         {
-            GoToFight(play, 2);
+            play.EnterLevelFight(2);
             play.Do("wait 2");
             // the first wave's plot: lines typed one by one, a tap completes one, the next tap goes on, skip ends it
             play.Do("click " + Dialog + "/Content", "wait 0.1");
@@ -128,7 +76,7 @@ public class StoryTests
             play.Do("click " + Skills + "/Skill2", "wait 2");
 
             // the bandits fall: the chief comes with his line (no skip while the guide holds it); the attack ends it
-            Assert.True(AttackUntil(play, Tips, "山贼头目来了"));
+            Assert.True(play.AttackUntil(Tips, "山贼头目来了", buttonMayHide: true));
             play.Do("wait 1.5");
             string chief = Show(play, Dialog);
             Assert.Contains("NameLbl \"山贼头目\"", chief);
@@ -139,9 +87,9 @@ public class StoryTests
             play.Do("click " + Skills + "/Skill1", "wait 0.5");
 
             // the guard breaks, the chief falls: the pass plot (director: bars, the hero's line), then the result
-            Assert.True(AttackUntil(play, Huds, "HudPlotDirector"));
-            Assert.True(AttackUntil(play, Huds + "/HudLevelResult/LevelResultVictoryPanel/Title", "胜利"));
-            Assert.Contains("\"2\"", JObject.Parse(JObject.Parse(play.Prefs)["REQ_LOGIN_WEB"][1].ToString())["UserInfo"]["Stage"].ToString());
+            Assert.True(play.AttackUntil(Huds, "HudPlotDirector", buttonMayHide: true));
+            Assert.True(play.AttackUntil(Huds + "/HudLevelResult/LevelResultVictoryPanel/Title", "胜利", buttonMayHide: true));
+            Assert.Contains("\"2\"", play.UserInfo["Stage"].ToString());
         }
     }
 
@@ -149,15 +97,15 @@ public class StoryTests
     public void UnlockGuideLeadsButtonByButtonComesBackUntilFinishedAndNotAfter()
     {
         string dir = Device(3);
-        const string equip = T + "/MainBottomPanel/Equip";
+        const string equip = Town + "/MainBottomPanel/Equip";
         const string item = Huds + "/HudEquip/EquipItemsGrid/EquipItem(Clone)#";
-        using (var play = Town(dir))
+        using (var play = Play.InTown(dir))
         {
             // the equipment unlocks at 1-3: its guide points the finger at the town's equipment button
             Assert.Contains("装备已开启", Show(play, Tips));
             Assert.Contains("Finger(Clone)", Show(play, equip));
         }
-        using (var play = Town(dir))
+        using (var play = Play.InTown(dir))
         {
             // left unfinished, it comes back on the next start; pressing the button moves it on to the ring
             Assert.Contains("Finger(Clone)", Show(play, equip));
@@ -170,7 +118,7 @@ public class StoryTests
             play.Do("click " + item + "3", "wait 0.5");
             Assert.DoesNotContain("戒指", Show(play, Tips));
         }
-        using (var play = Town(dir))
+        using (var play = Play.InTown(dir))
         {
             // finished: it does not come back
             Assert.DoesNotContain("装备已开启", Show(play, Tips));
@@ -181,7 +129,7 @@ public class StoryTests
     [Fact]
     public void PopUpsShowAnItemsDetailsAndTheGainsThenGoAway()
     {
-        using (var play = Town(Device(2)))
+        using (var play = Play.InTown(Device(2)))
         {
             string day = Huds + "/HudDailyAward/Panel/ItemRoot/DailyAwardItem(Clone)#";
             play.Do("click " + day + "1/ItemRoot/Item(Clone)", "wait 0.5");
@@ -194,12 +142,12 @@ public class StoryTests
             play.Do("click " + Huds + "/HudItemDetail/Mask(Clone)", "wait 0.5");
             Assert.DoesNotContain("HudItemDetail", Show(play, Huds));
             // a harmless mistake: a locked system's button only tells when it opens
-            play.Do("click " + T + "/MainBottomPanel/WuXue", "wait 0.2");
+            play.Do("click " + Town + "/MainBottomPanel/WuXue", "wait 0.2");
             Assert.Contains("通关", Show(play, Tips));
             Assert.DoesNotContain("HudWuXue", Show(play, Huds));
 
             // gains float up in the awards pop-up (the welcome mail's gold and silver), which then closes itself
-            play.Do("click " + T + "/MainTopPanel/MailBtn", "wait 1", "click " + Huds + "/HudCreateName/OkBtn", "wait 3",
+            play.Do("click " + Town + "/MainTopPanel/MailBtn", "wait 1", "click " + Huds + "/HudCreateName/OkBtn", "wait 3",
                 "click " + Huds + "/HudMail/currMail/ReceiveBtn", "wait 0.3");
             string gains = Show(play, Huds + "/HudAwardsPanel/ItemRoot");
             Assert.Contains("m_itemname \"元宝\"", gains);

@@ -1,12 +1,12 @@
 // Host API of the engine stand-in (not a Unity type; the player program and tests drive the engine through it).
-//   Engine.Step(dt)        one frame, in this order: Post()ed actions, Time, PreUpdate hook, pending Start()s,
+//   Engine.Step(dt)        one frame, in this order: Time, PreUpdate hook, pending Start()s, Post()ed actions,
 //                          FixedUpdate every 0.02 s of scaled time (then WaitForFixedUpdate coroutines, Physics2DSim.Step,
 //                          PhysicsStep hook), Update, coroutines (null/WaitForSeconds/WWW/AsyncOperation/Coroutine), due
 //                          Invokes, LateUpdate, GUI.BeginPass + GUIBegin hook + OnGUI + GUIEnd hook, WaitForEndOfFrame
 //                          coroutines, LoadLevelAsync progress, due Destroys, scene loads, EndOfFrame hook, Input.EndFrame.
 //   Engine.OnLoadScene     set by the host: called with the scene name after Application.LoadLevel(Async) has destroyed every
 //                          non-DontDestroyOnLoad root; the host creates that scene's root objects. LoadScene(name) does it now.
-//   Engine.Post(action)    thread-safe; the action runs on the main loop at the start of the next Step.
+//   Engine.Post(action)    thread-safe; the action runs on the main loop in the next Step, after the pending Start()s.
 //   Engine.Roots / FindByPath("A/B/C")   live root objects; a path from an active root ("Name#2" = third child of that name).
 //   Engine.SendToAll(method, args)       e.g. OnApplicationPause(true); Engine.Reset() clears everything (tests).
 //   Engine.ResourcesRoot   folder read by Resources.Load (default: Resources beside the running program).
@@ -45,7 +45,6 @@ namespace UnityEngine
         // ================= frame loop =================
         public static void Step(float dt)
         {
-            while (posted.TryDequeue(out var a)) Guard(a, "posted action");
             Time.frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.unscaledTime += dt;
@@ -54,6 +53,8 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Fire(PreUpdate, "PreUpdate");
             RunStarts();
+            // After the Starts, as Unity's HTTP/Loom callbacks run from an Update: a component made last frame listens first.
+            while (posted.TryDequeue(out var a)) Guard(a, "posted action");
 
             fixedAcc += Time.deltaTime;
             for (int n = 0; fixedAcc >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f; n++)
