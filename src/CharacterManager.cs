@@ -103,6 +103,15 @@ public class CharacterManager
         }
         obj.transform.parent = null;
         _prefabPaths[character] = path;
+        // A character given no figures takes its user's measurements (the local user's from the
+        // profile, any other user's from its level) at the rates of the spawner that made it.
+        if (attack == 0 && defence == 0 && health == 0)
+        {
+            Vector3 measurements = Vector3.Scale(ProxyUser.Instance.CalculateMeasurements(oneCharacterData.UserId, oneCharacterData.UserLevel), oneCharacterData.SpawnMeasurementRate);
+            attack = (int)measurements.x;
+            defence = (int)measurements.y;
+            health = (int)measurements.z;
+        }
         character.Init(oneCharacterData, attack, defence, health, isBoss, spawner, appear, needFight, passiveSkills, weaponId, skinId);
         return character;
     }

@@ -4,8 +4,8 @@ using DG.Tweening;
 
 /// <summary>
 /// Base of every hud: a screen or pop-up loaded from Hud/&lt;HudType&gt; and driven by HudManager.
-/// Open: Init1 (registered as opening, listeners added once, the hud's web requests queued and
-/// sent), OpenPanel (waits for those requests, shown behind the WaitLoad panel), Init (the open
+/// Open: Init1 (registered as opening, the hud's web requests queued and sent), OpenPanel (waits
+/// for those requests, shown behind the WaitLoad panel), Init (listeners added once, the open
 /// tween: panel effects and a HudPanel alpha fade, the auto mask), then DoTweenOpenCallback tells
 /// HudManager the hud is open. Close: ClosePanel releases the listeners and plays the tween
 /// backwards; at its end HudManager.OnHudRewind runs End and hides or destroys the hud, then the
@@ -99,8 +99,8 @@ public class HudBase : MonoBehaviour
     }
 
     /// <summary>
-    /// First open stage, before the hud shows: registers it as opening and adds its listeners once,
-    /// so the replies of the requests its override sends reach it.
+    /// First open stage, before the hud shows: registers it as opening. The replies of the requests
+    /// its override sends are kept by the proxies, where Init reads them.
     /// </summary>
     public virtual void Init1()
     {
@@ -109,11 +109,6 @@ public class HudBase : MonoBehaviour
         _inOpen = true;
         _openPending = false;
         HudManager.Instance.OnHudInit1(this);
-        if (!_addListener)
-        {
-            AddListener();
-            _addListener = true;
-        }
     }
 
     /// <summary>

@@ -93,10 +93,6 @@ public class IntegralRank : MonoBehaviour
         {
             return;
         }
-        if (_loopItems == null)
-        {
-            return;
-        }
 
         LoopScrollView.UpdateListItem(m_data.ranklist.Count);
         for (int i = 0; i < m_data.ranklist.Count; i++) {

@@ -278,8 +278,7 @@ public class LevelCharSpawner
             _tempPassiveSkillParams.Add(_data.PassiveSkillType2, _data.PassiveSkillParam2);
         }
 
-        // The spawner's health factor scales the default max health (0 keeps the default).
-        CharacterBase character = CharacterManager.Instance.CreateCharacter(oneCharacterData, _data.IsBoss, 0, 0, (int)(new CharacterUnit().MaxHealth * _data.HealthFactor), this, false, true, 0, _tempPassiveSkillParams, 0, 0, true);
+        CharacterBase character = CharacterManager.Instance.CreateCharacter(oneCharacterData, _data.IsBoss, 0, 0, 0, this, false, true, 0, _tempPassiveSkillParams, 0, 0, true);
 
         if (character != null && character.OneCharacterData.SceneCharacterData.CharacterType == CharacterType.Enemy)
         {

@@ -56,12 +56,13 @@ public class IntegralTests
     [Fact]
     public void AFightSendsItsResultAndBothPlayersPointsTiersAndBattleLogsFollow()
     {
-        string dirA = Registered(), dirB = Device(dirA);
+        string dirA = Registered(5), dirB = Device(dirA);
         using (var b = Town(dirB))
         {
             Register(b);
             Open(b);
-            // B's heroes can't beat A's copy: a loss at 0 points stays 0, with 5 medals and the loser's silver.
+            // B's one-star heroes can't beat the copy of A's five-star ones: a loss at 0 points stays 0, with 5 medals and
+            // the loser's silver.
             string settle = Fight(b);
             Assert.Contains("Lose \"失败\"", settle);
             Assert.Contains("JiFenXunZhangNum \"+5\"", settle);
@@ -91,6 +92,12 @@ public class IntegralTests
             Assert.Contains("m_state \"防守\"", log);
             Assert.Contains("Win \"胜\"", log);
             Assert.Contains("m_point \"+15\"", log);
+            // A challenges B and wins: 10 medals, the winner's silver and more points.
+            string won = Fight(a);
+            Assert.Matches("Win(Hurt)? \"", won);
+            Assert.Contains("JiFenXunZhangNum \"+10\"", won);
+            Assert.Contains("CoinNum \"+100\"", won);
+            Assert.NotEqual("[ef1e02]15[-]", Label(a.Do("show " + M + "/IntegralRightPanel"), "m_point"));
         }
     }
 
@@ -154,17 +161,18 @@ public class IntegralTests
         using (var play = Town(Registered()))
         {
             Open(play);
-            Fight(play);
+            // Against a copy of the player's own team either side may win: 5 or 10 medals.
+            int medals = int.Parse(Label(Fight(play), "JiFenXunZhangNum"));
             play.Do("click " + Bottom + "/ShopBtn", "wait 2");
-            Assert.Equal("5", Label(play.Do("show " + Shop), "points"));
+            Assert.Equal(medals.ToString(), Label(play.Do("show " + Shop), "points"));
             int iron = Bag(play, 401);
             // 精铁 x10 for 5 medals.
             play.Do("click " + Shop + "/NewShopPanel/ShopItem(Clone)#4", "wait 2");
             string shop = play.Do("show " + Shop);
-            Assert.Equal("0", Label(shop, "points"));
+            Assert.Equal((medals - 5).ToString(), Label(shop, "points"));
             Assert.Contains("SellOut", shop);
             Assert.Equal(iron + 10, Bag(play, 401));
-            Assert.Equal(0, (int)User(play.DataDir)["Metal"]);
+            Assert.Equal(medals - 5, (int)User(play.DataDir)["Metal"]);
             // 杨过碎片 costs 10: refused.
             play.Do("click " + Shop + "/NewShopPanel/ShopItem(Clone)#0", "wait 0.3");
             Assert.Equal("积分徽章数量不足", Label(play.Do("show " + Huds + "/HudTips"), "m_tipslabel"));
@@ -263,7 +271,7 @@ public class IntegralTests
 
     /// <summary>A new device (sharing the server data of another device's folder when given) that passed adventure levels
     /// 1-9 with heroes 102, 138 and 103 in its lineup, as the profile keeps them.</summary>
-    static string Device(string serverOf = null)
+    static string Device(string serverOf = null, int star = 1)
     {
         string dir = Path.Combine(Path.GetTempPath(), "wuxia-tests", Guid.NewGuid().ToString("N"));
         if (serverOf != null)
@@ -284,7 +292,7 @@ public class IntegralTests
             stage[i.ToString()] = JObject.Parse("{\"PassCount\":1,\"StarConditionType\":[]}");
         }
         info["Stage"] = stage;
-        info["Cards"] = JObject.Parse("{\"102\":1,\"138\":1,\"103\":1}");
+        info["Cards"] = JObject.Parse("{\"102\":" + star + ",\"138\":" + star + ",\"103\":" + star + "}");
         info["CurCard1"] = 102;
         info["CurCard2"] = 138;
         info["CurCard3"] = 103;
@@ -295,9 +303,9 @@ public class IntegralTests
     }
 
     /// <summary>A device whose player registered and opened the integral match once (so it has a ranked team).</summary>
-    static string Registered()
+    static string Registered(int star = 1)
     {
-        string dir = Device();
+        string dir = Device(null, star);
         using (var play = Town(dir))
         {
             Register(play);
@@ -355,8 +363,8 @@ public class IntegralTests
             }
             if (fought && shown.Contains("HudIntegralMatch"))
             {
-                // The fight's rewards pop up once back; closing them.
-                settle += play.Do("show " + Huds + "/HudFightRewardPop", "click " + Huds + "/HudFightRewardPop/MultiplyAwardsPanel/OkBtn", "wait 1");
+                // The fight's rewards pop up once back (the match opens when its data is in); closing them.
+                settle += play.Do("wait 2", "show " + Huds + "/HudFightRewardPop", "click " + Huds + "/HudFightRewardPop/MultiplyAwardsPanel/OkBtn", "wait 1");
                 return settle;
             }
         }
