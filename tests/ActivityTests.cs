@@ -136,8 +136,10 @@ public class ActivityTests
         string dir = Device(1);
         using (var play = Play.InTown(dir, Day1))
         {
-            // the mail button registers first; the server then keeps the welcome mails
-            play.Do("click " + Town + "/MainTopPanel/MailBtn", "wait 1", "click " + Huds + "/HudCreateName/OkBtn", "wait 3");
+            // the mail button registers first; the server then keeps the welcome mails (the registration's own copy of
+            // them, which may come last, leaves their attachments unread: the mail is opened again)
+            play.Do("click " + Town + "/MainTopPanel/MailBtn", "wait 1", "click " + Huds + "/HudCreateName/OkBtn", "wait 3",
+                "click " + mail + "/CloseBtn", "wait 1", "click " + Town + "/MainTopPanel/MailBtn", "wait 2");
             string list = play.Do("show " + mail + "/List");
             Assert.Contains("_Title \"欢迎少侠\"", list);
             Assert.Contains("_Title \"江湖告示\"", list);
