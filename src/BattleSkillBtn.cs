@@ -184,9 +184,17 @@ public class BattleSkillBtn : MonoBehaviour
         {
             flipped = _hud.SkillFlipped;
         }
-        if (Character.NetWorkCtrl.TriggerSkill(skillId, flipped) && _normal)
+        if (Character.NetWorkCtrl.TriggerSkill(skillId, flipped))
         {
-            _canLink = false;
+            if (_normal)
+            {
+                _canLink = false;
+            }
+            else if (_hud != null && _hud.WuGongSkillBtn == this)
+            {
+                // A technique fired: the button moves on to the next equipped one.
+                _hud.ChangeNextWuGong(true);
+            }
         }
     }
 

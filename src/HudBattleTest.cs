@@ -529,7 +529,11 @@ public class HudBattleTest : HudBase
         }
 
         // After the controlled member changes, the technique button takes the new character's
-        // behavior but keeps the current cooldown value.
+        // behavior but keeps the current cooldown value; with no technique bound there is none to move.
+        if(WuGongSkillBtn.SkillBtnBehavior == null)
+        {
+            return;
+        }
         SkillBtnBehaviorBase sbb = _character.SkillCtrl.GetSkillBtnBehavior(WuGongSkillBtn.SkillBtnBehavior.SkillData.Id);
         sbb.ChangeCurValue(WuGongSkillBtn.SkillBtnBehavior.CurValue);
         sbb.UpdateDisplay();

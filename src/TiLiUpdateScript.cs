@@ -29,7 +29,7 @@ public class TiLiUpdateScript
             // The timer resets to the full interval instead of carrying the overshoot, and one
             // point is added per expiry.
             ProxyUser.Instance.RecLogin.UserInfo.RecoveryTime = Common.GetTiLiRecoverTime();
-            ProxyUser.Instance.ReqAddTiLi(1);
+            ProxyUser.Instance.ReqAddTiLi(1, true);
         }
     }
 }

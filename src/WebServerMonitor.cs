@@ -1459,6 +1459,7 @@ public class WebServerMonitor : MonoBehaviour {
         }
 
         _saveResource(msg.UserId, WEB_MSG_TYPE.REQ_RESOURCE_LEVEL_INFO, recR);
+        SaveLoginMsg();
         _broadcast(reqPass, rec);
     }
 

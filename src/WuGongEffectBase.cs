@@ -37,6 +37,9 @@ public class WuGongEffectBase : MonoBehaviour
         _timing += Time.deltaTime;
         if (_timing >= Duration)
         {
+            // The caster went to its stand animation when the art began (SkillController.HandleWuGong),
+            // so no animation event ends the skill: the effect ends it, and itself with it.
+            _character.SkillCtrl.EndSkill(true);
             EndSkill();
         }
     }

@@ -126,6 +126,7 @@ public class EliteTests
             Assert.Contains("RewardNumLbl \"x 460\"", play.Do("show " + Result));
             Assert.Equal(gold - 20, (int)play.UserInfo["Gold"]);
             Assert.Equal(760, (int)play.UserInfo["Exp"]);
+            Assert.Matches("\"type\":1002,[^}]*\"leftnum\":0}", (string)play.UserInfo["NetWorkPlayerTags"]["REQ_RESOURCE_LEVEL_INFO"]);
             play.Do("click " + Result + "/HudLevelResourceResult/CloseBtn", "wait 2");
             Assert.Contains("今日次数已用完", play.Do("show " + Exp));
             play.Do("click " + Exp + "/YiJianBtn", "wait 0.2");

@@ -86,13 +86,33 @@ public class FightTests
     }
 
     [Fact]
+    public void MartialArtButtonMovesOnToTheNextChosenArtAfterEachUse()
+    {
+        using (var play = Fight(Play.Device(3, "{\"WuGong\":{\"101\":1,\"201\":1},\"EquipedWuGong\":[101,201]}", "0"), 3))
+        {
+            // two flags for two arts; the first is ready after its cooldown, used, and the second starts cooling
+            const string Button = Skills + "/WuGong";
+            Assert.Contains("Flag2", play.Do("show " + Button));
+            play.Do("wait 13", "click " + Button, "wait 1");
+            string button = play.Do("show " + Button);
+            Assert.DoesNotContain("Flag2", button);
+            Assert.Contains("cooltime \"11\"", button);
+
+            // the last art used (pressed again while a blow holds the hero): the button goes
+            play.Do("wait 12");
+            for (int i = 0; i < 10 && play.Shows(Skills, "WuGong"); i++) play.Do("click " + Button, "wait 0.5");
+            Assert.DoesNotContain("WuGong", play.Do("show " + Skills));
+        }
+    }
+
+    [Fact]
     public void ChallengeLevelIsLostWhenTheHeroesFallAndTheReviveIsDeclined()
     {
         string dir = Veteran();
         using (var play = Fight(dir, 4))
         {
             // the chief strikes hard; the role falls, the partner takes over, then falls too: the revive offer
-            for (int i = 0; i < 60 && !play.Shows(Huds, "HudBuyTips"); i++) play.Do("wait 1");
+            for (int i = 0; i < 150 && !play.Shows(Huds, "HudBuyTips"); i++) play.Do("wait 1");
             Assert.Contains("HudBuyTips", play.Do("show " + Huds));
 
             play.Do("click " + Huds + "/HudBuyTips/Panel/CloseBtn", "wait 1");

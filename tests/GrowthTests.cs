@@ -105,7 +105,7 @@ public class GrowthTests
             var user = play.UserInfo;
             Assert.Equal("[102]", user["EquipedWuGong"].ToString(Newtonsoft.Json.Formatting.None));
 
-            // The next fight: the martial-art button holds the chosen art (one flag for one art) and strikes with it.
+            // The next fight: the martial-art button holds the chosen art (one flag for one art), strikes with it and goes.
             const string Button = Huds + "/HudBattleTest/RootOffset/Skills/WuGong";
             play.Do("click " + Huds + "/HudMain/NestCommonPanel/CloseBtn", "wait 1", "click " + Town + "/MainBottomPanel/LevelMap", "wait 2",
                 "click " + Huds + "/HudLevelMap/Root/MapItemsRoot/5(Clone)", "wait 2",
@@ -114,7 +114,7 @@ public class GrowthTests
             Assert.Contains("Flag1", button);
             Assert.DoesNotContain("Flag2", button);
             play.Do("click " + Button, "wait 1");
-            Assert.Matches("cooltime \"1[01]\"", play.Do("show " + Button));
+            Assert.DoesNotContain("WuGong", play.Do("show " + Skills));
             Assert.Equal(2, (int)user["WuGong"]["102"]);
             Assert.Equal(2, (int)user["Bag"]["701"]);
             Assert.Equal(1800, (int)user["Silver"]);

@@ -65,14 +65,14 @@ public class HeroTests
         using (var play = Play.InTown(Play.Device(2)))
         {
             play.Do("click " + Town + "/MainBottomPanel/XiaKe", "wait 2",
-                "click " + Hud + "/XiaKeLeftPanel/Grid/Card(Clone)#1", "wait 0.5", "click " + Right + "/RightBtnsPanel/UseBtn", "wait 8");
+                "click " + Hud + "/XiaKeLeftPanel/Grid/Card(Clone)#2", "wait 0.5", "click " + Right + "/RightBtnsPanel/UseBtn", "wait 8");
             string fight = play.Do("show");
             Assert.StartsWith("scene Test", fight);
-            Assert.Contains("NameLbl \"神雕大侠\"", play.Do("show " + Huds + "/HudSingle"));
+            Assert.Contains("NameLbl \"小龙女\"", play.Do("show " + Huds + "/HudSingle"));
             play.Do("click " + Huds + "/HudBattleTest/RootOffset/PauseRoot/Pause", "wait 0.5", "click " + Huds + "/HudPause/Panel/Exit", "wait 8");
             Assert.StartsWith("scene Level", play.Do("show"));
             Assert.Contains("cardname \"杨过\"", play.Do("show " + Right + "/Hero"));
-            Assert.False(play.UserInfo["Cards"]["138"] != null, "a trial does not recruit the hero");
+            Assert.False(play.UserInfo["Cards"]["103"] != null, "a trial does not recruit the hero");
         }
     }
 

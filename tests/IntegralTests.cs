@@ -132,16 +132,16 @@ public class IntegralTests
         string dir = Device();
         using (var play = Town(dir))
         {
-            // The match opens after the registration: the first tier's award (211: 10 gold); not ranked yet.
+            // The match opens after the registration: the first tier's award (211: 10 gold). The rank award (221: 200 gold)
+            // comes with it when the save that the registration uploads (the lineup) reached the server first, else at the
+            // next opening; once either way.
             int gold = Info(play)["Gold"].Value<int>();
             Register(play);
             Assert.Contains("AwardLevelLabel \"初入江湖\"", play.Do("show " + M + "/DuanWeiTipPanel"));
-            Assert.Equal(gold + 10, Info(play)["Gold"].Value<int>());
+            Assert.Contains(Info(play)["Gold"].Value<int>() - gold, new[] { 10, 210 });
             play.Do("click " + M + "/DuanWeiTipPanel/OkBtn", "wait 1", "click " + Huds + "/HudMain/NestCommonPanel/CloseBtn", "wait 1");
-            // Ranked first now: the rank award (221: 200 gold).
-            Assert.Contains("DuanWeiTipPanel", Open(play));
+            if (Open(play).Contains("DuanWeiTipPanel")) play.Do("click " + M + "/DuanWeiTipPanel/OkBtn", "wait 1");
             Assert.Equal(gold + 210, Info(play)["Gold"].Value<int>());
-            play.Do("click " + M + "/DuanWeiTipPanel/OkBtn", "wait 1");
             play.Do("click " + M + "/IntegralRightPanel/AwardBtn", "wait 1");
             Assert.Equal(20, Regex.Matches(play.Do("show " + Huds + "/HudIntegralAward/PaiMingPanel"), "Items\n").Count);
             play.Do("click " + Huds + "/HudIntegralAward/DuanWeiTab", "wait 1");

@@ -111,11 +111,12 @@ public sealed class Play : IDisposable
         return Device(stages, info => info.Merge(JObject.Parse(userInfo), new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace }), stars);
     }
 
-    /// <summary>Both heroes (102, 138) owned and in the lineup.</summary>
+    /// <summary>Both heroes (102, 138) owned, in the lineup and in the fight.</summary>
     public static void BothHeroesInBattle(JObject info)
     {
         info["Cards"] = JObject.Parse("{\"102\":1,\"138\":1}");
         info["BattleCards"] = JArray.Parse("[102,138]");
+        info["CurCard2"] = 138;
     }
 
     /// <summary>The saved login reply of a device (prefs.json's REQ_LOGIN_WEB, the local server's answer holding UserInfo).</summary>
