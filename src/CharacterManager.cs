@@ -31,15 +31,15 @@ public class CharacterManager
     }
 
     /// <summary>
-    /// The controlled character; when unset (or destroyed) the first active Role-type character.
+    /// The controlled character; when unset, destroyed or hidden (the duel's heroes off stage) the first active
+    /// Role-type character.
     /// </summary>
     public CharacterBase Role
     {
         get
         {
-            if (_role == null)
+            if (_role == null || !_role.gameObject.activeSelf)
             {
-                _role = null;
                 foreach (List<CharacterBase> characters in _allCharacters.Values)
                 {
                     foreach (CharacterBase character in characters)
@@ -104,8 +104,9 @@ public class CharacterManager
         obj.transform.parent = null;
         _prefabPaths[character] = path;
         // A character given no figures takes its user's measurements (the local user's from the
-        // profile, any other user's from its level) at the rates of the spawner that made it.
-        if (attack == 0 && defence == 0 && health == 0)
+        // profile, any other user's from its level) at the rates of the spawner that made it; the
+        // duel's fighters keep health 0, the duel's own maximum (CharacterBase.Init).
+        if (attack == 0 && defence == 0 && health == 0 && !(FightManager.Instance.CurFightMode is FightModeKOF))
         {
             Vector3 measurements = Vector3.Scale(ProxyUser.Instance.CalculateMeasurements(oneCharacterData.UserId, oneCharacterData.UserLevel), oneCharacterData.SpawnMeasurementRate);
             attack = (int)measurements.x;

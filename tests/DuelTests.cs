@@ -65,12 +65,24 @@ public class DuelTests
             Assert.StartsWith("scene Test\n", play.Do("show"));
             Assert.Contains("HudKOF", play.Do("show " + Huds));
 
-            // Strike until the duel is over (the robot walks up; one blow ends a round).
+            // Strike until the duel is over: the robot walks up and strikes back, and a round takes many blows
+            // (the first one still goes on after 10 s, both fighters standing).
+            string name = (string)ServerUser(play.DataDir, 0)["Name"];
+            bool hurt = false, longRound = false;
             for (int i = 0; i < 400 && !play.Do("show").StartsWith("scene Level"); i++)
             {
                 if (Active(play, Attack)) play.Do("click " + Attack);
                 play.Do("wait 0.5");
+                if (!Active(play, Huds + "/HudKOF/TeamB/Fighter")) continue;
+                string kof = play.Do("show " + Huds + "/HudKOF"), a = play.Do("show " + Huds + "/HudKOF/TeamA/Fighter");
+                double healthA = Health(a), healthB = Health(play.Do("show " + Huds + "/HudKOF/TeamB/Fighter"));
+                double mine = a.Contains("(" + name + ")") ? healthA : healthB;
+                hurt |= mine < 1;
+                int left;
+                longRound |= Label(kof, "HuiHe_Lbl") == "第一轮" && int.TryParse(Label(kof, "FightCountDownLbl"), out left) && left <= 50 && healthA > 0 && healthB > 0;
             }
+            Assert.True(hurt, "the robot deals damage");
+            Assert.True(longRound, "a round is not ended by one blow");
             play.Do("wait 6");
             JObject user = ServerUser(play.DataDir, 0);
             Assert.Equal(1, (int)user["PvpTotal"]);
@@ -217,6 +229,12 @@ public class DuelTests
     {
         try { play.Do("show " + path); return true; }
         catch (ArgumentException) { return false; }
+    }
+
+    /// <summary>A fighter's health bar as shown (HealthSlider [0.00 .. 1.00]).</summary>
+    static double Health(string shown)
+    {
+        return double.Parse(Regex.Match(shown, "HealthSlider \\[([0-9.]+)\\]").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     static string Label(string shown, string name)

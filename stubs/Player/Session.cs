@@ -16,13 +16,21 @@ public class Session
     readonly Server.GameServer _server;
 
     /// <summary>
-    /// Starts the server stand-in and the game. With fixedPorts the server takes the ports of Resources/hosts.map;
-    /// otherwise free ones, and the map's targets are pointed at them (tests).
+    /// Starts the server stand-in and the game. With fixedPorts the server takes the ports of Resources/hosts.map, and
+    /// when another player already runs one there, this game uses that one (two players on one machine); otherwise free
+    /// ports, and the map's targets are pointed at them (tests).
     /// </summary>
     public Session(bool fixedPorts)
     {
         string dataDir = Path.Combine(Application.persistentDataPath, "server");
-        _server = fixedPorts ? Server.GameServer.Start(dataDir, 18080, 18055) : Server.GameServer.Start(dataDir);
+        try
+        {
+            _server = fixedPorts ? Server.GameServer.Start(dataDir, 18080, 18055) : Server.GameServer.Start(dataDir);
+        }
+        catch (System.Net.Sockets.SocketException e) when (fixedPorts && e.SocketErrorCode == System.Net.Sockets.SocketError.AddressAlreadyInUse)
+        {
+            Console.Error.WriteLine("the server stand-in of another player runs on the fixed ports: this game uses it");
+        }
         if (!fixedPorts) MapHosts(_server.HttpPort, _server.RoomPort);
         Scenes.Start();
     }
@@ -125,6 +133,8 @@ public class Session
         if (input != null) sb.Append(" [input: ").Append(input.value).Append(']');
         var toggle = t.GetComponent<UIToggle>();
         if (toggle != null) sb.Append(toggle.value ? " [x]" : " [ ]");
+        var slider = t.GetComponent<UISlider>();
+        if (slider != null) sb.Append(" [").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture)).Append(']');
         if (t.GetComponent<UIButton>() != null) sb.Append(" (button)");
         sb.AppendLine();
         for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1, sb);
