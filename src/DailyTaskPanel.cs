@@ -95,7 +95,7 @@ public class DailyTaskPanel : MonoBehaviour {
     }
 
     /// <summary>
-    /// Re-sorts items into three groups in this order: DontFullfill, NeedToDo, HasGet. Order inside
+    /// Re-sorts items into three groups in this order: CanGet, NeedToDo, HasGet. Order inside
     /// each group is kept, and an item with any other state is dropped from the list.
     /// </summary>
     private void UpdateUI()

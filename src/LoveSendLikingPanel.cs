@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;

@@ -5,6 +5,7 @@ using DG.Tweening;
 using UnityEngine;
 using System.IO;
 using Broadcast;
+using UnityEngine.SceneManagement;
 
 public class ServerTime : MonoBehaviour
 {

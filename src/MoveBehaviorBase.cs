@@ -2,6 +2,7 @@ using Broadcast;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SocialPlatforms.GameCenter;
 
 #pragma warning disable
 

@@ -266,8 +266,8 @@ public class NewShopItem : MonoBehaviour
 			}
 			else
 			{
-				// Item costs are checked against the bag, except the Money item type, which is
-				// checked against the points balance below.
+				// Item costs are checked against the bag, except the integral medal, which is
+				// checked against the medal balance below.
 				if (_buyData.CostItemId != 0 && _buyData.CostItemNum > 0 && _buyData.CostItemId != (int)ItemType.IntegralMedal)
 				{
 					if (!ProxyUser.Instance.RecLogin.UserInfo.Bag.ContainsKey(_buyData.CostItemId) ||
@@ -292,7 +292,7 @@ public class NewShopItem : MonoBehaviour
 					}
 				}
 
-				// The Money item type buys through the points shop request and skips the gold
+				// The integral medal buys through the integral shop request and skips the gold
 				// exchange below.
 				if (_buyData.CostItemId == (int)ItemType.IntegralMedal)
 				{

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BestHTTP;
+using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Fetches achievement progress; no extra fields are sent.

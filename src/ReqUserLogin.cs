@@ -1,4 +1,5 @@
 using BestHTTP;
+using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Login with device id, password and optional name and uid.

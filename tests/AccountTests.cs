@@ -65,7 +65,7 @@ public class AccountTests
             Assert.Contains("PasswordLbl \"" + user.Json["Key"] + "\"", done);
             Assert.DoesNotContain("HudCreateName", play.Do("show " + Huds));
             // The profile went up to the server right after naming.
-            Assert.Equal(name, Decode((string)user.Save["UserInfo"]["Name"]));
+            Assert.Equal(name, MemoryTools.jiema((string)user.Save["UserInfo"]["Name"]));
         }
 
         // A second device on the same server cannot take that name.
@@ -274,11 +274,5 @@ public class AccountTests
     {
         var data = JObject.Parse(File.ReadAllText(Path.Combine(dir, "server", "server.json")));
         return data["Users"].Select(u => new User { Json = (JObject)u, Save = u["Save"].Type == JTokenType.String ? JObject.Parse((string)u["Save"]) : null }).ToArray();
-    }
-
-    /// <summary>The player's name as the profile keeps it (MemoryTools.bianma: the UTF-16 bytes as binary digits).</summary>
-    static string Decode(string bits)
-    {
-        return System.Text.Encoding.Unicode.GetString(Enumerable.Range(0, bits.Length / 8).Select(i => Convert.ToByte(bits.Substring(i * 8, 8), 2)).ToArray());
     }
 }

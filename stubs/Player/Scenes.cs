@@ -85,6 +85,8 @@ public static class Scenes
         manager.ColorInvert = camGo.AddComponent<CameraFilterPack_Color_Invert>();
         manager.DistortionShockWave = camGo.AddComponent<CameraFilterPack_Distortion_ShockWave>();
         manager.BlurRadial = camGo.AddComponent<CameraFilterPack_Blur_Radial_Fast>();
+        // The scene holds these filters switched off until the game (or the developers' panel) turns them on.
+        manager.ColorInvert.enabled = manager.DistortionShockWave.enabled = manager.BlurRadial.enabled = false;
         manager.PreFilters = camGo.AddComponent<CameraFilterPack_Colors_Adjust_PreFilters>();
         manager.FeaturePos = Child(manager.gameObject, "FeaturePos").AddComponent<PanelEffect>();
         Root("StartMatchInfoPanel", roots).AddComponent<StartMatchInfoPanel>();
