@@ -595,10 +595,10 @@ public class AIBehaviorFindOpponent : AIBehaviorBase
 
         if (_paramP.FollowTarget != false)
         {
+            _targetPos = _target.GetPlanePosition2D();
             if (_paramP.MoveToDistanceMin != -99f)
             {
-                // Stops when within the random distance of the last sampled target position, which
-                // is refreshed each frame below.
+                // Stops when within the random distance of the target's position this frame.
                 if (Vector3.Distance(_targetPos, _character.GetPlanePosition2D()) <= _moveToDistance)
                 {
                     _character.MoveCtrl.EndMove(false);
@@ -620,7 +620,6 @@ public class AIBehaviorFindOpponent : AIBehaviorBase
             // Skipped when End above already ran this frame.
             if (Using)
             {
-                _targetPos = _target.GetPlanePosition2D();
                 _dir = (_targetPos - _character.GetPlanePosition2D()).normalized;
 				_character.MoveCtrl.TriggerMoving(_dir);
             }

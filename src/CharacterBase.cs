@@ -1717,7 +1717,7 @@ public class CharacterBase : WorldGoods
     public void TriggerDisappear()
     {
         // Some fight modes keep dead characters in place instead of removing them.
-        if (FightManager.Instance.CurFightMode.NotNeedDisappear)
+        if (FightManager.Instance.CurFightMode != null && FightManager.Instance.CurFightMode.NotNeedDisappear)
         {
             return;
         }

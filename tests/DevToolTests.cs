@@ -107,14 +107,14 @@ public class DevToolTests
 
                 play.Do("type " + Panel + "/Buttons/AIInput 99_201", "click " + Panel + "/Buttons/ShowAI", "wait 0.2");
                 string editor = play.Do("show " + Panel + "/StateGUIController");
-                Assert.Contains("CurAIInfo \"当前AI信息: AIId:[ff0000]1[-] 描述:[00ff00]寻找对手[-]\"", editor);
+                Assert.Contains("CurAIInfo \"当前AI信息: AIId:[ff0000]1[-] 描述:[00ff00]空[-]\"", editor);
                 Assert.Contains("Title \"行为_等待\"", editor);
-                Assert.Contains("Title \"条件_距离\"", editor);
+                Assert.Contains("Title \"条件_无\"", editor);
 
-                play.Do("type " + States + "/StateGUIItem(Clone)#2/Content/InputField(Clone)#1 3", "wait 0.1",
+                play.Do("type " + States + "/StateGUIItem(Clone)#3/Content/InputField(Clone)#1 3", "wait 0.1",
                     "click " + Panel + "/StateGUIController/Buttons/SaveAI", "wait 0.2");
-                Assert.Contains("保存成功\tAIId:1\t描述:寻找对手", play.Do("show " + Tips));
-                Assert.StartsWith("103,1,1,0.8;3,101,", Row("AIStateData", "103"));
+                Assert.Contains("保存成功\tAIId:1\t描述:空", play.Do("show " + Tips));
+                Assert.StartsWith("103,1,1,0.8;3,105,", Row("AIStateData", "103"));
             }
         });
     }

@@ -55,8 +55,12 @@ public class DuelTests
     [Fact]
     public void WithNoOpponentTheRobotMatchIsPlayedItsResultRecordedAndTheDailyAwardTakenOnce()
     {
-        using (var play = AtTheDuel())
+        using (var play = AtTheDuel(oneHero: true))
         {
+            // A player with one hero gets a full lineup, own hero first; the two others come free.
+            string ready = play.Do("show " + Ready);
+            Assert.Equal(new[] { "杨过", "神雕大侠", "小龙女" }, Regex.Matches(ready, "cardname \"(.*)\"").Select(m => m.Groups[1].Value).ToArray());
+            Assert.Equal(3, play.UserInfo["Cards"].Count());
             play.Do("click " + Ready + "/BattleReadyBottomPanel/FightBtn", "wait 1");
             Assert.Contains("正在寻找旗鼓相当的对手", play.Do("show " + Huds + "/HudMatch"));
             // The room server answers "no opponent" after its wait (real time): the robot comes, the duel loads.
@@ -165,8 +169,8 @@ public class DuelTests
 
     // ---- helpers ----
 
-    /// <summary>A player who passed adventure levels 1-9 (the duel opens at 8), owns heroes 102, 138, 103, is named, on the duel's ready screen.</summary>
-    static Play AtTheDuel(Play serverOf = null)
+    /// <summary>A player who passed adventure levels 1-9 (the duel opens at 8), owns heroes 102, 138, 103 (or only the first), is named, on the duel's ready screen.</summary>
+    static Play AtTheDuel(Play serverOf = null, bool oneHero = false)
     {
         Environment.SetEnvironmentVariable("GAME_DEVICE_ID", serverOf == null ? null : "device-0002");
         string dir;
@@ -180,11 +184,14 @@ public class DuelTests
         var login = JObject.Parse(prefs["REQ_LOGIN_WEB"][1].ToString());
         var info = login["UserInfo"];
         info["Stage"] = new JObject(Enumerable.Range(1, 9).Select(i => new JProperty(i.ToString(), JObject.Parse("{\"PassCount\":1,\"StarConditionType\":[0]}"))));
-        info["Cards"] = JObject.Parse("{\"102\":1,\"138\":1,\"103\":1}");
-        info["CurCard1"] = 102;
-        info["CurCard2"] = 138;
-        info["CurCard3"] = 103;
-        info["BattleCards"] = new JArray(102, 138, 103);
+        if (!oneHero)
+        {
+            info["Cards"] = JObject.Parse("{\"102\":1,\"138\":1,\"103\":1}");
+            info["CurCard1"] = 102;
+            info["CurCard2"] = 138;
+            info["CurCard3"] = 103;
+            info["BattleCards"] = new JArray(102, 138, 103);
+        }
         prefs["REQ_LOGIN_WEB"][1] = login.ToString();
         File.WriteAllText(path, prefs.ToString());
 

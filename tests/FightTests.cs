@@ -114,6 +114,8 @@ public class FightTests
             // the chief strikes hard; the role falls, the partner takes over, then falls too: the revive offer
             for (int i = 0; i < 150 && !play.Shows(Huds, "HudBuyTips"); i++) play.Do("wait 1");
             Assert.Contains("HudBuyTips", play.Do("show " + Huds));
+            // the player struck nothing: the partner fought on its own
+            Assert.DoesNotContain("[1.00]", play.Do("show " + Huds + "/HudSingle/FightCharacterPanel_Boss/HealthSlider"));
 
             play.Do("click " + Huds + "/HudBuyTips/Panel/CloseBtn", "wait 1");
             Assert.Contains("LevelResultFailPanel", play.Do("show " + Result));

@@ -116,21 +116,39 @@ namespace Server
         // The client's single fighting capacity: 3.5 attack + 11.7 defence + health.
         public int Cp { get { return (int)(3.5f * SaveInt("Attack") + 11.7f * SaveInt("Defence") + SaveInt("Health")); } }
 
-        // The lineup the profile is using (CurCard1..3 with their stars), as the default for PvP and integral.
+        // The game's heroes (CardData), which fill a default lineup after the player's own.
+        public static readonly int[] Heroes = { 102, 138, 103 };
+
+        // The lineup the profile is using (CurCard1..3 with their stars), filled up to three with the player's other
+        // heroes and then the game's, as the default for PvP and integral; empty while no lineup is saved.
         public TeamCard[] SaveLineup()
         {
             JObject info = SaveInfo();
+            JObject owned = info != null ? info["Cards"] as JObject : null;
+            var ids = new List<int>();
+            for (int i = 0; i < 3; i++)
+            {
+                JToken id = info != null ? info["CurCard" + (i + 1)] : null;
+                if (id != null && id.Type == JTokenType.Integer && (int)id != 0 && !ids.Contains((int)id))
+                {
+                    ids.Add((int)id);
+                }
+            }
+            if (ids.Count > 0)
+            {
+                IEnumerable<int> own = owned != null ? owned.Properties().Where(p => p.Value.Type == JTokenType.Integer && (int)p.Value > 0).Select(p => int.Parse(p.Name)) : Enumerable.Empty<int>();
+                ids.AddRange(own.Concat(Heroes).Distinct().Where(id => !ids.Contains(id)).ToList());
+            }
             var cards = new TeamCard[3];
             for (int i = 0; i < 3; i++)
             {
                 cards[i] = new TeamCard();
-                JToken id = info != null ? info["CurCard" + (i + 1)] : null;
-                if (id == null || id.Type != JTokenType.Integer || (int)id == 0)
+                if (i >= ids.Count)
                 {
                     continue;
                 }
-                cards[i].CardId = (byte)(int)id;
-                JToken star = info["Cards"] != null ? info["Cards"][cards[i].CardId.ToString()] : null;
+                cards[i].CardId = (byte)ids[i];
+                JToken star = owned != null ? owned[ids[i].ToString()] : null;
                 cards[i].CardStar = star != null && star.Type == JTokenType.Integer ? (int)star : 1;
             }
             return cards;
