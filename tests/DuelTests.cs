@@ -169,7 +169,7 @@ public class DuelTests
 
     // ---- helpers ----
 
-    /// <summary>A player who passed adventure levels 1-9 (the duel opens at 8), owns heroes 102, 138, 103 (or only the first), is named, on the duel's ready screen.</summary>
+    /// <summary>A player who passed adventure levels 1-9 (the duel opens at 8), owns heroes 102, 138, 103 (or only the first), named by the duel's button on its first visit, on the duel's ready screen.</summary>
     static Play AtTheDuel(Play serverOf = null, bool oneHero = false)
     {
         Environment.SetEnvironmentVariable("GAME_DEVICE_ID", serverOf == null ? null : "device-0002");
@@ -197,10 +197,8 @@ public class DuelTests
 
         var play = new Play(dir, serverOf);
         play.Do("wait 2", "click " + Menu + "/StartGame/PlayButton", "wait 6");
-        // Named first (the profile with the team goes up to the server), then the duel.
-        play.Do("click " + Top + "/HeadBtn", "wait 2", "click " + Huds + "/HudCreateName/OkBtn", "wait 2", "click " + Huds + "/HudRegistComplete/OkBtn", "wait 1");
-        if (Active(play, Huds + "/HudMain/NestCommonPanel/CloseBtn")) play.Do("click " + Huds + "/HudMain/NestCommonPanel/CloseBtn");
-        play.Do("wait 1", "click " + Huds + "/HudMain/NoNestCommonPanel/MainMiddlePanel/DuelingCompetition", "wait 2");
+        // The duel's button names the player on this first visit, then opens the duel.
+        play.Do("click " + Huds + "/HudMain/NoNestCommonPanel/MainMiddlePanel/DuelingCompetition", "wait 2", "click " + Huds + "/HudCreateName/OkBtn", "wait 2", "click " + Huds + "/HudRegistComplete/OkBtn", "wait 1");
         return play;
     }
 

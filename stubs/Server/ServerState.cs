@@ -120,7 +120,8 @@ namespace Server
         public static readonly int[] Heroes = { 102, 138, 103 };
 
         // The lineup the profile is using (CurCard1..3 with their stars), filled up to three with the player's other
-        // heroes and then the game's, as the default for PvP and integral; empty while no lineup is saved.
+        // heroes and then the game's, as the default for PvP and integral; the game's heroes while no save is held
+        // (the duel's and the integral match's first visit asks before the save goes up); empty while a save holds no lineup.
         public TeamCard[] SaveLineup()
         {
             JObject info = SaveInfo();
@@ -134,7 +135,7 @@ namespace Server
                     ids.Add((int)id);
                 }
             }
-            if (ids.Count > 0)
+            if (ids.Count > 0 || info == null)
             {
                 IEnumerable<int> own = owned != null ? owned.Properties().Where(p => p.Value.Type == JTokenType.Integer && (int)p.Value > 0).Select(p => int.Parse(p.Name)) : Enumerable.Empty<int>();
                 ids.AddRange(own.Concat(Heroes).Distinct().Where(id => !ids.Contains(id)).ToList());
