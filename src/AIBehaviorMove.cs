@@ -37,9 +37,9 @@ public class AIBehaviorMove : AIBehaviorBase
 
             // 角色移动到目标点
             _character.MoveCtrl.MovingTo(new Vector3(_paramP.EndPosX, _paramP.EndPosY, 0), MoveEnd, null, null, 1f, false, true);
+            return true;
         }
-        // Every path through Trigger returns false, including the one where the base triggered and
-        // the move started.
+        // Returns false when the base did not trigger.
         return false;
     }
 
