@@ -75,28 +75,34 @@ public class AIBehaviorParamFindOpponent : AIBehaviorParamBase
     /// </summary>
     public override void OnGUI()
     {
-        // Runs every GUI frame and copies each edited control back into its field. float.Parse and
-        // bool.Parse throw on text they cannot read, such as an empty or half-typed number.
+        // Runs every GUI frame and copies each edited control back into its field. bool.Parse
+        // throws on text it cannot read; a number field whose text cannot be read, such as an
+        // empty or half-typed number, keeps its previous value.
         base.OnGUI();
         if (State.StateGUIItem != null)
         {
             // Each key must match a control name created in InitGUI, or GUI() cannot find the
             // value.
-            MoveToDistanceMin = float.Parse(State.StateGUIItem.GUI("MoveToDistanceMin"));
-            MoveToDistanceMax = float.Parse(State.StateGUIItem.GUI("MoveToDistanceMax"));
+            MoveToDistanceMin = ParseOrKeep(State.StateGUIItem.GUI("MoveToDistanceMin"), MoveToDistanceMin);
+            MoveToDistanceMax = ParseOrKeep(State.StateGUIItem.GUI("MoveToDistanceMax"), MoveToDistanceMax);
             FollowTarget = bool.Parse(State.StateGUIItem.GUI("FollowTarget"));
-            TargetOffsetX = float.Parse(State.StateGUIItem.GUI("TargetOffsetX"));
-            TargetOffsetY = float.Parse(State.StateGUIItem.GUI("TargetOffsetY"));
+            TargetOffsetX = ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetX"), TargetOffsetX);
+            TargetOffsetY = ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetY"), TargetOffsetY);
             OffsetRandom = bool.Parse(State.StateGUIItem.GUI("OffsetRandom"));
-            MoveSpeed = float.Parse(State.StateGUIItem.GUI("MoveSpeed"));
+            MoveSpeed = ParseOrKeep(State.StateGUIItem.GUI("MoveSpeed"), MoveSpeed);
             ResetMoveSpeedInEdge = bool.Parse(State.StateGUIItem.GUI("ResetMoveSpeedInEdge"));
             FindRole = bool.Parse(State.StateGUIItem.GUI("FindRole"));
-            OffsetXMinFollowCase = float.Parse(State.StateGUIItem.GUI("OffsetXMinFollowCase"));
-            OffsetXMaxFollowCase = float.Parse(State.StateGUIItem.GUI("OffsetXMaxFollowCase"));
-            OffsetYMinFollowCase = float.Parse(State.StateGUIItem.GUI("OffsetYMinFollowCase"));
-            OffsetYMaxFollowCase = float.Parse(State.StateGUIItem.GUI("OffsetYMaxFollowCase"));
+            OffsetXMinFollowCase = ParseOrKeep(State.StateGUIItem.GUI("OffsetXMinFollowCase"), OffsetXMinFollowCase);
+            OffsetXMaxFollowCase = ParseOrKeep(State.StateGUIItem.GUI("OffsetXMaxFollowCase"), OffsetXMaxFollowCase);
+            OffsetYMinFollowCase = ParseOrKeep(State.StateGUIItem.GUI("OffsetYMinFollowCase"), OffsetYMinFollowCase);
+            OffsetYMaxFollowCase = ParseOrKeep(State.StateGUIItem.GUI("OffsetYMaxFollowCase"), OffsetYMaxFollowCase);
             UseRandom = bool.Parse(State.StateGUIItem.GUI("UseRandom"));
         }
+    }
+    private static float ParseOrKeep(string text, float current)
+    {
+        float value;
+        return float.TryParse(text, out value) ? value : current;
     }
     /// <summary>
     /// 初始化GUI
