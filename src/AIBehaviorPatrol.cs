@@ -50,7 +50,10 @@ public class AIBehaviorPatrol : AIBehaviorBase
             // 设置是否执行 位置是否行动中 初始化为0
             Using = true;
             _timing = 0;
-            _initPos = _character.GetPlanePosition();
+            if (_paramP.Center == new Vector2(-99, -99))
+            {
+                _initPos = _character.GetPlanePosition();
+            }
             _paramP = _stateParam as AIBehaviorParamPatrol;
             MoveTo();
             return true;
@@ -58,7 +61,10 @@ public class AIBehaviorPatrol : AIBehaviorBase
 
         if (base.Trigger(endCallback))
         {
-            _initPos = _character.GetPlanePosition();
+            if (_paramP.Center == new Vector2(-99, -99))
+            {
+                _initPos = _character.GetPlanePosition();
+            }
             _paramP = _stateParam as AIBehaviorParamPatrol;
             MoveTo();
             return true;
