@@ -108,8 +108,12 @@ public class CameraManager : MonoBehaviour {
         {
             CameraFollower.transform.DOLocalMove(movePos, duration);
         }
-        if (size!=-99&&size!=_orthographicSize)
+        if (size!=-99&&size!=Camera.orthographicSize)
         {
+            if (_sizeTweener != null)
+            {
+                _sizeTweener.Kill();
+            }
             _tweenValue = Camera.orthographicSize;
             // Starts from the live camera size, so it also works mid-zoom. The setter stores the
             // value and UpdateDisplay applies it.
