@@ -98,7 +98,7 @@ public class CameraShakeZoom : MonoBehaviour
         slowTimeStayTemp = stay;
         // Time.timeScale is global, so every time-scaled system slows down until the ease back
         // restores it.
-        Time.timeScale = timeScale;
+        if (duration > 0) Time.timeScale = timeScale;
         initCameraSize = Camera.orthographicSize;
         // Target size is the current size divided by zoom, e.g. 2.4 / 2 = 1.2, later clamped to
         // 1.8.
@@ -183,7 +183,7 @@ public class CameraShakeZoom : MonoBehaviour
 
                 // Eases from the size and position reached at the end of the zoom in, saved in the
                 // other branch.
-                transform.localPosition = new Vector3(Mathf.Lerp(initCameraPos2.x, Mathf.Max(center.x, 0), cha), initCameraPos2.y, initCameraPos2.z);
+                transform.localPosition = new Vector3(Mathf.Lerp(initCameraPos2.x, initCameraPos.x, cha), initCameraPos2.y, initCameraPos2.z);
             }
             else
             {
