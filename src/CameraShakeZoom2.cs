@@ -97,7 +97,7 @@ public class CameraShakeZoom2 : MonoBehaviour {
 	
 	public void End() {
 		_shakeing = false;
-		transform.localPosition = ShakeinitPos;
+		transform.localPosition = new Vector3(ShakeinitPos.x, ShakeinitPos.y, transform.localPosition.z);
 		CameraManager.Instance.Camera.orthographicSize		= _initOrthographicSize;
 		// If both refer to the same camera, this default size wins.
 		GetComponent<Camera>().orthographicSize		= _defaultOrthographicSize;
