@@ -155,6 +155,9 @@ public class Card : MonoBehaviour
         CardFrameLevel.gameObject.SetActive(true);
 
         CardData _cardData = DataManager.CardData.GetObject((int) m_data.Id,true) as CardData;
+		if (_cardData == null) {
+			return;
+		}
 		Sprite _sprite = null;
         // Levels 1 to 4 map to orange, purple, blue and green; any other level leaves the frame
         // sprite unchanged.
