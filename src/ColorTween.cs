@@ -95,6 +95,10 @@ public class ColorTween : MonoBehaviour
                 SetColor(Start);
                 _color = Start;
             }
+            else
+            {
+                _color = GetColor();
+            }
             // Kill must come before the new tween so two tweens never write to _color at once.
             _tween.Kill();
             // LoopTimes -1 loops forever and yoyos between Start and End; 0 or other values play
@@ -118,6 +122,7 @@ public class ColorTween : MonoBehaviour
     {
         if (_stop)
         {
+            _tween.Kill();
             PlayCallback();
             _stop = false;
         }
