@@ -25,17 +25,23 @@ public class ConditionDistanceParam : ConditionParamBase
     }
 
     /// <summary>
-    /// Unlike the other params, these two fields are not checked for length, so an older string
-    /// holding only "Level;Rate" throws here.
+    /// Like the other params, these two fields are checked for length, so an older string
+    /// holding only "Level;Rate" keeps the default distances.
     /// </summary>
     public override void Parse(string str)
     {
         base.Parse(str);
         string[] dataArray = str.Split(new char[]{';'});
-        this.DistanceX = float.Parse(dataArray[this._parseIndex]);
-        this._parseIndex++;
-        this.DistanceY = int.Parse(dataArray[this._parseIndex]);
-        this._parseIndex++;
+        if (dataArray.Length > this._parseIndex)
+        {
+            this.DistanceX = float.Parse(dataArray[this._parseIndex]);
+            this._parseIndex++;
+        }
+        if (dataArray.Length > this._parseIndex)
+        {
+            this.DistanceY = int.Parse(dataArray[this._parseIndex]);
+            this._parseIndex++;
+        }
     }
 
     public override void OnGUI()
