@@ -25,8 +25,8 @@ public class CongratulatePanel : MonoBehaviour
     {
         _autoClose = autoClose;
         _textLst.Add(str);
-        // Only the first queued text starts playback; later ones wait for the timer.
-        if(_textLst.Count == 1)
+        // Only the first queued text starts playback when nothing is showing; later ones wait for the timer.
+        if(_textLst.Count == 1 && _timing >= _tingLiuTime)
             PlayNext();
     }
 
@@ -34,11 +34,13 @@ public class CongratulatePanel : MonoBehaviour
     {
         if (_textLst == null || _textLst.Count == 0 && _autoClose || (_textLst.Count == 0 && force))
         {
+            _timing = _tingLiuTime;
             HudManager.Instance.CloseHud(HudType.HudCongratulate);
             return;
         }
         if (_textLst.Count == 0)
         {
+            _timing = _tingLiuTime;
             HudManager.Instance.CloseHud(HudType.HudCongratulate);
             return;
         }
