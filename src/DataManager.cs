@@ -1667,7 +1667,7 @@ public static class DataManager
                 }
                 else
                 {
-                    _PVPAwardsData = new CsvData<PVPAwardsData>(AssetBundleManager.Load<TextAsset>(AssetType.Data, "PVPAwardsData").text, "Id", 3);
+                    _PVPAwardsData = new CsvData<PVPAwardsData>(AssetBundleManager.Load<TextAsset>(AssetType.Data, "PVPAwardsData").text, "ID", 3);
                 }
             }
             return _PVPAwardsData;
