@@ -68,9 +68,12 @@ public class DropItemBase : WorldGoods
         transform.position = initPos;
         if (Character != null)
         {
-            // Without a Character the ground line keeps whatever value it had from the item's last
-            // use.
+            // Without a Character the ground line starts at the spawn height.
             _planePosY = Character.PlanePosY;
+        }
+        else
+        {
+            _planePosY = initPos.y;
         }
 
         if (dropAnim)
