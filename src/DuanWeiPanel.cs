@@ -30,6 +30,8 @@ public class DuanWeiPanel : MonoBehaviour
             return;
         }
 
+        // Existing items go back to the pool under the old m_path before SelectData picks the new one.
+        ReturnResource();
         SelectData();
         UpdateItemLists();
     }
@@ -52,9 +54,6 @@ public class DuanWeiPanel : MonoBehaviour
 
     private void UpdateItemLists()
     {
-        // Existing items go back to the pool under the current m_path before the list is rebuilt,
-        // so the path must not change between the borrow and the return.
-        ReturnResource();
         for (int i = 0; i < m_data.Count; i++)
         {
             GameObject instance = PoolManager.Instance.BorrowResource(m_path);
