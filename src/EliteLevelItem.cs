@@ -133,7 +133,7 @@ public class EliteLevelItem : MonoBehaviour
         }
 
         //以前值相等就不刷新，为了卷动时的流畅性能进行的轻微优化
-        if (_oldData == _data)
+        if (_oldData == _data && _oldStar == _star)
         {
             return;
         }
@@ -184,6 +184,7 @@ public class EliteLevelItem : MonoBehaviour
             {
                 PoolManager.Instance.ReturnResource(ResourceType.Hud + "/Items/Item2", item.gameObject);
             }
+            _dropItems.Clear();
         }
 
         for (int i = 0; i < levelReward.Count; i++)
@@ -213,6 +214,7 @@ public class EliteLevelItem : MonoBehaviour
             {
                 PoolManager.Instance.ReturnResource(ResourceType.Hud + "/Items/Item", item1.gameObject);
             }
+            _mayDropItem.Clear();
         }
 
         for (int i = 0; i < dropItem.Count; i++)
@@ -265,6 +267,7 @@ public class EliteLevelItem : MonoBehaviour
 
         // _oldData is set last so the check above can skip the next refresh for the same data.
         _oldData = _data;
+        _oldStar = _star;
     }
 
     public void Invoke_Go()
@@ -297,6 +300,8 @@ public class EliteLevelItem : MonoBehaviour
     }
 
     private NewLevelData _oldData;
+
+    private int _oldStar;
 
     private List<NewItem> _mayDropItem = new List<NewItem>();
 
