@@ -87,9 +87,8 @@ public class FashionShopMiddlePanel : MonoBehaviour
                 {
                     FashionShopItemBase item = Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/Items/FashionShopItem") as GameObject).GetComponent<FashionShopItemBase>();
                     item.transform.parent = ItemRoot.transform;
-                    // Skins sit in one row, but i % 3 wraps, so from the fourth skin on, tiles
-                    // overlap earlier ones: i=3 is again x 0.
-                    item.transform.localPosition = new Vector3(i % 3 * 210, 0, 0);
+                    // Skins sit in one row, one tile every 210 along x: i=3 is x 630.
+                    item.transform.localPosition = new Vector3(i * 210, 0, 0);
                     item.transform.localScale = new Vector3(1, 1, 1);
 
                     _skinItems.Add(item);
