@@ -115,7 +115,7 @@ public class FightCharacterPanel : MonoBehaviour
             }
         }
 
-        // The armor display runs every frame, so it needs _character to be set.
+        // The armor display runs every frame; it stays hidden until a character is added.
         BaTiDsiplayLogic();
     }
 
@@ -133,7 +133,7 @@ public class FightCharacterPanel : MonoBehaviour
             }
         }
 
-        if (NameLbl != null)
+        if (NameLbl != null && _character != null)
         {
             // In KOF mode the nickname is appended after the name.
             if(FightManager.Instance.CurFightMode != null && FightManager.Instance.CurFightMode.FightModeType == FightModeType.KOF)
@@ -192,7 +192,10 @@ public class FightCharacterPanel : MonoBehaviour
             }
             else
             {
-                HeadSprite.color = Color.white;
+                if (HeadSprite != null)
+                {
+                    HeadSprite.color = Color.white;
+                }
                 if (HeadSpriteDieFlag != null)
                 {
                     HeadSpriteDieFlag.gameObject.SetActive(false);
@@ -318,7 +321,7 @@ public class FightCharacterPanel : MonoBehaviour
     public void BaTiDsiplayLogic()
     {
         // The armor bar is revealed once, and only for characters with BaTiPlayer set.
-        if (!this._initBaTiDsiplay && this.BaTiRoot != null && _character.BaTiBrokerCtrl.BaTiPlayer)
+        if (!this._initBaTiDsiplay && this.BaTiRoot != null && _character != null && _character.BaTiBrokerCtrl.BaTiPlayer)
         {
             this.BaTiRoot.SetActive(true);
             this._initBaTiDsiplay = true;
