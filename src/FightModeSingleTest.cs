@@ -60,17 +60,19 @@ public class FightModeSingleTest : FightModeBase
         ProxyRoom.Instance.RecStartBattle.CharIds = new byte[userCount];
         ProxyRoom.Instance.RecStartBattle.WeaponIds = new int[userCount];
         ProxyRoom.Instance.RecStartBattle.SkinIds = new int[userCount];
+        int slot = 0;
         for (int i = 0; i < ProxyRoom.Instance.RoomState.RoomUserInfos.Length; i++)
         {
             for (int j = 0; j < ProxyRoom.Instance.RoomState.RoomUserInfos[i].CharacterId.Length; j++)
             {
-                // Flat index i * count + j. This layout assumes every user lists the same number
-                // of characters. For example, with 2 characters each, user 1's second character
+                // Flat index is a running slot, so users may list different numbers of
+                // characters. For example, with 2 characters each, user 1's second character
                 // goes to slot 3.
-                ProxyRoom.Instance.RecStartBattle.UserIds[i * ProxyRoom.Instance.RoomState.RoomUserInfos[i].CharacterId.Length + j] = ProxyRoom.Instance.RoomState.RoomUserInfos[i].UserId;
-                ProxyRoom.Instance.RecStartBattle.CharIds[i * ProxyRoom.Instance.RoomState.RoomUserInfos[i].CharacterId.Length + j] = ProxyRoom.Instance.RoomState.RoomUserInfos[i].CharacterId[j];
-                ProxyRoom.Instance.RecStartBattle.WeaponIds[i * ProxyRoom.Instance.RoomState.RoomUserInfos[i].WeaponIds.Length + j] = ProxyRoom.Instance.RoomState.RoomUserInfos[i].WeaponIds[j];
-                ProxyRoom.Instance.RecStartBattle.SkinIds[i * ProxyRoom.Instance.RoomState.RoomUserInfos[i].SkinIds.Length + j] = ProxyRoom.Instance.RoomState.RoomUserInfos[i].SkinIds[j];
+                ProxyRoom.Instance.RecStartBattle.UserIds[slot] = ProxyRoom.Instance.RoomState.RoomUserInfos[i].UserId;
+                ProxyRoom.Instance.RecStartBattle.CharIds[slot] = ProxyRoom.Instance.RoomState.RoomUserInfos[i].CharacterId[j];
+                ProxyRoom.Instance.RecStartBattle.WeaponIds[slot] = ProxyRoom.Instance.RoomState.RoomUserInfos[i].WeaponIds[j];
+                ProxyRoom.Instance.RecStartBattle.SkinIds[slot] = ProxyRoom.Instance.RoomState.RoomUserInfos[i].SkinIds[j];
+                slot++;
             }
         }
         // GameStart reads the UserIds and CharIds filled in above, so it must run after them.
