@@ -80,10 +80,9 @@ public class FxBase : MonoBehaviour
     void Update()
     {
         Timing += Time.deltaTime;
-        // A negative DestroyTime disables auto-return. Once the time is reached, Return runs every
-        // frame, which restarts _returningTiming; with ReturnShowObj set, ReturnTime is only
-        // reached if it is zero.
-        if (Timing >= DestroyTime && DestroyTime >= 0)
+        // A negative DestroyTime disables auto-return. Once the time is reached, Return runs once
+        // the return timer is not already running, so _returningTiming counts up to ReturnTime.
+        if (!_returning && Timing >= DestroyTime && DestroyTime >= 0)
         {
             Return();
         }
