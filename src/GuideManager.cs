@@ -192,7 +192,7 @@ public class GuideManager
         _nextGuide = nextGuide;
         // If the step's button is not registered yet, the step waits for it in
         // WaitGuideBtnAppearLogic instead of starting its delay.
-        if (!_guideBtns.ContainsKey(nextGuide.GuideBtnId))
+        if (nextGuide.GuideBtnId != 0 && !_guideBtns.ContainsKey(nextGuide.GuideBtnId))
         {
             _waitGuideBtnAppear = true;
             return;
