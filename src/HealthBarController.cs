@@ -18,8 +18,8 @@ public class HealthBarController : MonoBehaviour {
     {
         _manager = manager;
         // Health is split into five segments, e.g. MaxHealth 230 gives 46 per segment. If
-        // MaxHealth is under 5, this gives 0 and the division in UpdateHealthDuanDisplay throws.
-        HealthPerDuan = (int) (_manager.Character.CharacterUnit.MaxHealth / 5f);
+        // MaxHealth is under 5, the segment size is kept at 1 so UpdateHealthDuanDisplay can divide.
+        HealthPerDuan = Mathf.Max(1, (int) (_manager.Character.CharacterUnit.MaxHealth / 5f));
         UpdateUI();
         UpdateHealthDuanDisplay();
 
