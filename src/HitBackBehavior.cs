@@ -71,7 +71,7 @@ public class HitBackBehavior : HitBehaviorBase
         }
 
         _hitBackSpeed = _skillCompCtrl.Data.HitBackParam3;
-        if (_hitBackSpeed != 0)
+        if (_hitBackSpeed != 0 && _skillCompCtrl.Data.HitBackParam1 != 0)
         {
             _hitBackSpeed = _hitBackSpeed;
             // Constant deceleration that stops after exactly distance d: acc = -v²/(2d), time =
@@ -84,8 +84,8 @@ public class HitBackBehavior : HitBehaviorBase
             _hitBackTime = 0;
         }
 
-        // A zero speed gives zero time, so the behaviour ends at once and reports failure.
-        if (_hitBackTime == 0)
+        // A zero speed with a nonzero distance gives zero time, so the behaviour ends at once and reports failure.
+        if (_hitBackTime == 0 && _skillCompCtrl.Data.HitBackParam1 != 0)
         {
             End(false);
             return false;
