@@ -174,7 +174,7 @@ public class HitFlyBehavior : HitBehaviorBase
     {
         _hitFlyType = hitFlyType;
         Vector2 force = new Vector2(2, 2);
-        if (_skillCompCtrl != null)
+        if (_skillCompCtrl != null && _skillCompCtrl.Data != null)
         {
             float param1 = _skillCompCtrl.Data.HitFlyParam1;
             // A value above 100 means a random sign on (value - 100). For example, 103 gives +3 or
