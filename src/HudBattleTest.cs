@@ -642,6 +642,7 @@ public class HudBattleTest : HudBase
             {
                 List<int> listNotUnlockSkillId = new List<int>();
 
+                if(ProxyUser.Instance.RecLogin != null)
                 foreach(KeyValuePair<int, int> item in ProxyUser.Instance.RecLogin.UserInfo.WuGong)
                 {
                     // Owned ids are reduced to their group base by rounding down to a multiple of
