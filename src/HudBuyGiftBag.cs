@@ -102,6 +102,7 @@ public class HudBuyGiftBag : HudBase
     public void SetData(int giftId, bool isControl = false, bool testBtn = true, Callback overCallback = null)
     {
         _cardData = null;
+        _wuGongData = null;
         _overCallback = overCallback;
         _giftBagData = DataManager.GiftBagData.GetObject(giftId) as GiftBagData;
         _buyData = DataManager.GetBuyDataByID(_giftBagData.BuyId);
