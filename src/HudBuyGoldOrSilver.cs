@@ -77,13 +77,14 @@ public class HudBuyGoldOrSilver : HudBase
 
             if (item.GiftBagType == giftBagType)
             {
-                _rewards = Common.GetRewardItemsByStr(item.Reward);
-                for (int i = 0; i < _rewards.Count; i++)
+                List<Vector2> rewards = Common.GetRewardItemsByStr(item.Reward);
+                for (int i = 0; i < rewards.Count; i++)
                 {
-                    if ((int)_rewards[i].x == _itemId)
+                    if ((int)rewards[i].x == _itemId)
                     {
                         _giftBagData = item;
-                        if (_rewards[i].y >= _needNum)//数目大于当前需求
+                        _rewards = rewards;
+                        if (rewards[i].y >= _needNum)//数目大于当前需求
                         {
                             hasFind = true;
                             break;
