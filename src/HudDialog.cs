@@ -93,13 +93,14 @@ public class HudDialog : HudBase
 
     public void Invoke_Ok()
     {
-        // The callback is cleared after it runs, so a second tap cannot fire it again until
+        // The callback is cleared before it runs, so a second tap cannot fire it again until
         // ShowDialog sets a new one.
         Panel.SetActive(false);
         if (_okCallback != null)
         {
-            _okCallback();
+            Callback okCallback = _okCallback;
             _okCallback = null;
+            okCallback();
         }
     }
 
