@@ -69,6 +69,14 @@ public class HudHuoDongPop : HudBase
                 Show();
             }
         }
+        else if (ProxyUser.Instance.RecServerControl.HuoDong.Count > 0)
+        {
+            Show();
+        }
+        else
+        {
+            OverCallback();
+        }
     }
 
     public void Show()
