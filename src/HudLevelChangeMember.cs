@@ -108,8 +108,8 @@ public class HudLevelChangeMember : HudChangeMemberBase
         foreach (SelectCardItem card in _allSelectCardItems)
         {
             // Runs after UpdateHaveCards so the selected card's slot is redrawn in mode 1 over its
-            // normal state; _selectCardInfo must be non-null here whenever a slot has data.
-            if (card.CardItem.Data != null && card.CardItem.Data.Id == _selectCardInfo.CardId)
+            // normal state; no slot is redrawn while no card is selected.
+            if (_selectCardInfo != null && card.CardItem.Data != null && card.CardItem.Data.Id == _selectCardInfo.CardId)
             {
                 card.UpdateUI(_selectCardInfo, 1);
             }
