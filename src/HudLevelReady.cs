@@ -376,15 +376,21 @@ public class HudLevelReady : HudBase
         {
             LevelReadyLeftPanel.gameObject.SetActive(true);
             LevelReadyBottomPanel.gameObject.SetActive(true);
-            BattleReadyCharPanel.PlayHeroesRoot(true);
-            BattleReadyCharPanel.SetAllGoToBtnDisplay(true);
+            if (BattleReadyCharPanel != null)
+            {
+                BattleReadyCharPanel.PlayHeroesRoot(true);
+                BattleReadyCharPanel.SetAllGoToBtnDisplay(true);
+            }
         }
         else
         {
             LevelReadyLeftPanel.gameObject.SetActive(false);
             LevelReadyBottomPanel.gameObject.SetActive(false);
-            BattleReadyCharPanel.PlayHeroesRoot(false);
-            BattleReadyCharPanel.SetAllGoToBtnDisplay(false);
+            if (BattleReadyCharPanel != null)
+            {
+                BattleReadyCharPanel.PlayHeroesRoot(false);
+                BattleReadyCharPanel.SetAllGoToBtnDisplay(false);
+            }
         }
     }
 
