@@ -155,9 +155,11 @@ public class HudLoading : HudBase
         AsyncOperation op = GameRunningData.Instance.StartLoadLevelAsync(levelName, 0, _force);
         if (op == null)
         {
-            // A null operation only yields one frame, then execution falls through to
-            // op.allowSceneActivation, which runs on null.
+            // A null operation yields one frame, lifts muting, hides the loading screen and ends.
             yield return null;
+            AudioManager.MuteFlag = false;
+            gameObject.SetActive(false);
+            yield break;
         }
         // Activation is held back so that the bar can reach 100 before the scene switches. Unity
         // stops async progress at 0.9 until activation is allowed.
