@@ -419,6 +419,13 @@ public class HudLottery : HudBase {
             _lotteryTiming = 0.0f;
         }
 
+        // 已有跳动链在运行时沿用该链，不再重复启动
+        if (_lightChainRunning)
+        {
+            return;
+        }
+        _lightChainRunning = true;
+
         _zheng = Random.Range(0, 2) == 0 ? true : false;
         if (_zheng)
         {
@@ -440,6 +447,7 @@ public class HudLottery : HudBase {
     private List<Vector2> _buyingRewards = new List<Vector2>();
 
     private bool _triggerLightAnimOnlyRunning = false;
+    private bool _lightChainRunning = false;
 
     // 抽卡初始化
     private void InitLightAnim()
@@ -511,6 +519,7 @@ public class HudLottery : HudBase {
     {
         _lottery = false;
 
+        _lightChainRunning = false;
         Invoke("TriggerJumpOver", 0.3f);
 
         AudioManager.PlaySound(AudioManager.YiJianStepPath);
