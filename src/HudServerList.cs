@@ -14,8 +14,8 @@ public class HudServerList : HudBase
     public override void Init()
 	{
 		base.Init();
-        // The list is made new in Init, so rows only go back to the pool through CloseHud.
-        SeverLists = new List<PanelServerState>();
+        // The list is kept if it already holds rows, so UpdateUI can send them back to the pool.
+        if (SeverLists == null) SeverLists = new List<PanelServerState>();
         UpdateUI();
 	}
 
@@ -39,7 +39,12 @@ public class HudServerList : HudBase
     private void UpdateUI()
     {
         if(ProxyPath.Instance.RecGetSeverList == null)return;
-        // Each update broadcast adds one row per server without removing the old rows.
+        // Each update broadcast sends the old rows back to the pool, then adds one row per server.
+        for (int i = 0; i < SeverLists.Count; i++)
+        {
+            SeverLists[i].ReturnSelftoPool();
+        }
+        SeverLists.Clear();
         for (int i = 0; i < ProxyPath.Instance.RecGetSeverList.serverlist.Count;i++)
         {
             GameObject go =
