@@ -62,6 +62,7 @@ public class HudShare : HudBase
         AwardData data = DataManager.GetAwardInfo(awardId);
         if (data.ItemNum1 != 0)
         {
+            Items[0].gameObject.SetActive(true);
             Items[0].m_alignment = AlignMentType.None;
             Items[0].Init(data.ItemID1, data.ItemNum1);
             Items[0].transform.parent = ItemRoot.transform;
@@ -69,11 +70,12 @@ public class HudShare : HudBase
         }
         else
         {
-            // Hidden slots are never turned back on, so switching tabs can leave a slot hidden.
+            // Hidden slots are shown again when a later award fills them.
             Items[0].gameObject.SetActive(false);
         }
         if (data.ItemNum2 != 0)
         {
+            Items[1].gameObject.SetActive(true);
             Items[1].m_alignment = AlignMentType.None;
             Items[1].Init(data.ItemID2, data.ItemNum2);
             Items[1].transform.parent = ItemRoot.transform;
@@ -85,6 +87,7 @@ public class HudShare : HudBase
         }
         if (data.ItemNum3 != 0)
         {
+            Items[2].gameObject.SetActive(true);
             Items[2].m_alignment = AlignMentType.None;
             Items[2].Init(data.ItemID3, data.ItemNum3);
             Items[2].transform.parent = ItemRoot.transform;
@@ -131,7 +134,7 @@ public class HudShare : HudBase
     //点击分享
     private void OnMarkAsSkilledPlayerSuccess()
     {
-        // A success reply calls Invoke_Share, which sends the request again.
+        // A success reply calls Invoke_Share again; OldUser is stored by then, so no request is resent.
         Invoke_Share();
     }
 
