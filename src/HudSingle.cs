@@ -41,7 +41,7 @@ public class HudSingle : HudBase
         }
 
         // The potion button only shows in adventure and elite levels.
-        if (FightModeSingle.LevelManager.LevelData.LevelSystemType == LevelSystemType.AdventureLevel || FightModeSingle.LevelManager.LevelData.LevelSystemType == LevelSystemType.EliteLevel)
+        if (FightModeSingle.LevelManager != null && (FightModeSingle.LevelManager.LevelData.LevelSystemType == LevelSystemType.AdventureLevel || FightModeSingle.LevelManager.LevelData.LevelSystemType == LevelSystemType.EliteLevel))
         {
             Medical.gameObject.SetActive(true);
         }
@@ -75,7 +75,7 @@ public class HudSingle : HudBase
 
         // The potion hint is armed in a guide level that is not a character test, not yet in the
         // user's cleared stages, with guides enabled.
-        if (Common.GuideLevels.Contains(FightModeSingle.LevelManager.LevelData.Id)
+        if (FightModeSingle.LevelManager != null && Common.GuideLevels.Contains(FightModeSingle.LevelManager.LevelData.Id)
             && FightModeSingle.LevelManager.LevelData.LevelSystemType != LevelSystemType.CharacterTestLevel
             && !ProxyUser.Instance.RecLogin.UserInfo.Stage.ContainsKey(FightModeSingle.LevelManager.LevelData.Id)
             && ConfigManager.Instance.GuideOpen)
@@ -100,7 +100,10 @@ public class HudSingle : HudBase
     {
         UpdateGoRootDisplay();
 
-        OpenLevelModeUI(LevelMode.LevelModeType);
+        if (LevelMode != null)
+        {
+            OpenLevelModeUI(LevelMode.LevelModeType);
+        }
     }
 
     public override void AddListener()
