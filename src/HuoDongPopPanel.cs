@@ -20,6 +20,7 @@ public class HuoDongPopPanel : MonoBehaviour
 
     private bool _openingPicPanel;
     private int _openIndex = -1;
+    private int _expectedPanelCount;
 
     /// <summary>
     /// The five panels are built once. Each Init moves the panels in use back to the pool and
@@ -69,6 +70,7 @@ public class HuoDongPopPanel : MonoBehaviour
         _huoDongs = huoDongs;
         _downloadFinish = downloadFinish;
         _overCallback = overCallback;
+        _expectedPanelCount = Mathf.Min(_huoDongs.Count, _cdnPicPanels.Count + CDNPicPanelPool.Count);
         foreach (var huoDong in _huoDongs)
         {
             StartOne(huoDong);
@@ -90,8 +92,8 @@ public class HuoDongPopPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits until every started panel is done and one panel was taken per event. With more than
-    /// five events the counts never match, so nothing opens.
+    /// Waits until every started panel is done and one panel was taken per event that fits in the
+    /// pool. With more than five events only the first five are waited for.
     /// </summary>
     void DownLoadFinished(object obj)
     {
@@ -104,7 +106,7 @@ public class HuoDongPopPanel : MonoBehaviour
                 break;
             }
         }
-        if (_cdnPicPanels.Count != _huoDongs.Count)
+        if (_cdnPicPanels.Count != _expectedPanelCount)
         {
             can = false;
         }
