@@ -180,7 +180,8 @@ public class HuoDongShowPanel : MonoBehaviour
             return;
         }
 
-        if (string.IsNullOrEmpty(_huoDongs[nIndex].JumpToUI) && string.IsNullOrEmpty(_huoDongs[nIndex].UITriggerArea))
+        if (string.IsNullOrEmpty(_huoDongs[nIndex].JumpToUI) && string.IsNullOrEmpty(_huoDongs[nIndex].UITriggerArea)
+            && string.IsNullOrEmpty(_huoDongs[nIndex].WebUrl))
         {
             return;
         }
@@ -377,17 +378,17 @@ public class HuoDongShowPanel : MonoBehaviour
     public void InitTabItem()
     {
         TabItemObj.SetActive(false);
-        if (_tabs == null || _tabs.Count == 0)
+        if (_tabs == null)
         {
             _tabs = new List<TabItem>();
-            for (int i = 0; i < 8; i++)
-            {
-                TabItem tab = (Instantiate(TabItemObj) as GameObject).GetComponent<TabItem>();
-                tab.transform.parent = TabRoot.transform;
-                tab.transform.localScale = Vector3.one;
-                tab.transform.localPosition = new Vector3(17 * i, 0, 0);
-                _tabs.Add(tab);
-            }
+        }
+        for (int i = _tabs.Count; i < Mathf.Max(8, _huoDongs.Count); i++)
+        {
+            TabItem tab = (Instantiate(TabItemObj) as GameObject).GetComponent<TabItem>();
+            tab.transform.parent = TabRoot.transform;
+            tab.transform.localScale = Vector3.one;
+            tab.transform.localPosition = new Vector3(17 * i, 0, 0);
+            _tabs.Add(tab);
         }
     }
 
