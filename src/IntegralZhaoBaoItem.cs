@@ -124,6 +124,7 @@ public class IntegralZhaoBaoItem : MonoBehaviour
         {
             // Only three cards exist, so chars must hold at most three valid entries.
             Card card = m_cardlists[i];
+            card.gameObject.SetActive(true);
             // Zero stars is shown as one star.
             if (infolists[i].CardStar == 0)
             {
@@ -135,9 +136,15 @@ public class IntegralZhaoBaoItem : MonoBehaviour
             // The card's own collider is turned off and a drag forwarder is added, so touches
             // scroll the parent list instead of hitting the card.
             card.BoxCollider2d.enabled = false;
-            UIDragScrollView drag = card.BoxCollider2d.gameObject.AddComponent<UIDragScrollView>();
+            UIDragScrollView drag = card.BoxCollider2d.gameObject.GetComponent<UIDragScrollView>();
+            if (drag == null) drag = card.BoxCollider2d.gameObject.AddComponent<UIDragScrollView>();
             drag.scrollView = this.GetComponent<UIDragScrollView>().scrollView;
             #endregion
+        }
+
+        for (int i = infolists.Count; i < m_cardlists.Count; i++)
+        {
+            m_cardlists[i].gameObject.SetActive(false);
         }
     }
 
