@@ -86,6 +86,7 @@ public class LevelCharSpawner
     {
         _startSpawn = false;
         _spawn = false;
+        _curSpawnIndex = 0;
 
         _levelMode = levelMode;
         _data = DataManager.CharacterSpawnerData.GetObject(spawnerId);
@@ -395,9 +396,10 @@ public class LevelCharSpawner
                     _curSpawnIndex = 0;
                     _startSpawn = false;
 
-                    if (_data.JoinWaveControl == false && _data.RepeatAppear == 0)
+                    if (_data.JoinWaveControl == false && _data.RepeatAppear == 0 && _tesss == false)
                     {
                         NotifyAllDie(false);
+                        _tesss = true;
                     }
                 }
                 else
