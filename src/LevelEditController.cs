@@ -6,12 +6,17 @@ public class LevelEditController : MonoBehaviour
 	private static LevelEditController _instance;
 	
 	/// <summary>
-	/// Any scene instance destroys itself on Awake, so the lookup below must not rely on a placed
-	/// object surviving.
+	/// A duplicate instance destroys itself on Awake, so the lookup below keeps only the first
+	/// controller.
 	/// </summary>
 	void Awake()
 	{
-		Destroy(this.gameObject);
+		if (null != _instance && this != _instance)
+		{
+			Destroy(this.gameObject);
+			return;
+		}
+		_instance = this;
 	}
 	
 	public static LevelEditController Instance
