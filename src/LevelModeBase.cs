@@ -110,7 +110,7 @@ public class LevelModeBase
         // Needs the spawner dictionary filled first; this is run once, after all waves are built.
         _finishWaveIndex = GetLastWaveIndex();
         PreLoad();
-        if (Common.GuideLevels.Contains(_manager.LevelData.Id) && !ProxyUser.Instance.RecLogin.UserInfo.Stage.ContainsKey(_manager.LevelData.Id) && ConfigManager.Instance.GuideOpen)
+        if (Common.GuideLevels.Contains(_manager.LevelData.Id) && (ProxyUser.Instance.RecLogin == null || !ProxyUser.Instance.RecLogin.UserInfo.Stage.ContainsKey(_manager.LevelData.Id)) && ConfigManager.Instance.GuideOpen)
         {
             // The timer stays still on a guide stage the user has not cleared while guides are on,
             // so the time limit cannot run out during the tutorial.
@@ -400,18 +400,13 @@ public class LevelModeBase
             if (CharacterManager.Instance.Role.GetPlanePosition2D().x >= _moveRanges[_changeingOldIndex].y-1f)
             {
                 _reallyChangeSceneByRun = false;
-                // When the current wave has spawners, one of these branches runs and then
-                // ReallyChangeScene below runs again as well; with an empty spawner list only the
-                // call below runs.
+                // A jump index on the wave's first spawner retargets the change; the call below then
+                // changes scene once.
                 if (_levelCharSpawners[_curWaveIndex].Count != 0)
                 {
                     if(_levelCharSpawners[_curWaveIndex][0].Data.JumpNextIndex != -1)
                     {
                         ChangeScene(false, _curWaveIndex, _levelCharSpawners[_curWaveIndex][0].Data.JumpNextIndex, true);
-                    }
-                    else
-                    {
-                        ReallyChangeScene();
                     }
                 }
                 // ReallyChangeScene clears _reallyChangeSceneByRun first, so this block runs once
