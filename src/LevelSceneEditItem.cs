@@ -22,8 +22,8 @@ public class LevelSceneEditItem : MonoBehaviour
     /// </summary>
     public void Init(LevelSceneInfo levelSceneInfo, LevelEditItem manager)
     {
-        // Update uses a null manager to tell a freshly duplicated scene item from an initialised
-        // one, so this must be set before anything else.
+        // Update uses a null manager to look for a freshly duplicated scene item, so this must be
+        // set before anything else.
         _manager = manager;
 
         LevelSceneInfo = levelSceneInfo;
@@ -132,8 +132,8 @@ public class LevelSceneEditItem : MonoBehaviour
         //当新建一个sceneitem时
         if (_manager == null)
         {
-            // A null manager here means this object was duplicated in the editor: it takes the
-            // parent's LevelEditItem and rebuilds itself from the matching source.
+            // A null manager here means this object was duplicated or reloaded in the editor: it
+            // takes the parent's LevelEditItem, and a duplicate rebuilds itself from the matching source.
             _manager = transform.parent.GetComponent<LevelEditItem>();
 
             //获取地图id List 集合
@@ -191,7 +191,7 @@ public class LevelSceneEditItem : MonoBehaviour
             {
                 // A duplicate keeps its source's name, so the name match finds the item whose data
                 // is copied.
-                if (gameObject.name == item.gameObject.name)
+                if (item != this && gameObject.name == item.gameObject.name)
                 {
                     if (item.LevelSceneInfo == null) continue;
 
