@@ -349,7 +349,7 @@ public class LotteryItemsPanel : MonoBehaviour
         {
             ConfigManager.Instance.TestWeaponId = _fashionData.Id;
         }
-        else
+        else if (_cardData != null)
         {
             ConfigManager.Instance.TestWeaponId = ProxyUser.Instance.GetCurrectFashionId((byte)_cardData.ID, ItemType.Weapon);
             ConfigManager.Instance.TestSkinId = ProxyUser.Instance.GetCurrectFashionId((byte)_cardData.ID, ItemType.Skin);
