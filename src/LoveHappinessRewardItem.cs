@@ -38,17 +38,14 @@ public class LoveHappinessRewardItem : MonoBehaviour
 
     public void UpdateUI()
     {
-        if (!_conditionPass)
+        if (_conditionPass && !_getted)
         {
-            if (_conditionPass && !_getted)
-            {
-                TransformShake.enabled = true;
-                TransformShake.Shake(0.2f, 3, 20, 180, false);
-            }
-            else
-            {
-                TransformShake.Stop();
-            }
+            TransformShake.enabled = true;
+            TransformShake.Shake(0.2f, 3, 20, 180, false);
+        }
+        else
+        {
+            TransformShake.Stop();
         }
         HappinessLbl.text = _data.MinHappiness.ToString();
     }
