@@ -212,9 +212,9 @@ public class ServerTime : MonoBehaviour
 
         if (syncTimeFlag)
         {
-            // Time.deltaTime follows Time.timeScale, so slowing or pausing game time also slows
-            // this clock.
-            _timing += Time.deltaTime;
+            // Time.unscaledDeltaTime ignores Time.timeScale, so slowing or pausing game time does
+            // not slow this clock.
+            _timing += Time.unscaledDeltaTime;
         }
     }
     void LateUpdate()
@@ -485,9 +485,9 @@ public static class Util
         float[] arr = new float[tempArr.Length];
         for (int i = 0; i < tempArr.Length; i++)
         {
-            // float.TryParse uses the current culture's decimal separator. Unparsable entries
+            // float.TryParse uses the invariant culture's decimal separator. Unparsable entries
             // become 0.
-            float.TryParse(tempArr[i], out arr[i]);
+            float.TryParse(tempArr[i], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out arr[i]);
         }
         return arr;
     }
