@@ -63,6 +63,7 @@ public class MainLiBaoPanel : MonoBehaviour
     {
         // The list is recreated on each call so a lottery from an earlier refresh is not reused.
         _lotteryData = new List<LotteryData>();
+        _bigGiftBagData = null;
         // 0 means there is no server-set gift, which leads to the default big gift pack.
         _tempInt = ProxyUser.Instance.RecServerControl != null ? ProxyUser.Instance.RecServerControl.GiftPack.GiftId : 0;
         if (ProxyUser.Instance.RecServerControl != null
@@ -121,7 +122,7 @@ public class MainLiBaoPanel : MonoBehaviour
                 _bigGiftBagData = _randomBigGiftBagData[Random.Range(0, _randomBigGiftBagData.Count)];
             }
         }
-        else
+        else if (_bigGiftBagData == null)
         {
             _bigGiftBagData = DataManager.GiftBagData.GetObject(Common.NoControlBigGiftBagId);
         }
