@@ -282,8 +282,8 @@ public class MoppingRunningPanel : MonoBehaviour
         _curMoppingIndex++;
         // The timer is zeroed so the next run waits a full interval.
         _moppingTiming = 0;
-        // Stop-when-enough can set completion here and the count checks below can set it again,
-        // scheduling MoppingComplete twice.
+        // Stop-when-enough can set completion here; the count checks below then skip scheduling
+        // MoppingComplete again.
         if (_moppingType==MoppingType.MoppingCanStopWhenEnough)
         {
             int curNumber = Common.GetItemNumber(_manager.ItemData.ID) + GetTempMoppingItems(_manager.ItemData.ID);
@@ -297,13 +297,13 @@ public class MoppingRunningPanel : MonoBehaviour
         AudioManager.PlaySound(AudioManager.SelectFilePath_1, 0.1f, 1f);
         // In multiply mode the batch ends after CanMoppingNum runs, e.g. 5 runs when 5 are
         // allowed; with 0 allowed it ends after one.
-        if (_manager.MoppingMultiply && _curMoppingIndex > _manager.CanMoppingNum-1)
+        if (!_moppingCompleteLogic && _manager.MoppingMultiply && _curMoppingIndex > _manager.CanMoppingNum-1)
         {
             _moppingCompleteLogic = true;
             Invoke("MoppingComplete",0.5f);
             return;
         }
-        if (!_manager.MoppingMultiply && _curMoppingIndex >= 1)
+        if (!_moppingCompleteLogic && !_manager.MoppingMultiply && _curMoppingIndex >= 1)
         {
             _moppingCompleteLogic = true;
             Invoke("MoppingComplete", 0.5f);
