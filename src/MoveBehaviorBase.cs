@@ -426,14 +426,16 @@ public class MoveBehaviorBase
         if (MoveToCallback != null)
         {
             // The callback is cleared before it is invoked so that a callback which starts a new
-            // MovingTo keeps its own callback. The parameters are cleared after the call, so that
-            // new move's parameters are wiped.
+            // MovingTo keeps its own callback. The parameters and velocity are also reset before
+            // the call, so that new move's values are kept.
             Callback<object, object> callback = MoveToCallback;
+            object param1 = MoveToCallbackParam1;
+            object param2 = MoveToCallbackParam2;
             MoveToCallback = null;
-            callback(MoveToCallbackParam1, MoveToCallbackParam2);
             _moveToCallbackParam1 = null;
             _moveToCallbackParam2 = null;
             MoveToVelocityAddition = 1.0f;
+            callback(param1, param2);
         }
         // The state switches only when the caller asked for stopToEnd; otherwise the character
         // stays in Moving at the target.
