@@ -114,14 +114,17 @@ public class MrtPanel : MonoBehaviour {
         // viewed.
         SeasonTips.text = "[623323]距第" + (_seasonIds[_seasonIds.Count - 1] + 1) + "赛季结束还有[-][ef1e02]" + _leftDays + "[-][623323]天[-]";
         var datalist = m_data.ranklist[_seasonIds[_seasonIndex]];
-        // Entries past this season's list length are not hidden, so a shorter season can still
-        // show rows left from a longer one.
-        for (int i=0;i< datalist.Count;i++)
+        // Entries past this season's list length are hidden.
+        for (int i=0;i< m_mrtitemlist.Count;i++)
         {
-            if (m_mrtitemlist.Count - 1 >= i)
+            if (i < datalist.Count)
             {
                 m_mrtitemlist[i].Init(this, datalist[i]);
                 m_mrtitemlist[i].gameObject.SetActive(true);
+            }
+            else
+            {
+                m_mrtitemlist[i].gameObject.SetActive(false);
             }
         }
         
