@@ -103,6 +103,10 @@ public class NestCommonPanel : MonoBehaviour
 
         TitleSprite.gameObject.SetActive(false);
         TitleLabel.text = _hud.HudName;
+        if (ProxyUser.Instance.RecLogin == null)
+        {
+            return;
+        }
         VipSprite.sprite2D = Common.GetSpriteFromResources(ResourceType.Textures + "/Vip/" + ProxyUser.Instance.RecLogin.UserInfo.VipType.ToString());
 
         ///vip特效
