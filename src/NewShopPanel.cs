@@ -155,9 +155,9 @@ public class NewShopPanel : MonoBehaviour
 				data.Add(d);
 			}
 		}
-		// Draws Count distinct offers without repeats; fewer than Count matching gift bags makes
-		// Random.Range return 0 on an empty list and the index fail.
-		for (int i = 0; i < Count; i++)
+		// Draws Count distinct offers without repeats; fewer than Count matching gift bags yields
+		// all of them.
+		for (int i = 0; i < Count && data.Count > 0; i++)
 		{
 			int index = Random.Range(0, data.Count);
 			GiftBagData d = data[index];
