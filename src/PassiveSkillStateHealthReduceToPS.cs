@@ -103,6 +103,7 @@ public class PassiveSkillStateHealthReduceToPS : PassiveSkillState
                 if (_fx != null)
                 {
                     _fx.Return();
+                    _fx = null;
                 }
 
                 _createBuff = false;
