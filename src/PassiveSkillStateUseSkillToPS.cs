@@ -108,6 +108,7 @@ public class PassiveSkillStateUseSkillToPS : PassiveSkillState
         if (_fx != null)
         {
             _fx.Return();
+            _fx = null;
         }
         _createPS = false;
     }
