@@ -117,7 +117,7 @@ public class DownLoadAsset
         if (Util.hasException (request, response))
         {
             manager.state = DownLoadState.DownLoadError;
-            manager.downloadmessage = "下载" + data.FileName + "异常:" + response.StatusCode;
+            manager.downloadmessage = "下载" + data.FileName + "异常:" + (response != null ? response.StatusCode.ToString() : request.State.ToString());
             if (manager.CallDownLoad != null) {
                 manager.CallDownLoad.Invoke (manager.CreatDownLoadInfo ());
             }
@@ -285,7 +285,7 @@ public class GameStartConfig : MonoBehaviour
     {
         _destroy = false;
         DontDestroyOnLoad(gameObject);
-        if (LoginScript._instance != null && LoginScript._instance != this)
+        if (m_pIns != null && m_pIns != this)
         {
             Destroy(this.gameObject);
             _destroy = true;
