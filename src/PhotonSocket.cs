@@ -90,7 +90,11 @@ public class PhotonSocket : ExitGames.Client.Photon.IPhotonPeerListener
     {
         // Service dispatches the queued callbacks, so OnOperationResponse, OnEvent and
         // OnStatusChanged, and every BroadCast listener, run off the Unity main thread.
-        _peer.Service();
+        PhotonPeer peer = _peer;
+        if (peer != null)
+        {
+            peer.Service();
+        }
     }
 
    /* 定义了一个返回网络层调试信息的接口，便于第三方服务器和客户端的调试 */
