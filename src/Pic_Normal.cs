@@ -369,7 +369,8 @@ public class Pic_Normal : FSState<PicWatch>
     /// <param name="gesture"></param>
     private void On_DoubleTap(Gesture gesture)
     {
-        Debug.Log(gesture.pickObject.name);
+        if (gesture.pickObject != null)
+            Debug.Log(gesture.pickObject.name);
         if (IsTouchHoverNGui(gesture))     //屏蔽UI布局
             return;
          Target.m_doubleclickpos = gesture.position;
