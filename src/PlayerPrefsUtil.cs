@@ -126,15 +126,9 @@ public class PlayerPrefsUtil
             myRecLogin = ProxyUser.Instance.RecLogin;
         }
 
-        if (myRecLogin == null || !myRecLogin.UserInfo.NetWorkPlayerTags.ContainsKey(key))
+        if (getLocal)
         {
-            if (getLocal)
-            {
-                PlayerPrefs.DeleteKey(key);
-            }
-            else
-            {
-            }
+            PlayerPrefs.DeleteKey(key);
         }
         if (myRecLogin != null && myRecLogin.UserInfo.NetWorkPlayerTags.ContainsKey(key))
         {
