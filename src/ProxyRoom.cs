@@ -544,6 +544,7 @@ public class ProxyRoom : ProxyBase
                 HudTips.Instance.PlayTip(TextCommon.BlackListTips[BlackListType.ThreeVsThree]);
                 return;
             }
+            return;
         }
         RecJiFenShaiResult recv = msg as RecJiFenShaiResult;
         if (GameRunningData.Instance.GetLoadedLevelName() == SceneName.Test.ToString())
