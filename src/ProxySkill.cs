@@ -66,6 +66,9 @@ public class ProxySkill : ProxyBase {
 		RecAttack RecAttack = msg as RecAttack;
 		CharacterBase injure = CharacterManager.Instance.GetCharacter (RecAttack.UserId ,RecAttack.CharacterId);
 		CharacterBase attacker = CharacterManager.Instance.GetCharacter (RecAttack.AttackUserId, RecAttack.AttackCharId);
+		if (injure == null) {
+			return;
+		}
 
 		injure.UpdateHealth (RecAttack.CurHealth, RecAttack.DamageHealth, attacker, RecAttack.CommitSuicide, RecAttack.BreakDir, RecAttack.BreakRate, RecAttack.Force ,RecAttack.PassiveSkillTypes , true);
 		// Only negative damage is recorded in statistics. Zero or positive values are skipped.
