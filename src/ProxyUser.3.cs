@@ -9,6 +9,7 @@ public partial class ProxyUser : ProxyBase
     {
         if (msg != null && msg.Result != 0)
         {
+            AwardItem.buttonhasdown = false;
             return;
         }
         RecPVPAward = msg as RecPVPAward;
@@ -207,7 +208,6 @@ public partial class ProxyUser : ProxyBase
             {
                 ProxyUser.Instance.RecGetUserIntegralData.info.flag = new Dictionary<int, int>();
             }
-            ProxyUser.Instance.RecGetUserIntegralData.info.flag = new Dictionary<int, int>();
             GameStaticData.Instance.GemSize -= DataManager.JiFengShopData[0].ResetPrice;
             BroadcastMsg.Instance.Broadcast(MSG_HUD.RESET_INTEGRALSHOP.ToString());
         }
