@@ -386,7 +386,7 @@ public partial class ProxyUser : ProxyBase
             return result;
         }
 
-        if (RecLogin.UserInfo.Cards.ContainsKey((byte)cardData.ID))
+        if (RecLogin.UserInfo.Cards.ContainsKey((byte)cardData.ID) && RecLogin.UserInfo.Cards[(byte)cardData.ID] > 0)
         {
             _tempIntArray = Util.GetIntArrayFromString(cardData.BaseAttackValue, '|');
 
