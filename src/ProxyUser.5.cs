@@ -364,6 +364,11 @@ public partial class ProxyUser : ProxyBase
     /// <param name="msg"></param>
     public void OnLoveHappinessReward(RecWebBase msg)
     {
+        if (msg != null && msg.Result != 0)
+        {
+            return;
+        }
+
         if (!Instance.RecLogin.UserInfo.BeautyInfo[this.reqingHappinessAwardLoveId].ReceivedRewards.Contains(this.reqingHappinessAwardId))
         {
             Instance.RecLogin.UserInfo.BeautyInfo[this.reqingHappinessAwardLoveId].ReceivedRewards.Add(this.reqingHappinessAwardId);
