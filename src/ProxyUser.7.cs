@@ -35,9 +35,12 @@ public partial class ProxyUser : ProxyBase
 
         // Only the first save in the list is read; its Content is URL-encoded JSON, so it is
         // decoded before deserializing into RecLogin.
-        RecLogin recLogin = Newtonsoft.Json.JsonConvert.DeserializeObject<RecLogin>(HttpUtility.UrlDecode(RecSaveList.SaveList[0].Content));
+        if (RecSaveList.SaveList.Count > 0)
+        {
+            RecLogin recLogin = Newtonsoft.Json.JsonConvert.DeserializeObject<RecLogin>(HttpUtility.UrlDecode(RecSaveList.SaveList[0].Content));
 
-        Debug.LogError(recLogin.UserInfo.Exp);
+            Debug.LogError(recLogin.UserInfo.Exp);
+        }
 
         //发送消息
         Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.GET_SAVE_LIST_SUCCESS.ToString());
@@ -675,8 +678,12 @@ public partial class ProxyUser : ProxyBase
         req.HttpRequest();
     }
 
+    private bool _reqingGainBonusWeapon;
+
     void OnGainFashion(RecWebBase msg)
     {
+        bool equipBonusWeapon = _reqingGainBonusWeapon;
+        _reqingGainBonusWeapon = false;
         if (msg != null && msg.Result != 0)
         {
             if (msg.Result == -100) 
@@ -728,6 +735,15 @@ public partial class ProxyUser : ProxyBase
             CollectInfoManager.TalkingDataEvent(TalkingDataEvent.FashionShopBuy, fashionData.Name);
         }
 
+        if (equipBonusWeapon)
+        {
+            WeaponData bonusWeapon = fashionData as WeaponData;
+            if (bonusWeapon != null)
+            {
+                ReqEquipFashion(bonusWeapon.CharacterId, bonusWeapon.Id, ItemType.Weapon);
+            }
+        }
+
         // A skin with MoreWeaponId also grants that weapon for free with no popup, and equips it.
         if (_reqingGainFashionItemType == ItemType.Skin)
         {
@@ -739,8 +755,8 @@ public partial class ProxyUser : ProxyBase
                 {
                     if (!FashionUtil.HasThisFashion(data2, ItemType.Weapon))
                     {
+                        _reqingGainBonusWeapon = true;
                         ReqGainFashion(data2.Id, ItemType.None, 0, ItemType.Weapon, false);
-                        ReqEquipFashion(data2.CharacterId, data2.Id, ItemType.Weapon);
                     }
                 }
             }
