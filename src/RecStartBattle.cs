@@ -19,14 +19,15 @@ public class RecStartBattle : MsgBase
 
 
     /// <summary>
-    /// Only keys 0 and 1 are decoded. WeaponIds and SkinIds keep their previous values, which are
-    /// null on a new instance, while SendMessage still writes them under keys 2 and 3.
+    /// Keys 0 to 3 are decoded, matching the keys SendMessage writes.
     /// </summary>
     public override MsgBase BuildMessage(Dictionary<byte, object> param)
     {
         //物理byte转实际数据
         UserIds = (int[])param[(byte)0];
         CharIds = (byte[])param[(byte)1];
+        WeaponIds = (int[])param[(byte)2];
+        SkinIds = (int[])param[(byte)3];
 
         base.BuildMessage(param);
         return this;
