@@ -285,7 +285,7 @@ public class SaveEditorData : MonoBehaviour
                 CharacterSpawnerData _data = new CharacterSpawnerData();
                 MemoryTools.ParseData(_data, _lines[i].Split(','));
                 //判断是不是重复数据
-                bool _flag = false;
+                bool _flag = true;
                 foreach (var item in _datas)
                 {
                     if (item.Id == _data.Id)
@@ -347,7 +347,7 @@ public class SaveEditorData : MonoBehaviour
                 NewLevelData _data = new NewLevelData();
                 MemoryTools.ParseData(_data, _lines[i].Split(','));
                 //判断是不是重复数据
-                bool _flag = false;
+                bool _flag = true;
                 foreach (var item in _datas)
                 {
                     if (item.Id == _data.Id)
