@@ -47,14 +47,13 @@ public class ScaleParticles : MonoBehaviour
             ParticleSystem[] systems = gameObject.GetComponentsInChildren<ParticleSystem>();
             foreach (var ps in systems)
             {
-                // Uses the scale vector magnitude, so a ScaleSize of 1 gives about 1.732 times the
-                // stored size, not 1 times.
-                ps.startSize = initialSizes[iterator++] * gameObject.transform.localScale.magnitude;
+                // Uses ScaleSize, so a ScaleSize of 1 gives 1 times the stored size.
+                ps.startSize = initialSizes[iterator++] * ScaleSize;
                 var r = ps.GetComponent<ParticleSystemRenderer>();
                 if (r)
                 {
-                    r.lengthScale = initialSizes[iterator++] * gameObject.transform.localScale.magnitude;
-                    r.velocityScale = initialSizes[iterator++] * gameObject.transform.localScale.magnitude;
+                    r.lengthScale = initialSizes[iterator++] * ScaleSize;
+                    r.velocityScale = initialSizes[iterator++] * ScaleSize;
                 }
             }
             _oldSize = ScaleSize;
