@@ -110,7 +110,7 @@ public class ServerPanel : MonoBehaviour
     public void UnSelectItem(ServerItem item)
     {
         Transform tran = item.transform;
-        SelectObj.transform.parent = tran;
+        if (SelectObj.transform.parent != tran) return;
         if (tran)
         {
             SelectObj.gameObject.SetActive(false);
