@@ -131,7 +131,7 @@ public class ShopItemPanel : MonoBehaviour
         for (int i = 0; i < m_shopitemlists.Count; i++)
         {
             m_shopitemlists[i].ReturnResource();
-            PoolManager.Instance.ReturnResource(ResourceType.Hud + "/" + "HudIntegralShop" + "/" + "ShopItem", m_shopitemlists[i].gameObject);
+            PoolManager.Instance.ReturnResource(ResourceType.Hud + "/" + "HudIntegralShop" + "/" + "IntegralShopItem", m_shopitemlists[i].gameObject);
         }
         m_shopitemlists.Clear();
     }
