@@ -29,7 +29,7 @@ public class ShowRectangle : MonoBehaviour
 
     void OnDrawGizmos()
     {
-        if (Application.isPlaying == true)
+        if (Application.isPlaying == false)
         {
             if( _boxCollider==null)
                 _boxCollider = GetComponent<BoxCollider2D>();
