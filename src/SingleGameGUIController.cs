@@ -166,8 +166,9 @@ public class SingleGameGUIController : MonoBehaviour
                 _data.InitPos = CharacterManager.Instance.Role.transform.position + new Vector3(0, Random.Range(-0.5f, 0.5f), 0);
                 _data.CharacterState = CharacterState.Fighting;
                 // Uses the first Enemy-type scene entry for this character. If there is none,
-                // _cData is null and the next line dereferences it.
-                _data.SceneCharacterData = _cData;
+                // the entry that OneCharacterData already holds is kept.
+                if (_cData != null)
+                    _data.SceneCharacterData = _cData;
                 _data.SceneCharacterData.CharacterId = cId;
                 _data.SceneCharacterData.CharacterType = CharacterType.Enemy;
                 CharacterManager.Instance.CreateCharacter(_data, false, 0, 0, 0, null, false, true, 0, null, 0, 0, false);
