@@ -950,6 +950,10 @@ public class SkillController
 
     public void UltralSkillEffect(bool enter = true, float changeTime = 0.2f)
     {
+        if (FightManager.Instance.CurFightMode == null)
+        {
+            return;
+        }
         if (enter == true)
         {
             if (_character.OneCharacterData.SceneCharacterData.CharacterType == CharacterType.Role 
