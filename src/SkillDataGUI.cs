@@ -18,10 +18,8 @@ public class SkillDataGUI : DataGUI
         // Passing true here and false after the other labels places this index field differently
         // from the rest; the field rows all advance with true.
         AddVetical(_vetical, true);
-        // int.Parse throws on an empty or non-numeric field, so clearing the box to retype a
-        // number raises an exception for that frame. The same holds for every int.Parse and
-        // float.Parse field below.
-        _skillData.Index = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Index.ToString()));
+        // A number field keeps its previous value while its text is not a valid number.
+        _skillData.Index = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Index.ToString()), _skillData.Index);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "技能名称");
@@ -38,22 +36,22 @@ public class SkillDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 300, _vetical), "技能使用范围(0表示原地释放)");
         AddVetical(_vetical - 10, false);
-        _skillData.UseSkillRange = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.UseSkillRange.ToString()));
+        _skillData.UseSkillRange = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.UseSkillRange.ToString()), _skillData.UseSkillRange);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "冷却类型 0时间 1点数");
         AddVetical(_vetical - 10, false);
-        _skillData.CDType = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CDType.ToString()));
+        _skillData.CDType = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CDType.ToString()), _skillData.CDType);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "冷却时间（储备点数）");
         AddVetical(_vetical - 10, false);
-        _skillData.CoolDown = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CoolDown.ToString()));
+        _skillData.CoolDown = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CoolDown.ToString()), _skillData.CoolDown);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "魔法消耗");
         AddVetical(_vetical - 10, false);
-        _skillData.MagicCost = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.MagicCost.ToString()));
+        _skillData.MagicCost = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.MagicCost.ToString()), _skillData.MagicCost);
         AddVetical(_vetical, true);
 
 
@@ -120,27 +118,27 @@ public class SkillDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "组件1数量");
         AddVetical(_vetical - 10, false);
-        _skillData.Comp1Count = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp1Count.ToString()));
+        _skillData.Comp1Count = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp1Count.ToString()), _skillData.Comp1Count);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "组件2数量");
         AddVetical(_vetical - 10, false);
-        _skillData.Comp2Count = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp2Count.ToString()));
+        _skillData.Comp2Count = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp2Count.ToString()), _skillData.Comp2Count);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "组件3数量");
         AddVetical(_vetical - 10, false);
-        _skillData.Comp3Count = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp3Count.ToString()));
+        _skillData.Comp3Count = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp3Count.ToString()), _skillData.Comp3Count);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "组件4数量");
         AddVetical(_vetical - 10, false);
-        _skillData.Comp4Count = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp4Count.ToString()));
+        _skillData.Comp4Count = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp4Count.ToString()), _skillData.Comp4Count);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "连接技能");
         AddVetical(_vetical - 10, false);
-        _skillData.LinkSkill = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.LinkSkill.ToString()));
+        _skillData.LinkSkill = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.LinkSkill.ToString()), _skillData.LinkSkill);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "技能移动距离");
@@ -165,12 +163,12 @@ public class SkillDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "击中等级");
         AddVetical(_vetical - 10, false);
-        _skillData.HitLevel = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.HitLevel.ToString()));
+        _skillData.HitLevel = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.HitLevel.ToString()), _skillData.HitLevel);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "受伤等级(加血不成立)");
         AddVetical(_vetical - 10, false);
-        _skillData.DamageHealthLevel = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.DamageHealthLevel.ToString()));
+        _skillData.DamageHealthLevel = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.DamageHealthLevel.ToString()), _skillData.DamageHealthLevel);
         AddVetical(_vetical, true);
 
         _skillData.CanTriggerWhenHit = GUI.Toggle(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CanTriggerWhenHit, "被打中的时候是否可以触发");
@@ -178,7 +176,7 @@ public class SkillDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "技能伤害参数(负数:回血)");
         AddVetical(_vetical - 10, false);
-        _skillData.SkillDamageParam = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.SkillDamageParam.ToString()));
+        _skillData.SkillDamageParam = ParseFloatOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.SkillDamageParam.ToString()), _skillData.SkillDamageParam);
         AddVetical(_vetical, true);
 
         _skillData.CommitSuicideWhenAttack = GUI.Toggle(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CommitSuicideWhenAttack, "攻击到后是否自杀");
@@ -192,17 +190,29 @@ public class SkillDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "pvp技能伤害参数(负数:回血)");
         AddVetical(_vetical - 10, false);
-        _skillData.PvpSkillDamageParam = float.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.PvpSkillDamageParam.ToString()));
+        _skillData.PvpSkillDamageParam = ParseFloatOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.PvpSkillDamageParam.ToString()), _skillData.PvpSkillDamageParam);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "震动优先级");
         AddVetical(_vetical - 10, false);
-        _skillData.ShakeLevel = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.ShakeLevel.ToString()));
+        _skillData.ShakeLevel = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.ShakeLevel.ToString()), _skillData.ShakeLevel);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "1可移动,0不可");
         AddVetical(_vetical - 10, false);
-        _skillData.CanMove = int.Parse(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CanMove.ToString()));
+        _skillData.CanMove = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CanMove.ToString()), _skillData.CanMove);
         AddVetical(_vetical, true);
+    }
+
+    private static int ParseIntOrKeep(string text, int current)
+    {
+        int value;
+        return int.TryParse(text, out value) ? value : current;
+    }
+
+    private static float ParseFloatOrKeep(string text, float current)
+    {
+        float value;
+        return float.TryParse(text, out value) ? value : current;
     }
 }
