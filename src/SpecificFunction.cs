@@ -79,6 +79,7 @@ public class SpecificFunction : MonoBehaviour
 
         if (!connectSuccess && !connecting && requestTimes > 0) {
             connecting = true;
+            requestTimes--;
             StartCoroutine(RequestFunResult());
         }
     }
