@@ -147,7 +147,10 @@ public class StateBase
             // control on again, that state has already set CurState itself.
             if (state.Trigger())
             {
-				End();
+                if (state != this)
+                {
+                    End();
+                }
                 _manager.CurState = state;
             }
         }
@@ -248,6 +251,8 @@ public class StateBase
     public virtual void End(bool forceNotJudge = false)
     {
         Using = false;
+        Callback endCallback = _endCallback;
+        _endCallback = null;
 
         // forceNotJudge is used when Trigger has already switched states, so the state does not
         // choose a second time.
@@ -263,10 +268,9 @@ public class StateBase
 
         // The callback is cleared before it could fire twice, and it runs after any switch to the
         // next state.
-        if (_endCallback != null)
+        if (endCallback != null)
         {
-            _endCallback();
-            _endCallback = null;
+            endCallback();
         }
     }
 
