@@ -120,7 +120,7 @@ public class StateNGUIMenu : MonoBehaviour
         }
         else
         {
-            Background.height = (int)_v + 25;
+            Background.height = (int)(_v * _datas.Count) + 25;
         }
         gameObject.SetActive(true);
     }
