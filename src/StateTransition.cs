@@ -140,16 +140,20 @@ public class StateTransition : MonoBehaviour
         Vector3 direction = _endReallyPos - startpos;
         float y = 0f;
         // Atan only covers -90 to 90 degrees, so the left half is shifted by 180. With x 0 the
-        // angle stays 0, so a straight vertical arrow points along x.
+        // angle is set straight up or down.
         if (direction.x != 0)
         {
             y = Mathf.Atan(direction.y / direction.x) * 180f / Mathf.PI;
+        }
+        else if (direction.y != 0)
+        {
+            y = direction.y > 0 ? 90f : -90f;
         }
         if (direction.x < 0 && direction.y < 0)
         {
             y = -180f + y;
         }
-        else if (direction.x < 0 && direction.y > 0)
+        else if (direction.x < 0 && direction.y >= 0)
         {
             y = 180f + y;
         }
