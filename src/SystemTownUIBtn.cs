@@ -105,7 +105,7 @@ public class SystemTownUIBtn : SystemUIBtnBase
 
 				// After the ascending bubble sort, this is the earliest upcoming unlock. Only that
 				// building shows a chapter-level tip.
-				lastData = dataList[0];
+				lastData = dataList.Count > 0 ? dataList[0] : null;
 
 
 				// Unlock level already reached but not yet unlocked: show the building as under
