@@ -58,7 +58,9 @@ public class TencentListener:MonoBehaviour {
         }
 
         int temp = 1 ;
-        int.TryParse(result, out temp);
+        if (!int.TryParse(result, out temp)) {
+            temp = 1;
+        }
 
         // Both fields are reset first, so any result except 0, 2 or 7 drops an earlier sign-in.
         // The notify below still fires for it.
