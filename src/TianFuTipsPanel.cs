@@ -72,7 +72,7 @@ public class TianFuTipsPanel : MonoBehaviour
 				MaxTips.gameObject.SetActive(false);
 			}
 		}
-		else if (!ProxyUser.Instance.RecLogin.UserInfo.Cards.ContainsKey(cardInfo.CardId))
+		else if (cardInfo != null && !ProxyUser.Instance.RecLogin.UserInfo.Cards.ContainsKey(cardInfo.CardId))
 		{
 			MaxTips.text = "[ef1e02]获得侠客后[-][623323]可解锁[-]";
 			MaxTips.gameObject.SetActive(true);
