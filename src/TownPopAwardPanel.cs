@@ -21,7 +21,7 @@ public class TownPopAwardPanel : MonoBehaviour {
 	public void Init(HudMain manager)
 	{
 		_manager = manager;
-	    _firstInit = true;
+	    _firstInit = _YangGuoItem == null;
         // The three items are built once and reused on later Init calls; list order fixes which
         // item lands on which picked anchor.
         if (_townPopAwardItems == null)
