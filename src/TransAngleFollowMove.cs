@@ -27,9 +27,9 @@ public class TransAngleFollowMove : TransMoveBase
         if (_targetChar != null)
         {
             // Cosine of the angle between the heading and the direction to the target; both
-            // vectors are normalized so Acos gets a value in [-1, 1].
+            // vectors are normalized and the result is clamped so Acos gets a value in [-1, 1].
             dot = Vector2.Dot(_trans.transform.right.normalized, (((Vector2)_targetChar.GetMiddlePosition2D()) - ((Vector2)_trans.transform.position)).normalized);
-            cos = Mathf.Acos(dot);
+            cos = Mathf.Acos(Mathf.Clamp(dot, -1f, 1f));
             result = 0;
             // Acos gives only an unsigned angle, so the sign comes from whether the target is
             // above; a target at equal height turns negatively.
