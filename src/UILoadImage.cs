@@ -38,7 +38,7 @@ public class UILoadImage : MonoBehaviour {
 	            //我们将图片文件取出来加载到内存
 	            if (File.Exists(Application.persistentDataPath + "/" + filename))
 	            {
-	                 WWW image = new WWW(Application.persistentDataPath + "/" + filename);
+	                 WWW image = new WWW("file://" + Application.persistentDataPath + "/" + filename);
 	                 yield return image;
 	                 if (image.error != null)
 	                 {
