@@ -77,6 +77,9 @@ public class UpgradeLevelPanel : MonoBehaviour
     public void ShowLv()
     {
         ValueRoot.SetActive(true);
+        Attack.gameObject.SetActive(true);
+        Defence.gameObject.SetActive(true);
+        Health.gameObject.SetActive(true);
     }
 
     public void UpdateDisplay()
