@@ -185,9 +185,9 @@ public class VirtualJoystick : MonoBehaviour
             _dir.Normalize();
         }
 
-        // The angle includes _knobInitAngle, so the snapping bands below assume that offset is
-        // zero. With a nonzero offset the bands shift.
-        float angle = Mathf.Atan2(_dir.y, _dir.x) * Mathf.Rad2Deg + _knobInitAngle;
+        // The snapping bands below test the raw angle. _knobInitAngle is added only when the knob
+        // is rotated.
+        float angle = Mathf.Atan2(_dir.y, _dir.x) * Mathf.Rad2Deg;
         //转4方向
         if (Is4DirCtrl)
         {
@@ -289,7 +289,7 @@ public class VirtualJoystick : MonoBehaviour
         // The knob sits at most knobMoveScale from the centre, because _dir is at most unit length
         // here.
         knob.transform.localPosition = _dir * knobMoveScale;
-        knob.transform.localRotation = Quaternion.AngleAxis(angle, Vector3.forward);
+        knob.transform.localRotation = Quaternion.AngleAxis(angle + _knobInitAngle, Vector3.forward);
         SimInput.SetAxis(axisX, _dir.x);
         SimInput.SetAxis(axisY, _dir.y);
     }
@@ -352,7 +352,7 @@ public class VirtualJoystick : MonoBehaviour
         {
             Hold();
             // The touch is captured after Hold, which sets the first-touch flag. The next Update
-            // reads _touch.pos, so it must not be null then.
+            // reads _touch.pos when it is set.
             _touch = UICamera.currentTouch;
         }
         else
@@ -377,35 +377,35 @@ public class VirtualJoystick : MonoBehaviour
             // The branches sort the first touch by region against the radius and limit pixels.
             // Corner and edge regions clamp the pad onto the radius or limit line, and only the
             // middle band keeps the raw press point.
-            if (_touch.pos.x < _radiusX && _touch.pos.y < _radiusY)
+            if (_holdPosition.x < _radiusX && _holdPosition.y < _radiusY)
             {
                 //把 VirtualJoystick 移动到中间坐标值 RadiusPos
                 transform.localPosition = RadiusTrans.localPosition;
                 _needStandWhenStart = false;
             }
-            else if (_touch.pos.x >= _radiusX && _touch.pos.x <= _xLimit && _touch.pos.y < _radiusY)
+            else if (_holdPosition.x >= _radiusX && _holdPosition.x <= _xLimit && _holdPosition.y < _radiusY)
             {
                 //把 VirtualJoystick 移动到手指按下的坐标值
                 transform.position = OriginPos;
                 transform.localPosition = new Vector3(transform.localPosition.x, RadiusTrans.localPosition.y, 0f);
                 _needStandWhenStart = false;
             }
-            else if (_touch.pos.y >= _radiusY && _touch.pos.y <= _yLimit && _touch.pos.x < _radiusX)
+            else if (_holdPosition.y >= _radiusY && _holdPosition.y <= _yLimit && _holdPosition.x < _radiusX)
             {
                 //把 VirtualJoystick 移动到手指按下的坐标值
                 transform.position = OriginPos;
                 transform.localPosition = new Vector3(RadiusTrans.localPosition.x, transform.localPosition.y, 0);
                 _needStandWhenStart = false;
             }
-            else if (_touch.pos.x >= _radiusX && _touch.pos.x <= _xLimit && _touch.pos.y >= _radiusY && _touch.pos.y <= _yLimit)
+            else if (_holdPosition.x >= _radiusX && _holdPosition.x <= _xLimit && _holdPosition.y >= _radiusY && _holdPosition.y <= _yLimit)
             {
                 //把 VirtualJoystick 移动到手指按下的坐标值
                 transform.position = OriginPos;
                 _needStandWhenStart = true;
             }
-            else if (_touch.pos.x <= _xLimit && _touch.pos.y >= _yLimit)
+            else if (_holdPosition.x <= _xLimit && _holdPosition.y >= _yLimit)
             {
-                if (_touch.pos.x >= _radiusX)
+                if (_holdPosition.x >= _radiusX)
                 {
                     //把 VirtualJoystick 移动到手指按下的坐标值
                     transform.position = new Vector3(OriginPos.x, LimitTrans.position.y, 0f);
@@ -418,9 +418,9 @@ public class VirtualJoystick : MonoBehaviour
                     _needStandWhenStart = false;
                 }
             }
-            else if (_touch.pos.y <= _yLimit && _touch.pos.x >= _xLimit)
+            else if (_holdPosition.y <= _yLimit && _holdPosition.x >= _xLimit)
             {
-                if (_touch.pos.y >= _radiusY)
+                if (_holdPosition.y >= _radiusY)
                 {
                     transform.position = new Vector3(LimitTrans.position.x, OriginPos.y, 0f);
                     _needStandWhenStart = false;
@@ -431,7 +431,7 @@ public class VirtualJoystick : MonoBehaviour
                     _needStandWhenStart = false;
                 }
             }
-            else if (_touch.pos.x >= _xLimit && _touch.pos.y >= _yLimit)
+            else if (_holdPosition.x >= _xLimit && _holdPosition.y >= _yLimit)
             {
                 //把 VirtualJoystick 移动到最大范围
                 transform.localPosition = LimitTrans.localPosition;
@@ -479,7 +479,7 @@ public class VirtualJoystick : MonoBehaviour
             _oldTouchPos = _holdPosition;
             // Only a press beyond both limits moves the pad. Anywhere else it stays where Release
             // put it.
-            if (_touch.pos.x >= _xLimit && _touch.pos.y >= _yLimit)
+            if (_holdPosition.x >= _xLimit && _holdPosition.y >= _yLimit)
             {
                 //手指初次按下虚拟摇杆固定位置的左下，即把 VirtualJoystick 移动到最大固定的位置
                 transform.localPosition = FixedPos.localPosition;
