@@ -1141,10 +1141,14 @@ public class WebServerMonitor : MonoBehaviour {
         if (recLogin.UserInfo.WuGong.ContainsKey(wugongId))
         {
             bool isOneKeyTeJi = reqWuGongUpgradeStep.IsOneKey;
-            if (isOneKeyTeJi)
+            if (isOneKeyTeJi && DataManager.WuGongData.GetObject(wugongId + 1) == null)
             {
-                // One-key moves the skill to the next id only if that id exists in the skill
-                // table. Otherwise the Add below receives the same key that is already present.
+                rec.Result = -1202;
+                rec.ErrMsg = "Already Max Grade !";
+            }
+            else if (isOneKeyTeJi)
+            {
+                // One-key moves the skill to the next id; the last step is refused above.
                 int nextId = wugongId;
                 if (DataManager.WuGongData.GetObject(nextId + 1)!=null)
                 {
@@ -2511,6 +2515,10 @@ public class WebServerMonitor : MonoBehaviour {
                     LoginData.UserInfo.Exp -= item.Value;
                     AttachBack.Add(5, LoginData.UserInfo.Exp);
                     break;
+                case ItemType.ActiveValue:
+                    LoginData.UserInfo.ActiveValue -= item.Value;
+                    AttachBack.Add(6, LoginData.UserInfo.ActiveValue);
+                    break;
                 case ItemType.WeaponCoin:
                     LoginData.UserInfo.WeaponCoin -= item.Value;
                     AttachBack.Add(14, LoginData.UserInfo.WeaponCoin);
@@ -2530,7 +2538,7 @@ public class WebServerMonitor : MonoBehaviour {
                     }
                     else
                     {
-                        LoginData.UserInfo.Bag.Add(item.Key, item.Value);
+                        LoginData.UserInfo.Bag.Add(item.Key, -item.Value);
                     }
                     AttachBack.Add(item.Key, LoginData.UserInfo.Bag[item.Key]);
                     break;
