@@ -42,7 +42,8 @@ public class WuXueLockPanel : MonoBehaviour
         _oneStepWuGongData = DataManager.GetNextStepWuGongData(_wuGongData);
         _oneLvWuGongUpgradeData = DataManager.WuGongUpgradeData.GetObject(1);//1级武学
 
-        // When the item id is 0, _itemData keeps whatever value an earlier call left there.
+        // When the item id is 0, _itemData stays null.
+        _itemData = null;
         if (_wuGongData.UpgradeStepItemId2 != 0)
         {
             _itemData = DataManager.NewItemData.GetObject(_wuGongData.UpgradeStepItemId2);
@@ -75,7 +76,7 @@ public class WuXueLockPanel : MonoBehaviour
             {
                 // The gift bag or lottery is kept only if its rewards include this skill's unlock
                 // item.
-                if ((int)itemValues[i].x == _itemData.ID)
+                if (_itemData != null && (int)itemValues[i].x == _itemData.ID)
                 {
                     _giftBagData = _curGiftBagData;
                     break;
@@ -95,7 +96,7 @@ public class WuXueLockPanel : MonoBehaviour
                 List<Vector2> _itemValues = Common.GetRewardItemsByStr(_giftBag.Reward);
                 for (int i = 0; i < _itemValues.Count; i++)
                 {
-                    if ((int)_itemValues[i].x == _itemData.ID)
+                    if (_itemData != null && (int)_itemValues[i].x == _itemData.ID)
                     {
                         _giftBagData = _giftBag;
                         // _lotteryDatas is set only on a match, and UpdateUI checks it before the
