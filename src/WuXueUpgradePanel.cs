@@ -102,6 +102,10 @@ public class WuXueUpgradePanel : MonoBehaviour
 
     public void UpdateGFXPanel()
     {
+        if (_wuGongUpgradeData == null)
+        {
+            return;
+        }
         // 如果已经满级，则只显示 curValue
         if (_wuGongData.UpgradeLvLimit == _curLv)
         {
