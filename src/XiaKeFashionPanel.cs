@@ -160,6 +160,7 @@ public class XiaKeFashionPanel : MonoBehaviour
 			_init = true;
 		}
 		_fashionItems.Clear();
+		_curFashionItem = null;
 		for (int k = 0; k < _allFashionItems.Count; k++)
 		{
 			if (k < _fashionDatas.Count)
