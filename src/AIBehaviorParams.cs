@@ -216,9 +216,9 @@ public class AIBehaviorCameraMove :AIBehaviorBase
                 _targetPos.y = _paramP.EndPosY;
             }
 
-            // Returns false even after starting the move; the step ends through MoveEnd when the
-            // camera callback fires.
+            // The step ends through MoveEnd when the camera callback fires.
             CameraManager.Instance.CameraDirectorMove(_targetPos, _paramP.Size, _paramP.Duraction, MoveEnd);
+            return true;
         }
         return false;
     }
@@ -340,8 +340,9 @@ public class AIBehaviorCameraReset : AIBehaviorBase
     {
         if (base.Trigger(endCallback))
         {
-            // Stops any director camera move; returns false like the camera move step.
+            // Stops any director camera move.
             CameraManager.Instance.StopCameraDirectorMove();
+            return true;
         }
         return false;
     }

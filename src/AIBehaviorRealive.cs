@@ -30,9 +30,9 @@ public class AIBehaviorRealive : AIBehaviorBase
                     character.Realive();
                 }
             }
+            return true;
         }
 
-        // Returns false even when a revive happened.
         return false;
     }
 

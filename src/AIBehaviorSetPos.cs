@@ -15,9 +15,9 @@ public class AIBehaviorSetPos : AIBehaviorBase
         if (base.Trigger(endCallback))
         {
             _paramP = _stateParam as AIBehaviorParamSetPos;
-            // Sets the local position directly, keeping z unchanged. Trigger returns false even
-            // after moving.
+            // Sets the local position directly, keeping z unchanged.
             _character.transform.localPosition = new Vector3(_paramP.PosX, _paramP.PosY, _character.transform.localPosition.z);
+            return true;
         }
 
         return false;
