@@ -209,7 +209,7 @@ public class CameraShakeZoom : MonoBehaviour
     /// </summary>
     public void End()
     {
-        transform.localPosition = initCameraPos;
+        transform.localPosition = new Vector3(initCameraPos.x, initCameraPos.y, transform.localPosition.z);
         Camera.orthographicSize = _defaultOrthographicSize;
         _shaking = false;
     }
