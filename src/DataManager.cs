@@ -1709,11 +1709,11 @@ public static class DataManager
             {
                 if (ConfigManager.Instance.UseLocalData)
                 {
-                    _IntegralDuanWeiAwardsData = new CsvData<IntegralDuanWeiAwardsData>(Resources.Load<TextAsset>("Data/IntegralDuanWeiAwardsData").text, "ID", 3);
+                    _IntegralDuanWeiAwardsData = new CsvData<IntegralDuanWeiAwardsData>(Resources.Load<TextAsset>("Data/IntegralDuanWeiAwardsData").text, "Id", 3);
                 }
                 else
                 {
-                    _IntegralDuanWeiAwardsData = new CsvData<IntegralDuanWeiAwardsData>(AssetBundleManager.Load<TextAsset>(AssetType.Data, "IntegralDuanWeiAwardsData").text, "ID", 3);
+                    _IntegralDuanWeiAwardsData = new CsvData<IntegralDuanWeiAwardsData>(AssetBundleManager.Load<TextAsset>(AssetType.Data, "IntegralDuanWeiAwardsData").text, "Id", 3);
                 }
             }
             return _IntegralDuanWeiAwardsData;
