@@ -109,8 +109,9 @@ public class HudDialog : HudBase
         Panel.SetActive(false);
         if (_cancleCallback != null)
         {
-            _cancleCallback();
+            Callback cancleCallback = _cancleCallback;
             _cancleCallback = null;
+            cancleCallback();
         }
     }
 }
