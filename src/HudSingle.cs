@@ -77,7 +77,7 @@ public class HudSingle : HudBase
         // user's cleared stages, with guides enabled.
         if (FightModeSingle.LevelManager != null && Common.GuideLevels.Contains(FightModeSingle.LevelManager.LevelData.Id)
             && FightModeSingle.LevelManager.LevelData.LevelSystemType != LevelSystemType.CharacterTestLevel
-            && !ProxyUser.Instance.RecLogin.UserInfo.Stage.ContainsKey(FightModeSingle.LevelManager.LevelData.Id)
+            && (ProxyUser.Instance.RecLogin == null || !ProxyUser.Instance.RecLogin.UserInfo.Stage.ContainsKey(FightModeSingle.LevelManager.LevelData.Id))
             && ConfigManager.Instance.GuideOpen)
         {
             _medicalGuide = true;
@@ -175,7 +175,7 @@ public class HudSingle : HudBase
             SingleCharUIInfo.UpdateHealthUI();
             // Shows the potion and fires guide 1006 once health falls to 30% or below, e.g. 300 of
             // 1000.
-            if (_medicalGuide && FightModeSingle.LevelManager.LevelData.LevelSystemType != LevelSystemType.CharacterTestLevel
+            if (_medicalGuide && FightModeSingle.LevelManager != null && FightModeSingle.LevelManager.LevelData.LevelSystemType != LevelSystemType.CharacterTestLevel
                 && (float)character.CharacterUnit.CurHealth / character.CharacterUnit.MaxHealth <= 0.3f)
             {
                 Medical_Anchor.SetActive(true);
@@ -430,7 +430,7 @@ public class HudSingle : HudBase
         if (Common.GuideLevels.Contains(FightModeSingle.LevelManager.LevelData.Id)
             && FightModeSingle.LevelManager.LevelData.LevelSystemType != LevelSystemType.CharacterTestLevel)
         {
-            if (!ProxyUser.Instance.RecLogin.UserInfo.Stage.ContainsKey(FightModeSingle.LevelManager.LevelData.Id)
+            if ((ProxyUser.Instance.RecLogin == null || !ProxyUser.Instance.RecLogin.UserInfo.Stage.ContainsKey(FightModeSingle.LevelManager.LevelData.Id))
                 && ConfigManager.Instance.GuideOpen)
             {
                 _medicalGuide = true;
