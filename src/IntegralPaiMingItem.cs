@@ -102,7 +102,8 @@ public class IntegralPaiMingItem : MonoBehaviour {
 			// The icon gets its own drag forwarder so the row's scroll view keeps scrolling when a
 			// drag starts on the icon. This row must carry a UIDragScrollView with its scroll view
 			// set, or the lookup throws.
-			UIDragScrollView dsv = item.m_icon.gameObject.AddComponent<UIDragScrollView>();
+			UIDragScrollView dsv = item.m_icon.gameObject.GetComponent<UIDragScrollView>();
+			if (dsv == null) dsv = item.m_icon.gameObject.AddComponent<UIDragScrollView>();
 			dsv.scrollView = this.GetComponent<UIDragScrollView>().scrollView;
 			m_newitemlists.Add(item);
 			go.transform.parent = m_grid.transform;
@@ -114,7 +115,8 @@ public class IntegralPaiMingItem : MonoBehaviour {
 			item.Init(awardData.ItemID2, awardData.ItemNum2, 0);
 			item.m_numLabel.fontSize = 20;
 			item.m_numLabel.text = item.m_numLabel.text.TrimStart(new char[] { '+' });
-			UIDragScrollView dsv = item.m_icon.gameObject.AddComponent<UIDragScrollView>();
+			UIDragScrollView dsv = item.m_icon.gameObject.GetComponent<UIDragScrollView>();
+			if (dsv == null) dsv = item.m_icon.gameObject.AddComponent<UIDragScrollView>();
 			dsv.scrollView = this.GetComponent<UIDragScrollView>().scrollView;
 			m_newitemlists.Add(item);
 			go.transform.parent = m_grid.transform;
@@ -126,7 +128,8 @@ public class IntegralPaiMingItem : MonoBehaviour {
 			item.Init(awardData.ItemID3, awardData.ItemNum3, 0);
 			item.m_numLabel.fontSize = 20;
 			item.m_numLabel.text = item.m_numLabel.text.TrimStart(new char[] { '+' });
-			UIDragScrollView dsv = item.m_icon.gameObject.AddComponent<UIDragScrollView>();
+			UIDragScrollView dsv = item.m_icon.gameObject.GetComponent<UIDragScrollView>();
+			if (dsv == null) dsv = item.m_icon.gameObject.AddComponent<UIDragScrollView>();
 			dsv.scrollView = this.GetComponent<UIDragScrollView>().scrollView;
 			m_newitemlists.Add(item);
 			go.transform.parent = m_grid.transform;
