@@ -23,7 +23,7 @@ public class TiLiUpdateScript
             return;
         }
 
-        ProxyUser.Instance.RecLogin.UserInfo.RecoveryTime -= Time.deltaTime;
+        ProxyUser.Instance.RecLogin.UserInfo.RecoveryTime -= Time.unscaledDeltaTime;
         if (ProxyUser.Instance.RecLogin.UserInfo.RecoveryTime < 0)
         {
             // The timer resets to the full interval instead of carrying the overshoot, and one
