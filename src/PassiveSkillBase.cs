@@ -98,6 +98,7 @@ public class PassiveSkillBase
 		if (this._fx != null)
 		{
 			this._fx.Return();
+			this._fx = null;
 		}
 		return true;
 	}
