@@ -118,10 +118,10 @@ public class AIBehaviorParamFollowerRole : AIBehaviorParamBase
         base.OnGUI();
         if (State.StateGUIItem != null)
         {
-            TimeInterval = float.Parse(State.StateGUIItem.GUI("TimeInterval"));
-            TargetOffsetX = float.Parse(State.StateGUIItem.GUI("TargetOffsetX"));
-            TargetOffsetY = float.Parse(State.StateGUIItem.GUI("TargetOffsetY"));
-            NearEnemyToEnd = float.Parse(State.StateGUIItem.GUI("NearEnemyToEnd"));
+            TimeInterval = ParseOrKeep(State.StateGUIItem.GUI("TimeInterval"), TimeInterval);
+            TargetOffsetX = ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetX"), TargetOffsetX);
+            TargetOffsetY = ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetY"), TargetOffsetY);
+            NearEnemyToEnd = ParseOrKeep(State.StateGUIItem.GUI("NearEnemyToEnd"), NearEnemyToEnd);
         }
     }
 

@@ -107,10 +107,10 @@ public class AIBehaviorParamMove : AIBehaviorParamBase
         base.OnGUI();
         if (State.StateGUIItem != null)
         {
-            StartPosX = float.Parse(State.StateGUIItem.GUI("StartPosX"));
-            StartPosY = float.Parse(State.StateGUIItem.GUI("StartPosY"));
-            EndPosX = float.Parse(State.StateGUIItem.GUI("EndPosX"));
-            EndPosY = float.Parse(State.StateGUIItem.GUI("EndPosY"));
+            StartPosX = ParseOrKeep(State.StateGUIItem.GUI("StartPosX"), StartPosX);
+            StartPosY = ParseOrKeep(State.StateGUIItem.GUI("StartPosY"), StartPosY);
+            EndPosX = ParseOrKeep(State.StateGUIItem.GUI("EndPosX"), EndPosX);
+            EndPosY = ParseOrKeep(State.StateGUIItem.GUI("EndPosY"), EndPosY);
         }
     }
 

@@ -99,11 +99,6 @@ public class AIBehaviorParamFindOpponent : AIBehaviorParamBase
             UseRandom = bool.Parse(State.StateGUIItem.GUI("UseRandom"));
         }
     }
-    private static float ParseOrKeep(string text, float current)
-    {
-        float value;
-        return float.TryParse(text, out value) ? value : current;
-    }
     /// <summary>
     /// 初始化GUI
     /// </summary>

@@ -17,11 +17,11 @@ public class AIBehaviorParamLeaveOpponent : AIBehaviorParamBase
 		
 		if(State.StateGUIItem != null)
 		{
-			LeaveTimeMin = float.Parse(State.StateGUIItem.GUI("LeaveTimeMin"));
-			LeaveTimeMax = float.Parse(State.StateGUIItem.GUI("LeaveTimeMax"));
+			LeaveTimeMin = ParseOrKeep(State.StateGUIItem.GUI("LeaveTimeMin"), LeaveTimeMin);
+			LeaveTimeMax = ParseOrKeep(State.StateGUIItem.GUI("LeaveTimeMax"), LeaveTimeMax);
 			OppositeDirection = bool.Parse(State.StateGUIItem.GUI("OppositeDirection"));
 			TurnWhenEdge = bool.Parse(State.StateGUIItem.GUI("TurnWhenEdge"));
-			YOffset = float.Parse(State.StateGUIItem.GUI("YOffset"));
+			YOffset = ParseOrKeep(State.StateGUIItem.GUI("YOffset"), YOffset);
 		}
 	}
 	

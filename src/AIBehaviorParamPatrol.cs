@@ -27,14 +27,14 @@ public class AIBehaviorParamPatrol : AIBehaviorParamBase
 
         if (State.StateGUIItem != null)
         {
-            // Editor fields are read back with float.Parse, so a non-numeric entry throws here.
-            PatrolTime = float.Parse(State.StateGUIItem.GUI("PatrolTime"));
-            PatrolDistance = float.Parse(State.StateGUIItem.GUI("PatrolDistance"));
-            PatrolIdleTime = float.Parse(State.StateGUIItem.GUI("PatrolIdleTime"));
-            PatrolRange.x = float.Parse(State.StateGUIItem.GUI("PatrolRangeX"));
-            PatrolRange.y = float.Parse(State.StateGUIItem.GUI("PatrolRangeY"));
-            Center.x = float.Parse(State.StateGUIItem.GUI("CenterX"));
-            Center.y = float.Parse(State.StateGUIItem.GUI("CenterY"));
+            // A non-numeric entry in an editor field keeps the previous value.
+            PatrolTime = ParseOrKeep(State.StateGUIItem.GUI("PatrolTime"), PatrolTime);
+            PatrolDistance = ParseOrKeep(State.StateGUIItem.GUI("PatrolDistance"), PatrolDistance);
+            PatrolIdleTime = ParseOrKeep(State.StateGUIItem.GUI("PatrolIdleTime"), PatrolIdleTime);
+            PatrolRange.x = ParseOrKeep(State.StateGUIItem.GUI("PatrolRangeX"), PatrolRange.x);
+            PatrolRange.y = ParseOrKeep(State.StateGUIItem.GUI("PatrolRangeY"), PatrolRange.y);
+            Center.x = ParseOrKeep(State.StateGUIItem.GUI("CenterX"), Center.x);
+            Center.y = ParseOrKeep(State.StateGUIItem.GUI("CenterY"), Center.y);
         }
     }
 

@@ -18,7 +18,7 @@ public class AIBehaviorParamPlayAnim : AIBehaviorParamBase
 
         if (State.StateGUIItem != null)
         {
-            PlayTime = float.Parse(State.StateGUIItem.GUI("PlayTime"));
+            PlayTime = ParseOrKeep(State.StateGUIItem.GUI("PlayTime"), PlayTime);
         }
 
     }

@@ -19,9 +19,9 @@ public class AIBehaviorParamRunToCenter : AIBehaviorParamBase
 
         if (State.StateGUIItem != null)
         {
-            // A non-numeric entry throws in float.Parse.
-            MoveTimeMin = float.Parse(State.StateGUIItem.GUI("MoveTimeMin"));
-            MoveTimeMax = float.Parse(State.StateGUIItem.GUI("MoveTimeMax"));
+            // A non-numeric entry keeps the previous value.
+            MoveTimeMin = ParseOrKeep(State.StateGUIItem.GUI("MoveTimeMin"), MoveTimeMin);
+            MoveTimeMax = ParseOrKeep(State.StateGUIItem.GUI("MoveTimeMax"), MoveTimeMax);
         }
     }
     public override string ToString()

@@ -16,9 +16,9 @@ public class AIBehaviorParamSetPos : AIBehaviorParamBase
 
         if (State.StateGUIItem != null)
         {
-            // A non-numeric entry throws in float.Parse.
-            PosX = float.Parse(State.StateGUIItem.GUI("PosX"));
-            PosY = float.Parse(State.StateGUIItem.GUI("PosY"));
+            // A non-numeric entry keeps the previous value.
+            PosX = ParseOrKeep(State.StateGUIItem.GUI("PosX"), PosX);
+            PosY = ParseOrKeep(State.StateGUIItem.GUI("PosY"), PosY);
         }
     }
 

@@ -24,7 +24,7 @@ public class AIBehaviorParamUseSkill : AIBehaviorParamBase
 	
 	/// <summary>
 	/// Reads every control back from the editor panel. The bool fields expect "True" or "False"
-	/// text, and int.Parse or bool.Parse throws on any other text.
+	/// text, and bool.Parse throws on any other text; non-numeric SkillId text keeps the old value.
 	/// </summary>
 	public override void OnGUI()
 	{
@@ -32,7 +32,7 @@ public class AIBehaviorParamUseSkill : AIBehaviorParamBase
 		
 		if(State.StateGUIItem != null)
 		{
-			SkillId = int.Parse(State.StateGUIItem.GUI("SkillId"));
+			SkillId = ParseOrKeep(State.StateGUIItem.GUI("SkillId"), SkillId);
 			Clever = bool.Parse(State.StateGUIItem.GUI("Clever"));
 			Face = bool.Parse(State.StateGUIItem.GUI("Face"));
 			OnlyOnce = bool.Parse(State.StateGUIItem.GUI("OnlyOnce"));

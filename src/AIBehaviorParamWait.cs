@@ -18,8 +18,8 @@ public class AIBehaviorParamWait : AIBehaviorParamBase
 		
 		if(State.StateGUIItem != null)
 		{
-			WaitTimeMin = float.Parse(State.StateGUIItem.GUI("WaitTimeMin"));
-			WaitTimeMax = float.Parse(State.StateGUIItem.GUI("WaitTimeMax"));
+			WaitTimeMin = ParseOrKeep(State.StateGUIItem.GUI("WaitTimeMin"), WaitTimeMin);
+			WaitTimeMax = ParseOrKeep(State.StateGUIItem.GUI("WaitTimeMax"), WaitTimeMax);
 		}
 	}
 	

@@ -81,9 +81,9 @@ public class AIBehaviorParamAddBuff : AIBehaviorParamBase
 
 		if (State.StateGUIItem != null)
 		{
-            // int.Parse throws on empty or non-numeric input in the editor fields.
-            BuffType = int.Parse(State.StateGUIItem.GUI("BuffType"));
-            Level = int.Parse(State.StateGUIItem.GUI("Level"));
+            // Empty or non-numeric input in the editor fields keeps the previous value.
+            BuffType = ParseOrKeep(State.StateGUIItem.GUI("BuffType"), BuffType);
+            Level = ParseOrKeep(State.StateGUIItem.GUI("Level"), Level);
             BuffParamStr = State.StateGUIItem.GUI("BuffParamStr");            
 		}
 	}
@@ -254,10 +254,10 @@ public class AIBehaviorParamCameraMove : AIBehaviorParamBase
         base.OnGUI();
         if (State.StateGUIItem != null)
         {
-            EndPosX = float.Parse(State.StateGUIItem.GUI("EndPosX"));
-            EndPosY = float.Parse(State.StateGUIItem.GUI("EndPosY"));
-            Duraction = float.Parse(State.StateGUIItem.GUI("Duraction"));
-            Size = float.Parse(State.StateGUIItem.GUI("Size"));
+            EndPosX = ParseOrKeep(State.StateGUIItem.GUI("EndPosX"), EndPosX);
+            EndPosY = ParseOrKeep(State.StateGUIItem.GUI("EndPosY"), EndPosY);
+            Duraction = ParseOrKeep(State.StateGUIItem.GUI("Duraction"), Duraction);
+            Size = ParseOrKeep(State.StateGUIItem.GUI("Size"), Size);
         }
 
     }

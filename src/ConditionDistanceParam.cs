@@ -50,11 +50,11 @@ public class ConditionDistanceParam : ConditionParamBase
 
         if (Condition.ConditionGUIItem != null)
         {
-            DistanceX = float.Parse(Condition.ConditionGUIItem.GUI("DistanceX"));
+            DistanceX = StateParamBase.ParseOrKeep(Condition.ConditionGUIItem.GUI("DistanceX"), DistanceX);
         }
         if (Condition.ConditionGUIItem != null)
         {
-            DistanceY = int.Parse(Condition.ConditionGUIItem.GUI("DistanceY"));
+            DistanceY = StateParamBase.ParseOrKeep(Condition.ConditionGUIItem.GUI("DistanceY"), DistanceY);
         }
     }
 

@@ -59,14 +59,14 @@ public class ConditionParamBase
     }
 
     /// <summary>
-    /// int.Parse throws if the input box holds text that is not a whole number.
+    /// An input box whose text is not a whole number keeps the field's previous value.
     /// </summary>
     public virtual void OnGUI()
     {
         if (Condition.ConditionGUIItem != null)
         {
-            Level = int.Parse(Condition.ConditionGUIItem.GUI("Level"));
-            Rate = int.Parse(Condition.ConditionGUIItem.GUI("Rate"));
+            Level = StateParamBase.ParseOrKeep(Condition.ConditionGUIItem.GUI("Level"), Level);
+            Rate = StateParamBase.ParseOrKeep(Condition.ConditionGUIItem.GUI("Rate"), Rate);
         }
     }
 
