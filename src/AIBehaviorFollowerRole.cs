@@ -143,13 +143,13 @@ public class AIBehaviorParamFollowerRole : AIBehaviorParamBase
         // later fields are set.
         string[] dataAry = str.Split(';');
         int index = 0;
-        TimeInterval = float.Parse(dataAry[index]);
+        TimeInterval = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
         index++;
-        TargetOffsetX = float.Parse(dataAry[index]);
+        TargetOffsetX = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
         index++;
-        TargetOffsetY = float.Parse(dataAry[index]);
+        TargetOffsetY = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
         index++;
-        NearEnemyToEnd = float.Parse(dataAry[index]);
+        NearEnemyToEnd = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
         index++;
     }
 

@@ -73,7 +73,7 @@ public class AIBehaviorParamHit : AIBehaviorParamBase
         string[] dataAry = str.Split(';');
         int index = 0;
         // Needs at least one field. An empty string reaches float.Parse("") and throws.
-        PatrolTime = float.Parse(dataAry[index]);
+        PatrolTime = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
         index++;
     }
 

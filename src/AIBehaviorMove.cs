@@ -133,24 +133,24 @@ public class AIBehaviorParamMove : AIBehaviorParamBase
         int index = 0;
         if (dataAry != null && dataAry.Length > index)
         {
-            StartPosX = float.Parse(dataAry[index]);
+            StartPosX = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
 
         if (dataAry != null && dataAry.Length > index)
         {
-            StartPosY = float.Parse(dataAry[index]);
+            StartPosY = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
 
         if (dataAry != null && dataAry.Length > index)
         {
-            EndPosX = float.Parse(dataAry[index]);
+            EndPosX = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (dataAry != null && dataAry.Length > index)
         {
-            EndPosY = float.Parse(dataAry[index]);
+            EndPosY = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
     }

@@ -189,12 +189,12 @@ public class AIBehaviorParamFindOpponent : AIBehaviorParamBase
         int index = 0;
         if (dataAry != null && dataAry.Length > index)
         {
-            MoveToDistanceMin = float.Parse(dataAry[index]);
+            MoveToDistanceMin = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (dataAry != null && dataAry.Length > index)
         {
-            MoveToDistanceMax = float.Parse(dataAry[index]);
+            MoveToDistanceMax = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (dataAry != null && dataAry.Length > index)
@@ -204,12 +204,12 @@ public class AIBehaviorParamFindOpponent : AIBehaviorParamBase
         }
         if (dataAry != null && dataAry.Length > index)
         {
-            TargetOffsetX = float.Parse(dataAry[index]);
+            TargetOffsetX = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (dataAry != null && dataAry.Length > index)
         {
-            TargetOffsetY = float.Parse(dataAry[index]);
+            TargetOffsetY = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (dataAry != null && dataAry.Length > index)
@@ -219,7 +219,7 @@ public class AIBehaviorParamFindOpponent : AIBehaviorParamBase
         }
         if (dataAry != null && dataAry.Length > index)
         {
-            MoveSpeed = float.Parse(dataAry[index]);
+            MoveSpeed = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (dataAry != null && dataAry.Length > index)
@@ -234,22 +234,22 @@ public class AIBehaviorParamFindOpponent : AIBehaviorParamBase
         }
         if (dataAry != null && dataAry.Length > index)
         {
-            OffsetXMinFollowCase = float.Parse(dataAry[index]);
+            OffsetXMinFollowCase = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (dataAry != null && dataAry.Length > index)
         {
-            OffsetXMaxFollowCase = float.Parse(dataAry[index]);
+            OffsetXMaxFollowCase = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (dataAry != null && dataAry.Length > index)
         {
-            OffsetYMinFollowCase = float.Parse(dataAry[index]);
+            OffsetYMinFollowCase = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (dataAry != null && dataAry.Length > index)
         {
-            OffsetYMaxFollowCase = float.Parse(dataAry[index]);
+            OffsetYMaxFollowCase = float.Parse(dataAry[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (dataAry != null && dataAry.Length > index)

@@ -42,11 +42,11 @@ public class AIBehaviorParamLeaveOpponent : AIBehaviorParamBase
 		int index = 0;
 		// Reads in the same order ToString writes, so reordering one without the other shifts
 		// values into the wrong fields.
-		if(tps != null && tps.Length > index) { LeaveTimeMin = float.Parse(tps[index]); index++; }
+		if(tps != null && tps.Length > index) { LeaveTimeMin = float.Parse(tps[index], System.Globalization.CultureInfo.InvariantCulture); index++; }
 		if(tps != null && tps.Length > index) { OppositeDirection = bool.Parse(tps[index]); index++; }
 		if(tps != null && tps.Length > index) { TurnWhenEdge = bool.Parse(tps[index]); index++; }
-		if(tps != null && tps.Length > index) { LeaveTimeMax = float.Parse(tps[index]); index++; }
-		if(tps != null && tps.Length > index) { YOffset = float.Parse(tps[index]); index++; }
+		if(tps != null && tps.Length > index) { LeaveTimeMax = float.Parse(tps[index], System.Globalization.CultureInfo.InvariantCulture); index++; }
+		if(tps != null && tps.Length > index) { YOffset = float.Parse(tps[index], System.Globalization.CultureInfo.InvariantCulture); index++; }
 	}
 	
 	/// <summary>

@@ -52,9 +52,9 @@ public class AIBehaviorParamPatrol : AIBehaviorParamBase
         string[] splits = str.Split(';');
         int index = 0;
         // The first four fields are required, and a shorter line throws on the array index.
-        PatrolTime = float.Parse(splits[index++]);
-        PatrolDistance = float.Parse(splits[index++]);
-        PatrolIdleTime = float.Parse(splits[index++]);
+        PatrolTime = float.Parse(splits[index++], System.Globalization.CultureInfo.InvariantCulture);
+        PatrolDistance = float.Parse(splits[index++], System.Globalization.CultureInfo.InvariantCulture);
+        PatrolIdleTime = float.Parse(splits[index++], System.Globalization.CultureInfo.InvariantCulture);
         PatrolRange = new Vector2(Util.GetFloatArrayFromString(splits[index], ':')[0], Util.GetFloatArrayFromString(splits[index], ':')[1]);
         index++;
 

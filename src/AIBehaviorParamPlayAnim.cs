@@ -45,7 +45,7 @@ public class AIBehaviorParamPlayAnim : AIBehaviorParamBase
         if (splits != null && splits.Length > index)
         {
             // A non-numeric PlayTime field throws.
-            PlayTime = float.Parse(splits[index++]);
+            PlayTime = float.Parse(splits[index++], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

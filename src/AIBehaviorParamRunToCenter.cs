@@ -39,12 +39,12 @@ public class AIBehaviorParamRunToCenter : AIBehaviorParamBase
         int index = 0;
         if (splits != null && splits.Length > index)
         {
-            MoveTimeMin = float.Parse(splits[index]);
+            MoveTimeMin = float.Parse(splits[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (splits != null && splits.Length > index)
         {
-            MoveTimeMax = float.Parse(splits[index]);
+            MoveTimeMax = float.Parse(splits[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
     }

@@ -36,12 +36,12 @@ public class AIBehaviorParamSetPos : AIBehaviorParamBase
         int index = 0;
         if (splits != null && splits.Length > index)
         {
-            PosX = float.Parse(splits[index]);
+            PosX = float.Parse(splits[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (splits != null && splits.Length > index)
         {
-            PosY = float.Parse(splits[index]);
+            PosY = float.Parse(splits[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
     }

@@ -61,7 +61,7 @@ public class AIBehaviorParamTalkPaoPao : AIBehaviorParamBase
         }
         if (splits != null && splits.Length > index)
         {
-            Duration = float.Parse(splits[index]);
+            Duration = float.Parse(splits[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (splits != null && splits.Length > index)
@@ -71,7 +71,7 @@ public class AIBehaviorParamTalkPaoPao : AIBehaviorParamBase
         }
         if (splits != null && splits.Length > index)
         {
-            Scale = float.Parse(splits[index]);
+            Scale = float.Parse(splits[index], System.Globalization.CultureInfo.InvariantCulture);
             index++;
         }
         if (splits != null && splits.Length > index)

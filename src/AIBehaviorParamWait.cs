@@ -38,13 +38,13 @@ public class AIBehaviorParamWait : AIBehaviorParamBase
 		
 		int index = 0;
 		if(tps != null && tps.Length > index)
-			WaitTimeMin = float.Parse(tps[index]);
+			WaitTimeMin = float.Parse(tps[index], System.Globalization.CultureInfo.InvariantCulture);
 		
 		// The index advances even when the first token is absent. The second field is then skipped
 		// by the length check, not misread.
 		index ++;
 		if(tps != null && tps.Length > index)
-			WaitTimeMax = float.Parse(tps[index]);
+			WaitTimeMax = float.Parse(tps[index], System.Globalization.CultureInfo.InvariantCulture);
 	}
 	
 	/// <summary>

@@ -275,22 +275,22 @@ public class AIBehaviorParamCameraMove : AIBehaviorParamBase
 
         if (paramsList != null && paramsList.Length > currLen)
         {
-            EndPosX = float.Parse(paramsList[currLen]);
+            EndPosX = float.Parse(paramsList[currLen], System.Globalization.CultureInfo.InvariantCulture);
             currLen++;
         }
         if (paramsList != null && paramsList.Length > currLen)
         {
-            EndPosY = float.Parse(paramsList[currLen]);
+            EndPosY = float.Parse(paramsList[currLen], System.Globalization.CultureInfo.InvariantCulture);
             currLen++;
         }
         if (paramsList != null && paramsList.Length > currLen)
         {
-            Duraction = float.Parse(paramsList[currLen]);
+            Duraction = float.Parse(paramsList[currLen], System.Globalization.CultureInfo.InvariantCulture);
             currLen++;
         }
         if (paramsList != null && paramsList.Length > currLen)
         {
-            Size = float.Parse(paramsList[currLen]);
+            Size = float.Parse(paramsList[currLen], System.Globalization.CultureInfo.InvariantCulture);
             currLen++;
         }
     }

@@ -37,7 +37,7 @@ public class AIBehaviorTalkPaoPao : AIBehaviorBase
                         string[] strs = Util.GetStringArrayFromString(_character.LevelSpawner.Data.Talk1, '|');
                         if (strs != null && strs.Length >= 2)
                         {
-                            _character.CharacterUIController.TriggerTalkPaoPao(strs[1], float.Parse(strs[0]), _paramP.Scale, _paramP.Audio);
+                            _character.CharacterUIController.TriggerTalkPaoPao(strs[1], float.Parse(strs[0], System.Globalization.CultureInfo.InvariantCulture), _paramP.Scale, _paramP.Audio);
                         }
                     }
                 }

@@ -34,7 +34,7 @@ public class AttackBehaviorBullet : AttackBehaviorBase
             bulletName = param[0];
             if (param.Length > 1)
             {
-                speed = float.Parse(param[1]);
+                speed = float.Parse(param[1], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 

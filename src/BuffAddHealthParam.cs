@@ -27,12 +27,12 @@ public class BuffAddHealthParam : BuffParamBase
         // stay fixed.
         if (_strs.Length > _flag)
         {
-            AddHealthValue = float.Parse(_strs[_flag]);
+            AddHealthValue = float.Parse(_strs[_flag], System.Globalization.CultureInfo.InvariantCulture);
         }
         _flag++;
         if (_strs.Length > _flag)
         {
-            Interval = float.Parse(_strs[_flag]);
+            Interval = float.Parse(_strs[_flag], System.Globalization.CultureInfo.InvariantCulture);
         }
         _flag++;
     } 

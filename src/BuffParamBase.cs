@@ -44,12 +44,12 @@ public class BuffParamBase
         _flag = 0;
         if (_strs.Length > _flag)
         {
-            BuffTime = float.Parse(_strs[_flag]);
+            BuffTime = float.Parse(_strs[_flag], System.Globalization.CultureInfo.InvariantCulture);
         }
         _flag++;
         if (_strs.Length > _flag)
         {
-            DelayTime = float.Parse(_strs[_flag]);
+            DelayTime = float.Parse(_strs[_flag], System.Globalization.CultureInfo.InvariantCulture);
         }
         _flag++;
     } 

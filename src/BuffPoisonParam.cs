@@ -25,12 +25,12 @@ public class BuffPoisonParam : BuffParamBase
         // Missing fields keep the defaults of 10 percent every 1 second.
         if (_strs.Length > _flag)
         {
-            ReduceHealthValue = float.Parse(_strs[_flag]);
+            ReduceHealthValue = float.Parse(_strs[_flag], System.Globalization.CultureInfo.InvariantCulture);
         }
         _flag++;
         if (_strs.Length > _flag)
         {
-            Interval = float.Parse(_strs[_flag]);
+            Interval = float.Parse(_strs[_flag], System.Globalization.CultureInfo.InvariantCulture);
         }
         _flag++;
     }

@@ -23,7 +23,7 @@ public class BuffReduceSpeedParam : BuffParamBase
         // A missing field keeps the default of 10 percent.
         if (_strs.Length > _flag)
         {
-            ReduceSpeedValue = float.Parse(_strs[_flag]);
+            ReduceSpeedValue = float.Parse(_strs[_flag], System.Globalization.CultureInfo.InvariantCulture);
         }
         _flag++;
     }

@@ -23,13 +23,13 @@ public class CameraShake2Info
             return;
 
         if (value.Length > 0)
-            amplitudeX = float.Parse(value[0]);
+            amplitudeX = float.Parse(value[0], System.Globalization.CultureInfo.InvariantCulture);
 
         if (value.Length > 1)
-            amplitudeY = float.Parse(value[1]);
+            amplitudeY = float.Parse(value[1], System.Globalization.CultureInfo.InvariantCulture);
 
         if (value.Length > 2)
-            duration = float.Parse(value[2]);
+            duration = float.Parse(value[2], System.Globalization.CultureInfo.InvariantCulture);
 
         if (value.Length > 3)
             times = int.Parse(value[3]);

@@ -29,13 +29,13 @@ public class CameraShakeInfo
             return;
 
         if (value.Length > 0)
-            AmplitudeX = float.Parse(value[0]);
+            AmplitudeX = float.Parse(value[0], System.Globalization.CultureInfo.InvariantCulture);
 
         if (value.Length > 1)
-            AmplitudeY = float.Parse(value[1]);
+            AmplitudeY = float.Parse(value[1], System.Globalization.CultureInfo.InvariantCulture);
 
         if (value.Length > 2)
-            Duration = float.Parse(value[2]);
+            Duration = float.Parse(value[2], System.Globalization.CultureInfo.InvariantCulture);
 
         if (value.Length > 3)
             Times = int.Parse(value[3]);

@@ -34,7 +34,7 @@ public class ConditionDistanceParam : ConditionParamBase
         string[] dataArray = str.Split(new char[]{';'});
         if (dataArray.Length > this._parseIndex)
         {
-            this.DistanceX = float.Parse(dataArray[this._parseIndex]);
+            this.DistanceX = float.Parse(dataArray[this._parseIndex], System.Globalization.CultureInfo.InvariantCulture);
             this._parseIndex++;
         }
         if (dataArray.Length > this._parseIndex)

@@ -26,7 +26,7 @@ public class ConditionHealthParam : ConditionParamBase
         string[] dataArray = str.Split(new char[]{';'});
         if (this._parseIndex <= (dataArray.Length - 1))
         {
-			this.Health = float.Parse(dataArray[this._parseIndex]);
+			this.Health = float.Parse(dataArray[this._parseIndex], System.Globalization.CultureInfo.InvariantCulture);
 			this._parseIndex++;
 		}
         if (this._parseIndex <= (dataArray.Length - 1))

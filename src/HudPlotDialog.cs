@@ -308,10 +308,10 @@ public class HudPlotDialog : HudBase
             return;
         }
 
-        _playMaskDuration = float.Parse(strs[0]);
+        _playMaskDuration = float.Parse(strs[0], System.Globalization.CultureInfo.InvariantCulture);
         _playMaskLoopTime = int.Parse(strs[1]);
-        _playMaskStartColor = new Color(float.Parse(strs[2]), float.Parse(strs[3]), float.Parse(strs[4]), float.Parse(strs[5]));
-        _playMaskEndColor = new Color(float.Parse(strs[6]), float.Parse(strs[7]), float.Parse(strs[8]), float.Parse(strs[9]));
+        _playMaskStartColor = new Color(float.Parse(strs[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(strs[3], System.Globalization.CultureInfo.InvariantCulture), float.Parse(strs[4], System.Globalization.CultureInfo.InvariantCulture), float.Parse(strs[5], System.Globalization.CultureInfo.InvariantCulture));
+        _playMaskEndColor = new Color(float.Parse(strs[6], System.Globalization.CultureInfo.InvariantCulture), float.Parse(strs[7], System.Globalization.CultureInfo.InvariantCulture), float.Parse(strs[8], System.Globalization.CultureInfo.InvariantCulture), float.Parse(strs[9], System.Globalization.CultureInfo.InvariantCulture));
 
         if (_maskEffect == null)
         {

@@ -23,8 +23,8 @@ public class TriggerEvent_CreateCharacter : TriggerEventBase
         }
         // int.Parse and float.Parse throw on text that is not a number.
         int characterId = int.Parse(_paramStrs[0]);
-        float posX = float.Parse(_paramStrs[1]);
-        float posY = float.Parse(_paramStrs[2]);
+        float posX = float.Parse(_paramStrs[1], System.Globalization.CultureInfo.InvariantCulture);
+        float posY = float.Parse(_paramStrs[2], System.Globalization.CultureInfo.InvariantCulture);
         Vector3 pos = new Vector3(posX, posY, 0);
 
         //特殊逻辑
