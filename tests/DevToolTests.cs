@@ -100,6 +100,10 @@ public class DevToolTests
                 play.Do("click " + Panel + "/Buttons/CreateEnemy", "wait 0.1");
                 Assert.Contains("Title \"创建敌人\"", play.Do("show " + Panel + "/StateNGUIMenu"));
                 play.Do("click " + Panel + "/StateNGUIMenu/Root/StateGUIButton(Clone)#6", "wait 0.5");
+                // 杨过 (the first) has no enemy entry of his own: he is made with the entry his data holds.
+                play.Do("click " + Panel + "/Buttons/CreateEnemy", "wait 0.1", "click " + Panel + "/StateNGUIMenu/Root/StateGUIButton(Clone)#0", "wait 0.5");
+                Assert.DoesNotContain("StateNGUIMenu", play.Do("show " + Panel));
+                Assert.DoesNotContain("Exception", play.Errors);
 
                 // A wrong id is refused with a tip.
                 play.Do("type " + Panel + "/Buttons/AIInput 99", "click " + Panel + "/Buttons/ShowAI", "wait 0.1");

@@ -57,6 +57,13 @@ public class HeroTests
             Assert.Equal(0, (int)user["Bag"]["138"]);
             Assert.DoesNotContain("Exception", play.Errors);
         }
+        // A hero the server holds at star 0 (before its first star) adds no power.
+        using (var play = Play.InTown(Play.Device(2, "{\"Cards\":{\"103\":0}}")))
+        {
+            play.Do("click " + Town + "/MainBottomPanel/XiaKe", "wait 2");
+            Assert.Contains("RoleZhanLi \"战力: 1935\"", play.Do("show " + Detail));
+            Assert.DoesNotContain("Exception", play.Errors);
+        }
     }
 
     [Fact]
