@@ -16,9 +16,8 @@ public partial class AnimaController : MonoBehaviour
 
     private Color _curColor;
     private Color _colorCallback = Color.white;
-    private bool _enaxxx = false;
+    private bool _enableAnimatorOnUpdate = false;
     private bool _onceCallback = false;
-    private Color _tttttColor = Color.black;
     private TweenCallback _showColorCallback;
     private bool _beAttackSwap = false;
     private Material _tmpMaterial;
@@ -168,15 +167,15 @@ public partial class AnimaController : MonoBehaviour
 
     public void OnAppear()
     {
-        _enaxxx = true;
+        _enableAnimatorOnUpdate = true;
     }
 
     void Update()
     {
-        if (_enaxxx)
+        if (_enableAnimatorOnUpdate)
         {
             _animator.enabled = true;
-            _enaxxx = false;
+            _enableAnimatorOnUpdate = false;
         }
     }
 

@@ -273,7 +273,7 @@ public class FightMode3vs3 : FightModeBase
     /// <summary>
     /// 结束测试
     /// </summary>
-    public void OverrrrTest()
+    public void ReloadLevelScene()
     {
         HudLoading.Instance.ApplicationLoadLevel(SceneName.Level, false, true, 0);
     }

@@ -161,7 +161,7 @@ public class FightModeSingleTest : FightModeBase
         HudManager.Instance.OpenHud(HudType.HudBattleTest, false, null, true);
         if (_levelManager != null)
         {
-            _levelManager.RealllyGameStart();
+            _levelManager.ReallyGameStart();
         }
         IsReallyGameStart = true;
     }

@@ -603,7 +603,7 @@ public class GameRunningData : MonoBehaviour
         }
     }
 
-    public bool FirstGuideeeeeeeeee(bool useHudLoading = false)
+    public bool StartFirstGuideLevel(bool useHudLoading = false)
     {
         if (ConfigManager.Instance.GuideOpen)
         {

@@ -36,7 +36,7 @@ public class HudBuyGiftBag : HudBase
     public Transform UltralSkillUIRoot;
     private UltralSkillUI _ulTralSkillUI;
     public Animation UlTralSkillCameraAnim;
-    private bool _inittt = false;
+    private bool _skillPreviewReady = false;
     private float _playerRepeat;
     private CardData _cardData;
     private WuGongData _wuGongData;
@@ -47,7 +47,7 @@ public class HudBuyGiftBag : HudBase
         base.Init1();
         // Keeps PlayerRepeat from running until Init has run. Update can fire before then, and the
         // skill preview must not start early.
-        _inittt = false;
+        _skillPreviewReady = false;
         if (_ulTralSkillUI != null)
         {
             _ulTralSkillUI.gameObject.SetActive(false);
@@ -63,7 +63,7 @@ public class HudBuyGiftBag : HudBase
         DetailRoot.SetActive(false);
         TestBtn.SetActive(false);
         ClostBtn.gameObject.SetActive(false);
-        _inittt = true;
+        _skillPreviewReady = true;
         _playerRepeat = 0;
     }
 
@@ -225,7 +225,7 @@ public class HudBuyGiftBag : HudBase
 
     private void PlayerRepeat()
     {
-        if (_inittt == false)
+        if (_skillPreviewReady == false)
         {
             return;
         }

@@ -177,7 +177,7 @@ public class HudMainMenu : HudBase
         CollectInfoManager.TalkingDataEvent(TalkingDataEvent.User_Login, string.Empty, string.Empty, string.Empty);
         // When the guide path takes over, the flag has already been cleared, so the level load is
         // not started here.
-        if (GameRunningData.Instance.FirstGuideeeeeeeeee(true))
+        if (GameRunningData.Instance.StartFirstGuideLevel(true))
         {
             return false;
         }

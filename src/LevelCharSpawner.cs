@@ -36,7 +36,7 @@ public class LevelCharSpawner
 
     private int _repeatTimes;
 
-    private bool _tesss;
+    private bool _reportedAllDie;
 
     private bool _firstSpawner;
 
@@ -105,7 +105,7 @@ public class LevelCharSpawner
             _addListener = true;
         }
 
-        _tesss = false;
+        _reportedAllDie = false;
     }
 
     public void Update()
@@ -147,12 +147,12 @@ public class LevelCharSpawner
         {
             // A one-shot wave that does not count for wave control is reported done at once,
             // without its characters dying, so it does not hold up the wave.
-            if (_data.JoinWaveControl == false && _tesss == false) 
+            if (_data.JoinWaveControl == false && _reportedAllDie == false) 
             {
                 if (_data.RepeatAppear == 0)
                 {
                     NotifyAllDie(false);
-                    _tesss = true;
+                    _reportedAllDie = true;
                 }
             }
 
@@ -396,10 +396,10 @@ public class LevelCharSpawner
                     _curSpawnIndex = 0;
                     _startSpawn = false;
 
-                    if (_data.JoinWaveControl == false && _data.RepeatAppear == 0 && _tesss == false)
+                    if (_data.JoinWaveControl == false && _data.RepeatAppear == 0 && _reportedAllDie == false)
                     {
                         NotifyAllDie(false);
-                        _tesss = true;
+                        _reportedAllDie = true;
                     }
                 }
                 else

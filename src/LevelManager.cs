@@ -112,7 +112,7 @@ public class LevelManager
         }
     }
 
-    public virtual void RealllyGameStart()
+    public virtual void ReallyGameStart()
     {
         if (_levelMode != null)
         {

@@ -154,7 +154,7 @@ public class LoginScript : MonoBehaviour
         }
         if (GameRunningData.Instance.GetLoadedLevelName() == SceneName.Level.ToString())
         {
-            GameRunningData.Instance.FirstGuideeeeeeeeee();
+            GameRunningData.Instance.StartFirstGuideLevel();
         }
         _loginWeb = true;
     }

@@ -306,7 +306,7 @@ public class ShowLog : MonoBehaviour
     public float screenWidth;
 
     private static ShowLog m_pIns = null;
-    List<string> Alllog = new List<string>();
+    List<string> _logLines = new List<string>();
     public static ShowLog Instance
     {
         get
@@ -334,34 +334,34 @@ public class ShowLog : MonoBehaviour
     {
         // The check runs before Add, so the list holds at most 61 lines. The first 30 go in the
         // left column and the rest in the right.
-        if (Alllog.Count > 60)
+        if (_logLines.Count > 60)
         {
-            Alllog.RemoveAt(0);
+            _logLines.RemoveAt(0);
         }
-        Alllog.Add(log);
+        _logLines.Add(log);
     }
     void OnGUI()
     {
         GUIStyle myButtonStyle = new GUIStyle(); //创建新的GUIStyleU
         myButtonStyle.fontSize = 15;
         myButtonStyle.normal.textColor = Color.green;//设置按钮默认情况下的前景色（对文字设置颜色）
-        string outString = string.Empty;
-        string outString2 = string.Empty;
+        string leftColumn = string.Empty;
+        string rightColumn = string.Empty;
 
-        for (int i = 0; i < Alllog.Count; i++)
+        for (int i = 0; i < _logLines.Count; i++)
         {
             if (i < 30)
             {
-                outString += Alllog[i] + "\n";
+                leftColumn += _logLines[i] + "\n";
             }
             else
             {
-                outString2 += Alllog[i] + "\n";
+                rightColumn += _logLines[i] + "\n";
             }
             
         }
-        GUI.Label(new Rect(10, 10, screenWidth / 2, screenHeight), outString, myButtonStyle);
-        GUI.Label(new Rect(screenWidth / 2, 10, screenWidth / 2, screenHeight), outString2, myButtonStyle);
+        GUI.Label(new Rect(10, 10, screenWidth / 2, screenHeight), leftColumn, myButtonStyle);
+        GUI.Label(new Rect(screenWidth / 2, 10, screenWidth / 2, screenHeight), rightColumn, myButtonStyle);
     }
 }
 
@@ -1168,7 +1168,7 @@ public class MsgBase
         MsgBroadcastSender.Instance.Broadcast(this);
     }
 
-    public virtual string Logggg()
+    public virtual string Describe()
     {
         return "Msg : " +_msgType.ToString() + "\t\t";
     }

@@ -448,11 +448,11 @@ public static class RedPointMonitor
 
     public static bool ResourceRedPoint(ResourceLevelType leveltype)
     {
-        RecResourceLevelInfo rttt = WebServerMonitor.Instance.GetResourceLevelInfo();
+        RecResourceLevelInfo resourceLevelInfo = WebServerMonitor.Instance.GetResourceLevelInfo();
         // Shows when any entry of the given type still has leftnum above 0.
-        for (int i = 0; i < rttt.info.Count; i++)
+        for (int i = 0; i < resourceLevelInfo.info.Count; i++)
         {
-            if (rttt.info[i].type == (int)leveltype && rttt.info[i].leftnum > 0)
+            if (resourceLevelInfo.info[i].type == (int)leveltype && resourceLevelInfo.info[i].leftnum > 0)
                 return true;
         }
         return false;

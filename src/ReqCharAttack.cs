@@ -86,7 +86,7 @@ public class ReqCharAttack : MsgBase
     /// Logs every field that goes over the network at error level, so the output shows even when
     /// only errors are shown.
     /// </summary>
-    public void Debugrrr()
+    public void LogFields()
     {
         Debug.LogError("DamageUserId : " + DamageUserId);
         Debug.LogError("AttackUserId : " + AttackUserId);

@@ -40,7 +40,7 @@ public class VersionCorrectScript
                 // The row Id must equal a PlayerPrefsEnum value, because the enum name is the
                 // stored key.
                 string key = ((PlayerPrefsEnum)data.Id).ToString();
-				Setttt(key, data);
+				UploadLocalPrefToUserTags(key, data);
 			}
 
 
@@ -54,12 +54,12 @@ public class VersionCorrectScript
             }
             foreach (var guideId in guideIds)
             {
-                Setttt(PlayerPrefsEnum.Guide_.ToString() + guideId, DataManager.GetPlayerPrefsEnumDataByType(PlayerPrefsEnum.Guide_));
+                UploadLocalPrefToUserTags(PlayerPrefsEnum.Guide_.ToString() + guideId, DataManager.GetPlayerPrefsEnumDataByType(PlayerPrefsEnum.Guide_));
             }
 
             foreach (SystemType systemType in System.Enum.GetValues(typeof(SystemType)))
             {
-                Setttt(PlayerPrefsEnum.SystemUnlock_.ToString() + systemType, DataManager.GetPlayerPrefsEnumDataByType(PlayerPrefsEnum.SystemUnlock_));
+                UploadLocalPrefToUserTags(PlayerPrefsEnum.SystemUnlock_.ToString() + systemType, DataManager.GetPlayerPrefsEnumDataByType(PlayerPrefsEnum.SystemUnlock_));
             }
 		}
 
@@ -153,7 +153,7 @@ public class VersionCorrectScript
 	/// Rewrites a raw PlayerPrefs value through PlayerPrefsUtil under the same key; a missing key
 	/// or unknown SaveType changes nothing.
 	/// </summary>
-	public void Setttt(string key, PlayerPrefsEnumData data)
+	public void UploadLocalPrefToUserTags(string key, PlayerPrefsEnumData data)
 	{
 		if (PlayerPrefs.HasKey(key))
 		{

@@ -215,10 +215,10 @@ public class XiaKeFashionPanel : MonoBehaviour
 				}
 			}
 		}
-		CenterOnnnn(fashionItem);
+		CenterOnItem(fashionItem);
 	}
 
-	private void CenterOnnnn(FashionItem item)
+	private void CenterOnItem(FashionItem item)
 	{
 		if (item != null)
 		{
