@@ -169,37 +169,37 @@ public class CharacterNetWorkController
 			reqCharAttack.DamageValue = damageValue;
 			reqCharAttack.AttackBreakEndure = (byte)skillCompCtrl.Data.BreakEndureValue;
 			reqCharAttack.PassiveSkillTypes = this._passiveSkillTypes;
-			CharacterBase character2 = CharacterManager.Instance.GetCharacter(attackUserId, attackCharId);
+			CharacterBase attacker = CharacterManager.Instance.GetCharacter(attackUserId, attackCharId);
 			// Positions and health are only filled for characters that can be found; otherwise
 			// those fields keep their defaults.
-			if (character2 != null)
+			if (attacker != null)
 			{
-				reqCharAttack.AttackPosX = (short)((int)(character2.transform.position.x * 100f));
-				reqCharAttack.AttackPosY = (short)((int)(character2.transform.position.y * 100f));
+				reqCharAttack.AttackPosX = (short)((int)(attacker.transform.position.x * 100f));
+				reqCharAttack.AttackPosY = (short)((int)(attacker.transform.position.y * 100f));
 			}
-			CharacterBase character3 = CharacterManager.Instance.GetCharacter(damageUserId, damageCharId);
-			if (character3 != null)
+			CharacterBase damaged = CharacterManager.Instance.GetCharacter(damageUserId, damageCharId);
+			if (damaged != null)
 			{
-				reqCharAttack.DamagePosX = (short)((int)(character3.transform.position.x * 100f));
-				reqCharAttack.DamagePosY = (short)((int)(character3.transform.position.y * 100f));
-				reqCharAttack.DamageCurHealth = character3.CharacterUnit.CurHealth;
+				reqCharAttack.DamagePosX = (short)((int)(damaged.transform.position.x * 100f));
+				reqCharAttack.DamagePosY = (short)((int)(damaged.transform.position.y * 100f));
+				reqCharAttack.DamageCurHealth = damaged.CharacterUnit.CurHealth;
 			}
 			reqCharAttack.SendMessage();
 		}
 		else if (this._character.OneCharacterData.CommucationType == MSG_COMMUCATION_TYPE.SINGLE)
 		{
-			CharacterBase character4 = CharacterManager.Instance.GetCharacter(damageUserId, damageCharId);
+			CharacterBase damaged = CharacterManager.Instance.GetCharacter(damageUserId, damageCharId);
 			// In single-player, hits on a dying character are dropped. Health is CurHealth plus
 			// damageValue capped at MaxHealth, so damage arrives as a negative value: 100 + (-30)
 			// = 70.
-			if (character4 != null && character4.OneCharacterData.CharacterState != CharacterState.Dying)
+			if (damaged != null && damaged.OneCharacterData.CharacterState != CharacterState.Dying)
 			{
 				this._singleRecAttack.UserId = damageUserId;
 				this._singleRecAttack.CharacterId = damageCharId;
-				this._singleRecAttack.CurHealth = character4.CharacterUnit.CurHealth + damageValue;
-				if (this._singleRecAttack.CurHealth > character4.CharacterUnit.MaxHealth)
+				this._singleRecAttack.CurHealth = damaged.CharacterUnit.CurHealth + damageValue;
+				if (this._singleRecAttack.CurHealth > damaged.CharacterUnit.MaxHealth)
 				{
-					this._singleRecAttack.CurHealth = character4.CharacterUnit.MaxHealth;
+					this._singleRecAttack.CurHealth = damaged.CharacterUnit.MaxHealth;
 				}
 				this._singleRecAttack.DamageHealth = damageValue;
 				this._singleRecAttack.AttackUserId = attackUserId;
@@ -296,14 +296,14 @@ public class CharacterNetWorkController
 		}
 		else if (this._character.OneCharacterData.CommucationType == MSG_COMMUCATION_TYPE.SINGLE)
 		{
-			RecStartSkill recStartSkill2 = new RecStartSkill();
-			recStartSkill2.SkillId = skillId;
-			recStartSkill2.UserId = this._character.OneCharacterData.UserId;
-			recStartSkill2.CharId = this._character.CharacterData.Id;
-			recStartSkill2.PosX = (short)((int)(this._character.transform.position.x * 100f));
-			recStartSkill2.PosY = (short)((int)(this._character.transform.position.y * 100f));
-			recStartSkill2.Flipped = ((!filpped) ? (byte)0 : (byte)1);
-			ProxySkill.Instance.OnStartSkill(recStartSkill2);
+			RecStartSkill localStart = new RecStartSkill();
+			localStart.SkillId = skillId;
+			localStart.UserId = this._character.OneCharacterData.UserId;
+			localStart.CharId = this._character.CharacterData.Id;
+			localStart.PosX = (short)((int)(this._character.transform.position.x * 100f));
+			localStart.PosY = (short)((int)(this._character.transform.position.y * 100f));
+			localStart.Flipped = ((!filpped) ? (byte)0 : (byte)1);
+			ProxySkill.Instance.OnStartSkill(localStart);
 		}
 		else if (this._character.OneCharacterData.CommucationType == MSG_COMMUCATION_TYPE.RECEIVE)
 		{

@@ -2111,7 +2111,7 @@ public class Common
         return new Vector2(userCP, adversaryCP);
     }
 
-    public static void SaveLastFinishTimeByFuck(PlayerPrefsEnum playerPrefsEnum, string prefsExtern = "")
+    public static void MarkDoneToday(PlayerPrefsEnum playerPrefsEnum, string prefsExtern = "")
     {
         // Stores only the date, so the same-day check ignores the time of day.
         PlayerPrefsUtil.SetString(playerPrefsEnum.ToString() + prefsExtern, ServerTime.Instance.GetTime().ToString("yyyy-MM-dd"));
@@ -2122,7 +2122,7 @@ public class Common
     /// fixed past moment, so the first call returns true. prefsExtern keeps the keys of separate
     /// entries apart.
     /// </summary>
-    public static bool IsFirstFuckToday(PlayerPrefsEnum playerPrefsEnum, string prefsExtern = "")
+    public static bool IsFirstTimeToday(PlayerPrefsEnum playerPrefsEnum, string prefsExtern = "")
     {
         string lastData = PlayerPrefsUtil.GetString(playerPrefsEnum.ToString() + prefsExtern, LongLongTime);
         if (DateTime.Parse(lastData).ToString("yyyy-MM-dd") != ServerTime.Instance.GetTime().ToString("yyyy-MM-dd"))

@@ -38,7 +38,7 @@ public class ConfigManager : MonoBehaviour
 
     public AwardTipParam AwardTipParam;
 
-    public bool Test_1_2_3;
+    public bool HideDevGuiPanel;
     public int TestPlotId;
     public bool JumpPlot = false;
     public int TestUserLevel;

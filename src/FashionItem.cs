@@ -40,13 +40,13 @@ public class FashionItem : MonoBehaviour {
 		_manager = manager;
 		this._data = data;
 		this._uiScrollView = ScrollView;
-		// Linear scale falloff used in Update: scale = _pA * distance + _pB. At distance 100 the
+		// Linear scale falloff used in Update: scale = _scaleSlope * distance + _scaleBase. At distance 100 the
 		// scale is about 0.648, and it reaches 0 near 284.4.
-		this._pA = -0.003515625f;
-		this._pB = 1f;
+		this._scaleSlope = -0.003515625f;
+		this._scaleBase = 1f;
 		// Alpha falloff: at distance 100 alpha is about 0.703, and it reaches 0 near 336.8.
-		this._pA2 = -0.00296875f;
-		this._pB2 = 1f;
+		this._alphaSlope = -0.00296875f;
+		this._alphaBase = 1f;
 		// The root scale is captured only on the first Init. Repeated calls then scale from the
 		// prefab value rather than from an already enlarged one.
 		if (_init == false)
@@ -240,11 +240,11 @@ public class FashionItem : MonoBehaviour {
 
 
 	private float _curScale;
-	private float _pA;
-	private float _pB;
-	private float _curScale2;
-	private float _pA2;
-	private float _pB2;
+	private float _scaleSlope;
+	private float _scaleBase;
+	private float _curAlpha;
+	private float _alphaSlope;
+	private float _alphaBase;
 	private UIScrollView _uiScrollView;
 
 
@@ -265,11 +265,11 @@ public class FashionItem : MonoBehaviour {
 			// Distance from the centre: the scroll view offset and the item position cancel out
 			// when the item sits at the centre.
 			float distant = Mathf.Abs(this._uiScrollView.transform.localPosition.x + this.transform.localPosition.x);
-			this._curScale = this._pA * distant + this._pB;
-			this._curScale2 = this._pA2 * distant + this._pB2;
+			this._curScale = this._scaleSlope * distant + this._scaleBase;
+			this._curAlpha = this._alphaSlope * distant + this._alphaBase;
 			this.Offset.transform.localScale = new Vector3(_curScale, _curScale, _curScale);
 
-			this.ColorSprite.color = new Color (1,1,1, this._curScale2);
+			this.ColorSprite.color = new Color (1,1,1, this._curAlpha);
 		}
 	}
 

@@ -215,15 +215,15 @@ public class FightCharacterPanel : MonoBehaviour
             }
         }
 
-        // num is the 1-based layer holding current health. With 200 per bar and 450 health, num =
+        // layer is the 1-based index of the layer holding current health. With 200 per bar and 450 health, layer =
         // 3.
-        int num = (int)(_character.CharacterUnit.CurHealth / _perHealth) + 1;
-        if (num < 1)
+        int layer = (int)(_character.CharacterUnit.CurHealth / _perHealth) + 1;
+        if (layer < 1)
         {
-            num = 1;
+            layer = 1;
         }
 
-        int num2 = num - 1;
+        int lowerLayer = layer - 1;
         // currentPer is the health inside the current layer, from 1 to a full bar. With 450 health
         // it is 50, so per = 0.25. With 400 health it is 200, so per = 1.
         float currentPer = _character.CharacterUnit.CurHealth - (int)((_character.CharacterUnit.CurHealth - 1) / _perHealth) * _perHealth;
@@ -233,45 +233,45 @@ public class FightCharacterPanel : MonoBehaviour
             HealthSlider.value = per;
         }
 
-        if (HealthBarSprite != null && _healthBarSprites.Count - 1 >= num)
+        if (HealthBarSprite != null && _healthBarSprites.Count - 1 >= layer)
         {
-            // When the current layer is exactly full, num has already moved up one, so one sprite
+            // When the current layer is exactly full, layer has already moved up one, so one sprite
             // lower is used.
             if (per != 1)
             {
-                HealthBarSprite.sprite2D = _healthBarSprites[num];
+                HealthBarSprite.sprite2D = _healthBarSprites[layer];
             }
             else
             {
-                HealthBarSprite.sprite2D = _healthBarSprites[num - 1];
+                HealthBarSprite.sprite2D = _healthBarSprites[layer - 1];
             }
         }
 
-        if (HealthBarNextSprite != null && _healthBarSprites.Count - 1 >= num2)
+        if (HealthBarNextSprite != null && _healthBarSprites.Count - 1 >= lowerLayer)
         {
             if (per != 1)
             {
-                HealthBarNextSprite.sprite2D = _healthBarSprites[num2];
+                HealthBarNextSprite.sprite2D = _healthBarSprites[lowerLayer];
             }
             else
             {
-                HealthBarNextSprite.sprite2D = _healthBarSprites[num2 - 1];
+                HealthBarNextSprite.sprite2D = _healthBarSprites[lowerLayer - 1];
             }
         }
 
-        // Shows the remaining layer count such as "x3". With a full layer it uses num - 1 so it
+        // Shows the remaining layer count such as "x3". With a full layer it uses layer - 1 so it
         // matches the sprite.
         if (HealthBarNum != null)
         {
-            if (num > 1 && per != 1)
+            if (layer > 1 && per != 1)
             {
                 HealthBarNum.gameObject.SetActive(true);
-                HealthBarNum.text = "x" + num.ToString();
+                HealthBarNum.text = "x" + layer.ToString();
             }
             else if (per == 1)
             {
                 HealthBarNum.gameObject.SetActive(true);
-                HealthBarNum.text = "x" + (num - 1).ToString();
+                HealthBarNum.text = "x" + (layer - 1).ToString();
             }
             else
             {

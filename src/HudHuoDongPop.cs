@@ -20,8 +20,8 @@ public class HudHuoDongPop : HudBase
     }
 
     /// <summary>
-    /// Fuck-type events show once per day, and the show is recorded as soon as one is picked.
-    /// Once-type events are added every time.
+    /// OncePopEveryDay events show once per day, and the show is recorded as soon as one is picked.
+    /// AlwaysPopEveryDay events are added every time.
     /// </summary>
     public void SetData(List<HuoDong> huoDongs,Callback overCallback = null)
     {
@@ -29,10 +29,10 @@ public class HudHuoDongPop : HudBase
         List<HuoDong> huoDongs2 = new List<HuoDong>();
         for (int i = 0; i < huoDongs.Count; i++)
         {
-            if (huoDongs[i].PopType == (int)HuoDongPopType.OncePopEveryDay && Common.IsFirstFuckToday(PlayerPrefsEnum.HuoDongPop, huoDongs[i].Id.ToString()))
+            if (huoDongs[i].PopType == (int)HuoDongPopType.OncePopEveryDay && Common.IsFirstTimeToday(PlayerPrefsEnum.HuoDongPop, huoDongs[i].Id.ToString()))
             {
                 huoDongs2.Add(huoDongs[i]);
-                Common.SaveLastFinishTimeByFuck(PlayerPrefsEnum.HuoDongPop, huoDongs[i].Id.ToString());
+                Common.MarkDoneToday(PlayerPrefsEnum.HuoDongPop, huoDongs[i].Id.ToString());
             }
             if (huoDongs[i].PopType == (int)HuoDongPopType.AlwaysPopEveryDay)
             {

@@ -137,9 +137,9 @@ public class LevelWaveEditItem : MonoBehaviour
 
             // RangeScreenOffset is a fraction of the wave's size, for example (0.5, 0.2) in a
             // 10-wide, 4-high range gives local position (5, 0.8).
-            Vector2 vec2 = new Vector2(Util.GetFloatArrayFromString(spawner.RangeScreenOffset, ';')[0], Util.GetFloatArrayFromString(spawner.RangeScreenOffset, ';')[1]);
+            Vector2 offsetFraction = new Vector2(Util.GetFloatArrayFromString(spawner.RangeScreenOffset, ';')[0], Util.GetFloatArrayFromString(spawner.RangeScreenOffset, ';')[1]);
 
-            Vector2 vec3 = new Vector2(vec2.x * (LevelWaveInfo.MoveRangeX.y - LevelWaveInfo.MoveRangeX.x), vec2.y * SceneManager.Instance.MoveRange.height);
+            Vector2 localOffset = new Vector2(offsetFraction.x * (LevelWaveInfo.MoveRangeX.y - LevelWaveInfo.MoveRangeX.x), offsetFraction.y * SceneManager.Instance.MoveRange.height);
 
             GameObject levelGroupInstance = Resources.Load(ResourceType.Other + "/LevelGroupEditItem") as GameObject;
 
@@ -149,7 +149,7 @@ public class LevelWaveEditItem : MonoBehaviour
 
             item.transform.parent = CharactersRoot.transform;
 
-            item.transform.localPosition = vec3;
+            item.transform.localPosition = localOffset;
 
             item.Init(spawner, this);
             GroupItems.Add(item);

@@ -17,7 +17,7 @@ public class LoadingMonitor
     /// <summary>
     /// One entry per Step. Adding a checkpoint needs a matching branch in Step.
     /// </summary>
-    List<float> _progressIndexs = new List<float>() { 0.25f, 0.52f, 0.80f, 1.00f };
+    List<float> _stepProgress = new List<float>() { 0.25f, 0.52f, 0.80f, 1.00f };
 
 
     public void Init(HudLoading manager)
@@ -69,14 +69,14 @@ public class LoadingMonitor
     public void ContinueProgress()
     {
         _manager._uislider.value = _progress;
-        _tweener = DOTween.To(ChangingValue, _progress, _progressIndexs[_curIndex], 0.2f).SetEase(Ease.Linear).OnUpdate(UpdateDisplay).OnComplete(ContinueProgressCallback);
+        _tweener = DOTween.To(ChangingValue, _progress, _stepProgress[_curIndex], 0.2f).SetEase(Ease.Linear).OnUpdate(UpdateDisplay).OnComplete(ContinueProgressCallback);
     }
 
     void ContinueProgressCallback()
     {
         // The step runs when its tween completes. Step4 after reaching 1.00 ends the chain.
         Step(_curIndex);
-        if (_progressIndexs.Count > _curIndex + 1)
+        if (_stepProgress.Count > _curIndex + 1)
         {
             _curIndex++;
             ContinueProgress();

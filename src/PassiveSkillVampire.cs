@@ -7,8 +7,8 @@ using UnityEngine;
 */
 public class PassiveSkillVampire : PassiveSkillAttack
 {
-    private int _temp;
-    private int _temp2;
+    private int _healAmount;
+    private int _newHealth;
 
     public PassiveSkillVampire()
     {
@@ -30,15 +30,15 @@ public class PassiveSkillVampire : PassiveSkillAttack
 
         // Healing is a rate percentage of the damage dealt, made non-negative. For example, 250
         // damage at 10% heals 25.
-        _temp = Mathf.Abs((int)(attackDamage * (_rate / 100.0f)));
-        _temp2 = _temp + _manager.Character.CharacterUnit.CurHealth;
+        _healAmount = Mathf.Abs((int)(attackDamage * (_rate / 100.0f)));
+        _newHealth = _healAmount + _manager.Character.CharacterUnit.CurHealth;
         // Health is clamped so it never exceeds MaxHealth.
-        if (_temp2 > _manager.Character.CharacterUnit.MaxHealth)
+        if (_newHealth > _manager.Character.CharacterUnit.MaxHealth)
         {
-            _temp2 = _manager.Character.CharacterUnit.MaxHealth;
+            _newHealth = _manager.Character.CharacterUnit.MaxHealth;
         }
         // This passes both the new absolute health and the amount healed.
-        _manager.Character.UpdateHealth(_temp2, _temp);
+        _manager.Character.UpdateHealth(_newHealth, _healAmount);
 
         _using = true;
         // Ends after one application. The base Trigger decides whether it fires again.

@@ -154,7 +154,7 @@ public class PvpRankItem : MonoBehaviour, IComparable
 
         string[] cardIds3 = m_data.card3.Split(new char[] { ':' });
         int tempCardId3 = int.Parse(cardIds3[0]);
-        int card3 = int.Parse(cardIds3[1]);
+        int tempCardLevel3 = int.Parse(cardIds3[1]);
 
         Card card = m_cardlists[0];
         // A level of 0 is shown as level 1.
@@ -165,21 +165,21 @@ public class PvpRankItem : MonoBehaviour, IComparable
         // Card ids are cast to byte, so an id above 255 wraps around.
         card.Init(DataManager.CharacterData.GetObject((byte)tempCardId1), tempCardLevel1);
         card.BoxCollider2d.enabled = false;
-        Card card0 = m_cardlists[1];
+        Card secondCard = m_cardlists[1];
 
         if (tempCardLevel2 == 0)
         {
             tempCardLevel2 = 1;
         }
-        card0.Init(DataManager.CharacterData.GetObject((byte)tempCardId2), tempCardLevel2);
-        card0.BoxCollider2d.enabled = false;
-        Card card1 = m_cardlists[2];
-        if (card3 == 0)
+        secondCard.Init(DataManager.CharacterData.GetObject((byte)tempCardId2), tempCardLevel2);
+        secondCard.BoxCollider2d.enabled = false;
+        Card thirdCard = m_cardlists[2];
+        if (tempCardLevel3 == 0)
         {
-            card3 = 1;
+            tempCardLevel3 = 1;
         }
-        card1.Init(DataManager.CharacterData.GetObject((byte)tempCardId3), card3);
-        card1.BoxCollider2d.enabled = false;
+        thirdCard.Init(DataManager.CharacterData.GetObject((byte)tempCardId3), tempCardLevel3);
+        thirdCard.BoxCollider2d.enabled = false;
 
         m_grid.repositionNow = true;
     }

@@ -31,8 +31,8 @@ public class SingleGameGUIController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // When the test config flag is set, the panel is moved 2000 units to the left.
-        if (ConfigManager.Instance.Test_1_2_3)
+        // When HideDevGuiPanel is set, the panel is moved 2000 units to the left, off-screen.
+        if (ConfigManager.Instance.HideDevGuiPanel)
         {
             transform.position = new Vector3(-2000, 0, 0);
         }

@@ -61,37 +61,37 @@ public class XiaKeLeftPanel : MonoBehaviour
 		if (AllHeroCards == null || AllHeroCards.Count == 0)
 		{
 			AllHeroCards = new Dictionary<byte, Card>();
-			int num = 0;
+			int slot = 0;
 			foreach (KeyValuePair<byte, CardInfo> allCardInfo in _manager.AllCardInfos)
 			{
-				Card component = (Object.Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/Items/Card") as GameObject) as GameObject).GetComponent<Card>();
-				component.transform.parent = Grid.transform;
-				component.transform.localScale = new Vector3(1.4f, 1.4f, 1.4f);
-				component.Init(DataManager.CharacterData.GetObject(allCardInfo.Key), allCardInfo.Value.CardStar, allCardInfo.Value.WeaponId, allCardInfo.Value.SkinId);
-				RedPointManager.Instance.SetRedPoint(component.RedPoint, RedPointType.侠客_升星, allCardInfo.Value.CardId);
+				Card card = (Object.Instantiate(GameRunningData.Instance.Load(ResourceType.Hud + "/Items/Card") as GameObject) as GameObject).GetComponent<Card>();
+				card.transform.parent = Grid.transform;
+				card.transform.localScale = new Vector3(1.4f, 1.4f, 1.4f);
+				card.Init(DataManager.CharacterData.GetObject(allCardInfo.Key), allCardInfo.Value.CardStar, allCardInfo.Value.WeaponId, allCardInfo.Value.SkinId);
+				RedPointManager.Instance.SetRedPoint(card.RedPoint, RedPointType.侠客_升星, allCardInfo.Value.CardId);
 				// Four cards per row, 94 apart horizontally and 80 down; the sixth card (index 5)
 				// sits at (94, -80).
-				component.transform.localPosition = new Vector3(num % 4 * 94, num / 4 * -80, 0f);
-				AllHeroCards.Add(allCardInfo.Value.CardId, component);
-				num++;
+				card.transform.localPosition = new Vector3(slot % 4 * 94, slot / 4 * -80, 0f);
+				AllHeroCards.Add(allCardInfo.Value.CardId, card);
+				slot++;
 			}
 		}
 		else
 		{
 			// Rebuilt in AllCardInfos order because enumeration follows insertion order, which
 			// drives NextCard and layout.
-			Dictionary<byte, Card> dictionary = new Dictionary<byte, Card>();
-			foreach (KeyValuePair<byte, CardInfo> allCardInfo2 in _manager.AllCardInfos)
+			Dictionary<byte, Card> reordered = new Dictionary<byte, Card>();
+			foreach (KeyValuePair<byte, CardInfo> cardInfo in _manager.AllCardInfos)
 			{
-				dictionary.Add(allCardInfo2.Key, AllHeroCards[allCardInfo2.Key]);
+				reordered.Add(cardInfo.Key, AllHeroCards[cardInfo.Key]);
 			}
-			AllHeroCards = dictionary;
-			int num2 = 0;
-			foreach (KeyValuePair<byte, CardInfo> allCardInfo3 in _manager.AllCardInfos)
+			AllHeroCards = reordered;
+			int slot = 0;
+			foreach (KeyValuePair<byte, CardInfo> cardInfo in _manager.AllCardInfos)
 			{
-				AllHeroCards[allCardInfo3.Key].transform.localPosition = new Vector3(num2 % 4 * 94, num2 / 4 * -80, 0f);
-				AllHeroCards[allCardInfo3.Key].UpdateUI(allCardInfo3.Value);
-				num2++;
+				AllHeroCards[cardInfo.Key].transform.localPosition = new Vector3(slot % 4 * 94, slot / 4 * -80, 0f);
+				AllHeroCards[cardInfo.Key].UpdateUI(cardInfo.Value);
+				slot++;
 			}
 		}
 		if (SelectCardInfo == null)
@@ -141,13 +141,13 @@ public class XiaKeLeftPanel : MonoBehaviour
 			list.Add(allHeroCard.Value);
 		}
 		Card card = null;
-		foreach (KeyValuePair<byte, Card> allHeroCard2 in AllHeroCards)
+		foreach (KeyValuePair<byte, Card> heroCard in AllHeroCards)
 		{
 			// Matched by reference, so SelectCardInfo must be the same object a card holds; if
 			// none matches, IndexOf gives -1 and forward lands on index 0.
-			if (allHeroCard2.Value.CardInfo == SelectCardInfo)
+			if (heroCard.Value.CardInfo == SelectCardInfo)
 			{
-				card = allHeroCard2.Value;
+				card = heroCard.Value;
 				break;
 			}
 		}
