@@ -35,7 +35,6 @@ public class CameraFollower : MonoBehaviour {
         target = _target;
         if (now) {
             //需记录dampTime(默认值SmoothDamp需要)
-            dampTime = 0;
             dampTime = _oldDampTime;
             Vector3 distance =target.GetPlanePosition() - Camera.ViewportToWorldPoint(p);
             Vector3 _taragetPos = transform.position + distance;

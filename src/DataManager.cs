@@ -1972,10 +1972,10 @@ public static class DataManager
         // tables must share ids. The paragraph lookup returns null when no band matches, and .Id
         // is read directly, so the point must fall inside some PVP band.
         int prId = GetParagraphData(PARAGRAPH_TYPE.PVP, point).Id;
-        PvpRobotAIData rai = (PvpRobotAIData)PvpRobotAIData.GetObject(prId);
+        PvpRobotAIData rai = PvpRobotAIData.GetObject(prId);
         // The card's Level column is cast to CARD_LEVEL. Any level other than S, A, B or C leaves
         // the AI id at 0.
-        CARD_LEVEL level = (CARD_LEVEL)((CardData)CardData.GetObject(cardId)).Level;
+        CARD_LEVEL level = (CARD_LEVEL)CardData.GetObject(cardId).Level;
         int ai = 0;
         if (level == CARD_LEVEL.S)
         {
@@ -2477,17 +2477,17 @@ public static class DataManager
 
     public static NewItemData GetItemInfo(int id)
     {
-        return (NewItemData)NewItemData.GetObject(id);
+        return NewItemData.GetObject(id);
     }
 
     public static CardData GetCardInfo(int id)
     {
-        return (CardData)CardData.GetObject(id);
+        return CardData.GetObject(id);
     }
 
     public static AwardData GetAwardInfo(int id)
     {
-        return (AwardData)AwardData.GetObject(id);
+        return AwardData.GetObject(id);
     }
 
 

@@ -120,7 +120,7 @@ public class FightGuide
         {
             startType= FightGuideStateType.FightGuideMoveToSkill3;
         }
-        else if (PlayerPrefsUtil.GetInt(PlayerPrefsEnum.WuGongGuide.ToString())==0 && levelData.Id == 4 &&
+        else if (PlayerPrefsUtil.GetInt(PlayerPrefsEnum.WuGongGuide.ToString())==0 && levelData.Id == Common.WuGongGuideLevel &&
             ProxyUser.Instance.RecLogin.UserInfo.EquipedWuGong != null &&
             ProxyUser.Instance.RecLogin.UserInfo.EquipedWuGong.Count > 0)
         {

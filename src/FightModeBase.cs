@@ -112,7 +112,7 @@ public class FightModeBase
 
         LoadRoomResources();
 
-        CameraManager.Instance.SetOrthographicSize(2.4f);
+        CameraManager.Instance.SetOrthographicSize(Common.SingleGameOrthographic);
 
         IsPlaying = false;
         IsGameStart = false;

@@ -73,7 +73,6 @@ public class HitBackBehavior : HitBehaviorBase
         _hitBackSpeed = _skillCompCtrl.Data.HitBackParam3;
         if (_hitBackSpeed != 0 && _skillCompCtrl.Data.HitBackParam1 != 0)
         {
-            _hitBackSpeed = _hitBackSpeed;
             // Constant deceleration that stops after exactly distance d: acc = -v²/(2d), time =
             // v/|acc| = 2d/v. With v = 10 and d = 5, acc = -10 and the push lasts 1 s.
             _acc = -_hitBackSpeed * _hitBackSpeed / (2 * _skillCompCtrl.Data.HitBackParam1);

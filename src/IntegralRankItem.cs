@@ -31,7 +31,7 @@ public class IntegralRankItem : MonoBehaviour
         {
             for (int i = 0; i < 3; i++)
             {
-                Card card = ((GameObject)(GameObject)Instantiate(Resources.Load<GameObject>(ResourceType.Hud + "/" + "Items" + "/" + "Card"))).GetComponent<Card>();
+                Card card = ((GameObject)Instantiate(Resources.Load<GameObject>(ResourceType.Hud + "/" + "Items" + "/" + "Card"))).GetComponent<Card>();
                 card.transform.parent = m_grid.transform;
                 card.transform.localScale = new Vector3(0.95f, 0.95f, 0.95f);
                 m_cardlists.Add(card);

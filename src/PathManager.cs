@@ -302,7 +302,6 @@ public class GameStartConfig : MonoBehaviour
 
     public void StartCheckEnvironment(Callback<DownLoadInfo> state)
     {
-        CallDownLoad = null;
         CallDownLoad = state;
         DownLoadAssetManager.Instance.Init();
         if (ConfigManager.Instance.CancleVersionCheck)

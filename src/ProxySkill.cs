@@ -152,7 +152,7 @@ public class ProxySkill : ProxyBase {
 		RecStartSkill rec = obj as RecStartSkill;
 		character.transform.position = new Vector3 (rec.PosX / 100f ,rec.PosY / 100f , character.transform.position.z);
 		// Only Flipped 1 means flipped. Any other value counts as not flipped.
-		character.SkillCtrl.TriggerSkill (rec.SkillId , (rec.Flipped == 1)?true:false ,null);
+		character.SkillCtrl.TriggerSkill (rec.SkillId , rec.Flipped == 1 ,null);
 		MovingBecauseSkill = false;
 		foreach (var pair in _startSkillPools) {
 			if (pair.Value.RecStartSkills.ContainsKey(rec)) {

@@ -167,23 +167,21 @@ public class SelectOpponentItem : MonoBehaviour
         // are truncated to int.
         Vector3 gfx = Common.GetJiFenShaiAdversaryGFX(_data);
 
-        RoomUserInfo roomUser2;
-        roomUser2 = new RoomUserInfo();
-        roomUser2.UserId = _data.Uid;
-        roomUser2.UserState = RoomUserState.Waiting;
-        roomUser2.FightTeam = FightTeam.TeamB;
-        roomUser2.CharacterId = new byte[] { cards[0].CardId, cards[1].CardId, cards[2].CardId };
-        roomUser2.WeaponIds = new int[] { cards[0].WeaponId, cards[1].WeaponId, cards[2].WeaponId };
-        roomUser2.SkinIds = new int[] { cards[0].SkinId, cards[1].SkinId, cards[2].SkinId };
-        roomUser2.NickName = _data.Name;
-        roomUser2.AttackNetwork = (int)gfx.x;
-        roomUser2.DefenceNetwork = (int)gfx.y;
-        roomUser2.HealthNetwork = (int)gfx.z;
-        roomUser2.CharacterStars = new int[] { cards[0].CardStar, cards[1].CardStar, cards[2].CardStar };
-        roomUser2.WeaponIds = new int[] { cards[0].WeaponId, cards[1].WeaponId, cards[2].WeaponId };
-        roomUser2.SkinIds = new int[] { cards[0].SkinId, cards[1].SkinId, cards[2].SkinId };
-        roomUser2.Point = _data.Point;
-        rrs.RoomUserInfos[1] = roomUser2;
+        RoomUserInfo opponentUser;
+        opponentUser = new RoomUserInfo();
+        opponentUser.UserId = _data.Uid;
+        opponentUser.UserState = RoomUserState.Waiting;
+        opponentUser.FightTeam = FightTeam.TeamB;
+        opponentUser.CharacterId = new byte[] { cards[0].CardId, cards[1].CardId, cards[2].CardId };
+        opponentUser.WeaponIds = new int[] { cards[0].WeaponId, cards[1].WeaponId, cards[2].WeaponId };
+        opponentUser.SkinIds = new int[] { cards[0].SkinId, cards[1].SkinId, cards[2].SkinId };
+        opponentUser.NickName = _data.Name;
+        opponentUser.AttackNetwork = (int)gfx.x;
+        opponentUser.DefenceNetwork = (int)gfx.y;
+        opponentUser.HealthNetwork = (int)gfx.z;
+        opponentUser.CharacterStars = new int[] { cards[0].CardStar, cards[1].CardStar, cards[2].CardStar };
+        opponentUser.Point = _data.Point;
+        rrs.RoomUserInfos[1] = opponentUser;
 
         // Kept so the battle result can refer back to this opponent.
         ProxyRoom.Instance.JiFenShaiAdversaryData = _data;

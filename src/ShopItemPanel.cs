@@ -21,7 +21,7 @@ public class ShopItemPanel : MonoBehaviour
             return;
         }
 
-        IsNeedRefresh();
+        ScheduleRefresh();
         ShowItems();
     }
 
@@ -45,7 +45,7 @@ public class ShopItemPanel : MonoBehaviour
     /// Schedules a local refresh for today's reset hour, or tomorrow's if that hour has already
     /// passed. For example, at 23:00 with hour 5 the delay is 6 hours.
     /// </summary>
-    private void IsNeedRefresh()
+    private void ScheduleRefresh()
     {
         System.DateTime dateTimeNow = ServerTime.Instance.GetTime();
         System.DateTime dateTime = new System.DateTime(dateTimeNow.Year, dateTimeNow.Month, dateTimeNow.Day, DataManager.JiFengShopData[0].Hour, 00, 0);
@@ -56,7 +56,7 @@ public class ShopItemPanel : MonoBehaviour
             // Only one pending Refresh is kept, so repeated UpdateUI calls do not stack timers.
             if (!IsInvoking("Refresh"))
             {
-                Invoke("Refresh", float.Parse(timeSpan.TotalSeconds.ToString()));
+                Invoke("Refresh", (float)timeSpan.TotalSeconds);
             }
         }
         else
@@ -67,7 +67,7 @@ public class ShopItemPanel : MonoBehaviour
             if (!IsInvoking("Refresh"))
             {
                 Debug.Log("明日5点刷新");
-                Invoke("Refresh", float.Parse(timeSpan2.TotalSeconds.ToString()));
+                Invoke("Refresh", (float)timeSpan2.TotalSeconds);
             }
         }
     }

@@ -90,7 +90,7 @@ public class WuXueSelectUseItem : MonoBehaviour
 
         // With three skills already equipped only an equipped row may be tapped, which unequips
         // it; unequipped rows just play a click.
-        if (ProxyUser.Instance.RecLogin.UserInfo.EquipedWuGong.Count >= 3 
+        if (ProxyUser.Instance.RecLogin.UserInfo.EquipedWuGong.Count >= Common.WuGongEquipMaxCount 
             && !_using )
         {
             // 已经满装备，只能卸下 _using = true 的item
