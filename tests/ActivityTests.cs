@@ -6,7 +6,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// Activities and task lists, mail, share and invite (issue 17), on profiles that passed some adventure levels, worked
+/// Activities and task lists, mail, share and invite, on profiles that passed some adventure levels, worked
 /// from the town's buttons at the scene's test clock.
 /// </summary>
 public class ActivityTests

@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 using static Play;
 
-/// <summary>The developer tools inside the game (issue 19): the frame-rate label and the developers' panel of the single
+/// <summary>The developer tools inside the game: the frame-rate label and the developers' panel of the single
 /// fight with its skill, AI and plot editors, which save into the tables under the program's Resources/Data.</summary>
 public class DevToolTests
 {

@@ -6,7 +6,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// Elite levels, resource trials, the sweep and the item-source finder (issue 10). Each test starts a player whose
+/// Elite levels, resource trials, the sweep and the item-source finder. Each test starts a player whose
 /// saved profile has passed the first chapter (the systems open), changed as the case needs, and works the huds from
 /// the town.
 /// </summary>

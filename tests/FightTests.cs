@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Play;
 
-/// <summary>The fight of the adventure (issue 9): the first fight with its guide, PvE levels of other modes won and lost.</summary>
+/// <summary>The fight of the adventure: the first fight with its guide, PvE levels of other modes won and lost.</summary>
 public class FightTests
 {
     /// <summary>Holds the joystick pushed right for the given game time.</summary>

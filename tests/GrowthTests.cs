@@ -2,7 +2,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// Growth of the hero between fights (issue 12): equipment level and step (HudEquip), martial arts learned, raised and
+/// Growth of the hero between fights: equipment level and step (HudEquip), martial arts learned, raised and
 /// taken into the fight (HudWuXue). Each test starts a player whose saved profile has passed the first adventure levels
 /// (the systems open at levels 3 and 4) with the given items, then works the hud from the town's bottom bar.
 /// </summary>

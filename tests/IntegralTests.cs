@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// The integral match (武林大会) and the combat-power leaderboard (issue 15), on players who passed adventure level 9 with
+/// The integral match (武林大会) and the combat-power leaderboard, on players who passed adventure level 9 with
 /// three heroes. Other players come the way real ones do: another device registers on a copy of the same server data.
 /// </summary>
 public class IntegralTests

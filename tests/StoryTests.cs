@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using static Play;
 
-/// <summary>Story, guides and shared pop-ups (issue 18): plots in the town and in a level's waves, the level-2 fight
+/// <summary>Story, guides and shared pop-ups: plots in the town and in a level's waves, the level-2 fight
 /// guide, a system's unlock guide, the item details and the awards pop-up.</summary>
 public class StoryTests
 {

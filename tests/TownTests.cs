@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 using static Play;
 
-/// <summary>The town and what runs in it by itself (issue 8), on profiles that passed some adventure levels.</summary>
+/// <summary>The town and what runs in it by itself, on profiles that passed some adventure levels.</summary>
 public class TownTests
 {
     static string Tip(Play play) { return play.Do("show " + Huds + "/HudTips"); }
