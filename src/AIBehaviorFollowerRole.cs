@@ -118,10 +118,10 @@ public class AIBehaviorParamFollowerRole : AIBehaviorParamBase
         base.OnGUI();
         if (State.StateGUIItem != null)
         {
-            TimeInterval = ParseOrKeep(State.StateGUIItem.GUI("TimeInterval"), TimeInterval);
-            TargetOffsetX = ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetX"), TargetOffsetX);
-            TargetOffsetY = ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetY"), TargetOffsetY);
-            NearEnemyToEnd = ParseOrKeep(State.StateGUIItem.GUI("NearEnemyToEnd"), NearEnemyToEnd);
+            TimeInterval = Util.ParseOrKeep(State.StateGUIItem.GUI("TimeInterval"), TimeInterval);
+            TargetOffsetX = Util.ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetX"), TargetOffsetX);
+            TargetOffsetY = Util.ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetY"), TargetOffsetY);
+            NearEnemyToEnd = Util.ParseOrKeep(State.StateGUIItem.GUI("NearEnemyToEnd"), NearEnemyToEnd);
         }
     }
 

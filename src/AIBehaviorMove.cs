@@ -107,10 +107,10 @@ public class AIBehaviorParamMove : AIBehaviorParamBase
         base.OnGUI();
         if (State.StateGUIItem != null)
         {
-            StartPosX = ParseOrKeep(State.StateGUIItem.GUI("StartPosX"), StartPosX);
-            StartPosY = ParseOrKeep(State.StateGUIItem.GUI("StartPosY"), StartPosY);
-            EndPosX = ParseOrKeep(State.StateGUIItem.GUI("EndPosX"), EndPosX);
-            EndPosY = ParseOrKeep(State.StateGUIItem.GUI("EndPosY"), EndPosY);
+            StartPosX = Util.ParseOrKeep(State.StateGUIItem.GUI("StartPosX"), StartPosX);
+            StartPosY = Util.ParseOrKeep(State.StateGUIItem.GUI("StartPosY"), StartPosY);
+            EndPosX = Util.ParseOrKeep(State.StateGUIItem.GUI("EndPosX"), EndPosX);
+            EndPosY = Util.ParseOrKeep(State.StateGUIItem.GUI("EndPosY"), EndPosY);
         }
     }
 

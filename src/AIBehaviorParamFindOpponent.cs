@@ -83,19 +83,19 @@ public class AIBehaviorParamFindOpponent : AIBehaviorParamBase
         {
             // Each key must match a control name created in InitGUI, or GUI() cannot find the
             // value.
-            MoveToDistanceMin = ParseOrKeep(State.StateGUIItem.GUI("MoveToDistanceMin"), MoveToDistanceMin);
-            MoveToDistanceMax = ParseOrKeep(State.StateGUIItem.GUI("MoveToDistanceMax"), MoveToDistanceMax);
+            MoveToDistanceMin = Util.ParseOrKeep(State.StateGUIItem.GUI("MoveToDistanceMin"), MoveToDistanceMin);
+            MoveToDistanceMax = Util.ParseOrKeep(State.StateGUIItem.GUI("MoveToDistanceMax"), MoveToDistanceMax);
             FollowTarget = bool.Parse(State.StateGUIItem.GUI("FollowTarget"));
-            TargetOffsetX = ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetX"), TargetOffsetX);
-            TargetOffsetY = ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetY"), TargetOffsetY);
+            TargetOffsetX = Util.ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetX"), TargetOffsetX);
+            TargetOffsetY = Util.ParseOrKeep(State.StateGUIItem.GUI("TargetOffsetY"), TargetOffsetY);
             OffsetRandom = bool.Parse(State.StateGUIItem.GUI("OffsetRandom"));
-            MoveSpeed = ParseOrKeep(State.StateGUIItem.GUI("MoveSpeed"), MoveSpeed);
+            MoveSpeed = Util.ParseOrKeep(State.StateGUIItem.GUI("MoveSpeed"), MoveSpeed);
             ResetMoveSpeedInEdge = bool.Parse(State.StateGUIItem.GUI("ResetMoveSpeedInEdge"));
             FindRole = bool.Parse(State.StateGUIItem.GUI("FindRole"));
-            OffsetXMinFollowCase = ParseOrKeep(State.StateGUIItem.GUI("OffsetXMinFollowCase"), OffsetXMinFollowCase);
-            OffsetXMaxFollowCase = ParseOrKeep(State.StateGUIItem.GUI("OffsetXMaxFollowCase"), OffsetXMaxFollowCase);
-            OffsetYMinFollowCase = ParseOrKeep(State.StateGUIItem.GUI("OffsetYMinFollowCase"), OffsetYMinFollowCase);
-            OffsetYMaxFollowCase = ParseOrKeep(State.StateGUIItem.GUI("OffsetYMaxFollowCase"), OffsetYMaxFollowCase);
+            OffsetXMinFollowCase = Util.ParseOrKeep(State.StateGUIItem.GUI("OffsetXMinFollowCase"), OffsetXMinFollowCase);
+            OffsetXMaxFollowCase = Util.ParseOrKeep(State.StateGUIItem.GUI("OffsetXMaxFollowCase"), OffsetXMaxFollowCase);
+            OffsetYMinFollowCase = Util.ParseOrKeep(State.StateGUIItem.GUI("OffsetYMinFollowCase"), OffsetYMinFollowCase);
+            OffsetYMaxFollowCase = Util.ParseOrKeep(State.StateGUIItem.GUI("OffsetYMaxFollowCase"), OffsetYMaxFollowCase);
             UseRandom = bool.Parse(State.StateGUIItem.GUI("UseRandom"));
         }
     }

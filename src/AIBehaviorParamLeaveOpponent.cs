@@ -17,11 +17,11 @@ public class AIBehaviorParamLeaveOpponent : AIBehaviorParamBase
 		
 		if(State.StateGUIItem != null)
 		{
-			LeaveTimeMin = ParseOrKeep(State.StateGUIItem.GUI("LeaveTimeMin"), LeaveTimeMin);
-			LeaveTimeMax = ParseOrKeep(State.StateGUIItem.GUI("LeaveTimeMax"), LeaveTimeMax);
+			LeaveTimeMin = Util.ParseOrKeep(State.StateGUIItem.GUI("LeaveTimeMin"), LeaveTimeMin);
+			LeaveTimeMax = Util.ParseOrKeep(State.StateGUIItem.GUI("LeaveTimeMax"), LeaveTimeMax);
 			OppositeDirection = bool.Parse(State.StateGUIItem.GUI("OppositeDirection"));
 			TurnWhenEdge = bool.Parse(State.StateGUIItem.GUI("TurnWhenEdge"));
-			YOffset = ParseOrKeep(State.StateGUIItem.GUI("YOffset"), YOffset);
+			YOffset = Util.ParseOrKeep(State.StateGUIItem.GUI("YOffset"), YOffset);
 		}
 	}
 	

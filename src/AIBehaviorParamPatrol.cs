@@ -28,13 +28,13 @@ public class AIBehaviorParamPatrol : AIBehaviorParamBase
         if (State.StateGUIItem != null)
         {
             // A non-numeric entry in an editor field keeps the previous value.
-            PatrolTime = ParseOrKeep(State.StateGUIItem.GUI("PatrolTime"), PatrolTime);
-            PatrolDistance = ParseOrKeep(State.StateGUIItem.GUI("PatrolDistance"), PatrolDistance);
-            PatrolIdleTime = ParseOrKeep(State.StateGUIItem.GUI("PatrolIdleTime"), PatrolIdleTime);
-            PatrolRange.x = ParseOrKeep(State.StateGUIItem.GUI("PatrolRangeX"), PatrolRange.x);
-            PatrolRange.y = ParseOrKeep(State.StateGUIItem.GUI("PatrolRangeY"), PatrolRange.y);
-            Center.x = ParseOrKeep(State.StateGUIItem.GUI("CenterX"), Center.x);
-            Center.y = ParseOrKeep(State.StateGUIItem.GUI("CenterY"), Center.y);
+            PatrolTime = Util.ParseOrKeep(State.StateGUIItem.GUI("PatrolTime"), PatrolTime);
+            PatrolDistance = Util.ParseOrKeep(State.StateGUIItem.GUI("PatrolDistance"), PatrolDistance);
+            PatrolIdleTime = Util.ParseOrKeep(State.StateGUIItem.GUI("PatrolIdleTime"), PatrolIdleTime);
+            PatrolRange.x = Util.ParseOrKeep(State.StateGUIItem.GUI("PatrolRangeX"), PatrolRange.x);
+            PatrolRange.y = Util.ParseOrKeep(State.StateGUIItem.GUI("PatrolRangeY"), PatrolRange.y);
+            Center.x = Util.ParseOrKeep(State.StateGUIItem.GUI("CenterX"), Center.x);
+            Center.y = Util.ParseOrKeep(State.StateGUIItem.GUI("CenterY"), Center.y);
         }
     }
 

@@ -18,7 +18,7 @@ public class AIBehaviorParamPlayAnim : AIBehaviorParamBase
 
         if (State.StateGUIItem != null)
         {
-            PlayTime = ParseOrKeep(State.StateGUIItem.GUI("PlayTime"), PlayTime);
+            PlayTime = Util.ParseOrKeep(State.StateGUIItem.GUI("PlayTime"), PlayTime);
         }
 
     }

@@ -20,8 +20,8 @@ public class AIBehaviorParamRunToCenter : AIBehaviorParamBase
         if (State.StateGUIItem != null)
         {
             // A non-numeric entry keeps the previous value.
-            MoveTimeMin = ParseOrKeep(State.StateGUIItem.GUI("MoveTimeMin"), MoveTimeMin);
-            MoveTimeMax = ParseOrKeep(State.StateGUIItem.GUI("MoveTimeMax"), MoveTimeMax);
+            MoveTimeMin = Util.ParseOrKeep(State.StateGUIItem.GUI("MoveTimeMin"), MoveTimeMin);
+            MoveTimeMax = Util.ParseOrKeep(State.StateGUIItem.GUI("MoveTimeMax"), MoveTimeMax);
         }
     }
     public override string ToString()

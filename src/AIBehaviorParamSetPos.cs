@@ -17,8 +17,8 @@ public class AIBehaviorParamSetPos : AIBehaviorParamBase
         if (State.StateGUIItem != null)
         {
             // A non-numeric entry keeps the previous value.
-            PosX = ParseOrKeep(State.StateGUIItem.GUI("PosX"), PosX);
-            PosY = ParseOrKeep(State.StateGUIItem.GUI("PosY"), PosY);
+            PosX = Util.ParseOrKeep(State.StateGUIItem.GUI("PosX"), PosX);
+            PosY = Util.ParseOrKeep(State.StateGUIItem.GUI("PosY"), PosY);
         }
     }
 

@@ -27,9 +27,9 @@ public class AIBehaviorParamTalkPaoPao : AIBehaviorParamBase
             // Checkbox values come back as strings and are read with bool.Parse, so they must be
             // "True" or "False".
             OnlyOnce = bool.Parse(State.StateGUIItem.GUI("OnlyOnce"));
-            Duration = ParseOrKeep(State.StateGUIItem.GUI("Duration"), Duration);
+            Duration = Util.ParseOrKeep(State.StateGUIItem.GUI("Duration"), Duration);
             AutoTalk = bool.Parse(State.StateGUIItem.GUI("AutoTalk"));
-            Scale = ParseOrKeep(State.StateGUIItem.GUI("Scale"), Scale);
+            Scale = Util.ParseOrKeep(State.StateGUIItem.GUI("Scale"), Scale);
             Audio = State.StateGUIItem.GUI("Audio");
         }
     }

@@ -32,7 +32,7 @@ public class AIBehaviorParamUseSkill : AIBehaviorParamBase
 		
 		if(State.StateGUIItem != null)
 		{
-			SkillId = ParseOrKeep(State.StateGUIItem.GUI("SkillId"), SkillId);
+			SkillId = Util.ParseOrKeep(State.StateGUIItem.GUI("SkillId"), SkillId);
 			Clever = bool.Parse(State.StateGUIItem.GUI("Clever"));
 			Face = bool.Parse(State.StateGUIItem.GUI("Face"));
 			OnlyOnce = bool.Parse(State.StateGUIItem.GUI("OnlyOnce"));

@@ -18,8 +18,8 @@ public class AIBehaviorParamWait : AIBehaviorParamBase
 		
 		if(State.StateGUIItem != null)
 		{
-			WaitTimeMin = ParseOrKeep(State.StateGUIItem.GUI("WaitTimeMin"), WaitTimeMin);
-			WaitTimeMax = ParseOrKeep(State.StateGUIItem.GUI("WaitTimeMax"), WaitTimeMax);
+			WaitTimeMin = Util.ParseOrKeep(State.StateGUIItem.GUI("WaitTimeMin"), WaitTimeMin);
+			WaitTimeMax = Util.ParseOrKeep(State.StateGUIItem.GUI("WaitTimeMax"), WaitTimeMax);
 		}
 	}
 	

@@ -82,8 +82,8 @@ public class AIBehaviorParamAddBuff : AIBehaviorParamBase
 		if (State.StateGUIItem != null)
 		{
             // Empty or non-numeric input in the editor fields keeps the previous value.
-            BuffType = ParseOrKeep(State.StateGUIItem.GUI("BuffType"), BuffType);
-            Level = ParseOrKeep(State.StateGUIItem.GUI("Level"), Level);
+            BuffType = Util.ParseOrKeep(State.StateGUIItem.GUI("BuffType"), BuffType);
+            Level = Util.ParseOrKeep(State.StateGUIItem.GUI("Level"), Level);
             BuffParamStr = State.StateGUIItem.GUI("BuffParamStr");            
 		}
 	}
@@ -254,10 +254,10 @@ public class AIBehaviorParamCameraMove : AIBehaviorParamBase
         base.OnGUI();
         if (State.StateGUIItem != null)
         {
-            EndPosX = ParseOrKeep(State.StateGUIItem.GUI("EndPosX"), EndPosX);
-            EndPosY = ParseOrKeep(State.StateGUIItem.GUI("EndPosY"), EndPosY);
-            Duraction = ParseOrKeep(State.StateGUIItem.GUI("Duraction"), Duraction);
-            Size = ParseOrKeep(State.StateGUIItem.GUI("Size"), Size);
+            EndPosX = Util.ParseOrKeep(State.StateGUIItem.GUI("EndPosX"), EndPosX);
+            EndPosY = Util.ParseOrKeep(State.StateGUIItem.GUI("EndPosY"), EndPosY);
+            Duraction = Util.ParseOrKeep(State.StateGUIItem.GUI("Duraction"), Duraction);
+            Size = Util.ParseOrKeep(State.StateGUIItem.GUI("Size"), Size);
         }
 
     }

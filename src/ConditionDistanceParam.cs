@@ -50,11 +50,11 @@ public class ConditionDistanceParam : ConditionParamBase
 
         if (Condition.ConditionGUIItem != null)
         {
-            DistanceX = StateParamBase.ParseOrKeep(Condition.ConditionGUIItem.GUI("DistanceX"), DistanceX);
+            DistanceX = Util.ParseOrKeep(Condition.ConditionGUIItem.GUI("DistanceX"), DistanceX);
         }
         if (Condition.ConditionGUIItem != null)
         {
-            DistanceY = StateParamBase.ParseOrKeep(Condition.ConditionGUIItem.GUI("DistanceY"), DistanceY);
+            DistanceY = Util.ParseOrKeep(Condition.ConditionGUIItem.GUI("DistanceY"), DistanceY);
         }
     }
 

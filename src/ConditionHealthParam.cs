@@ -42,7 +42,7 @@ public class ConditionHealthParam : ConditionParamBase
 
         if (Condition.ConditionGUIItem != null)
         {
-            Health = StateParamBase.ParseOrKeep(Condition.ConditionGUIItem.GUI("Health"), Health);
+            Health = Util.ParseOrKeep(Condition.ConditionGUIItem.GUI("Health"), Health);
         }
         if (Condition.ConditionGUIItem != null)
         {

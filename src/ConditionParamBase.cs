@@ -65,8 +65,8 @@ public class ConditionParamBase
     {
         if (Condition.ConditionGUIItem != null)
         {
-            Level = StateParamBase.ParseOrKeep(Condition.ConditionGUIItem.GUI("Level"), Level);
-            Rate = StateParamBase.ParseOrKeep(Condition.ConditionGUIItem.GUI("Rate"), Rate);
+            Level = Util.ParseOrKeep(Condition.ConditionGUIItem.GUI("Level"), Level);
+            Rate = Util.ParseOrKeep(Condition.ConditionGUIItem.GUI("Rate"), Rate);
         }
     }
 

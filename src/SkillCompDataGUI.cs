@@ -83,18 +83,6 @@ public class SkillCompDataGUI : DataGUI
     }
 
 
-    private static int ParseInt(string text, int current)
-    {
-        int value;
-        return int.TryParse(text, out value) ? value : current;
-    }
-
-    private static float ParseFloat(string text, float current)
-    {
-        float value;
-        return float.TryParse(text, out value) ? value : current;
-    }
-
     /// <summary>
     /// Draws every field of one component. Numeric fields are parsed from the raw text each pass,
     /// and text that does not parse keeps the stored value.
@@ -113,7 +101,7 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 400, _vetical), "技能变换类型(1.普通不变化,2瞬移)");
         AddVetical(_vetical - 10, false);
-        skilLCompData.TransChangeType = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.TransChangeType.ToString()), skilLCompData.TransChangeType);
+        skilLCompData.TransChangeType = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.TransChangeType.ToString()), skilLCompData.TransChangeType);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "变换参数");
@@ -124,7 +112,7 @@ public class SkillCompDataGUI : DataGUI
         GUI.Label(new Rect(_curHorizonal, _curVetical, 400, _vetical + _vetical), "行为类型1.子弹；2.固定轨迹;3\n.碰撞盒;4.普通;5;持续 6;节点");
         // Two-line labels are twice the row height, so the cursor moves two label steps.
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.AttackBehaviorType = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.AttackBehaviorType.ToString()), skilLCompData.AttackBehaviorType);
+        skilLCompData.AttackBehaviorType = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.AttackBehaviorType.ToString()), skilLCompData.AttackBehaviorType);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "行为类型参数 1.子弹:速度4.普通:\n范围(0无限范围) 3.碰撞(1.触发,2.持续)");
@@ -134,24 +122,24 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "行为类型深度(x100了)");
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.AttackBehaviorDepth = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.AttackBehaviorDepth.ToString()), skilLCompData.AttackBehaviorDepth);
+        skilLCompData.AttackBehaviorDepth = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.AttackBehaviorDepth.ToString()), skilLCompData.AttackBehaviorDepth);
         AddVetical(_vetical, true);
 
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "伤害值(正数为加血)");
         AddVetical(_vetical - 10, false);
-        skilLCompData.DamageValue = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.DamageValue.ToString()), skilLCompData.DamageValue);
+        skilLCompData.DamageValue = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.DamageValue.ToString()), skilLCompData.DamageValue);
         AddVetical(_vetical, true);
 
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "作用类型 1友方 2自己 3敌方 4全体");
         AddVetical(_vetical - 10, false);
-        skilLCompData.EffectTargetType = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.EffectTargetType.ToString()), skilLCompData.EffectTargetType);
+        skilLCompData.EffectTargetType = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.EffectTargetType.ToString()), skilLCompData.EffectTargetType);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "破霸体数值,越高越容易打破");
         AddVetical(_vetical - 10, false);
-        skilLCompData.BreakEndureValue = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakEndureValue.ToString()), skilLCompData.BreakEndureValue);
+        skilLCompData.BreakEndureValue = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakEndureValue.ToString()), skilLCompData.BreakEndureValue);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "受击特效");
@@ -165,17 +153,17 @@ public class SkillCompDataGUI : DataGUI
         {
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "受击特效方向");
             AddVetical(_vetical - 10, false);
-            skilLCompData.HitEffectZEulerAngle = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectZEulerAngle.ToString()), skilLCompData.HitEffectZEulerAngle);
+            skilLCompData.HitEffectZEulerAngle = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectZEulerAngle.ToString()), skilLCompData.HitEffectZEulerAngle);
             AddVetical(_vetical, true);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "受击特效大小");
             AddVetical(_vetical - 10, false);
-            skilLCompData.HitEffectScale = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectScale.ToString()), skilLCompData.HitEffectScale);
+            skilLCompData.HitEffectScale = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectScale.ToString()), skilLCompData.HitEffectScale);
             AddVetical(_vetical, true);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "受击特效位置参数");
             AddVetical(_vetical - 10, false);
-            skilLCompData.HitEffectPosParam = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectPosParam.ToString()), skilLCompData.HitEffectPosParam);
+            skilLCompData.HitEffectPosParam = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitEffectPosParam.ToString()), skilLCompData.HitEffectPosParam);
             AddVetical(_vetical, true);
         }
 
@@ -187,44 +175,44 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "优先击中类型(1击飞 2击退)");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitBehaviorType = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBehaviorType.ToString()), skilLCompData.HitBehaviorType);
+        skilLCompData.HitBehaviorType = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBehaviorType.ToString()), skilLCompData.HitBehaviorType);
         AddVetical(_vetical, true);
 
 
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "击飞参数1(击飞向量X)");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitFlyParam1 = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFlyParam1.ToString()), skilLCompData.HitFlyParam1);
+        skilLCompData.HitFlyParam1 = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFlyParam1.ToString()), skilLCompData.HitFlyParam1);
         AddVetical(_vetical, true);
 
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "击飞参数2(击飞向量Y)");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitFlyParam2 = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFlyParam2.ToString()), skilLCompData.HitFlyParam2);
+        skilLCompData.HitFlyParam2 = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFlyParam2.ToString()), skilLCompData.HitFlyParam2);
         AddVetical(_vetical, true);
 
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "击飞参数3(重力) 暂时没使用");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitFlyParam3 = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFlyParam3.ToString()), skilLCompData.HitFlyParam3);
+        skilLCompData.HitFlyParam3 = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFlyParam3.ToString()), skilLCompData.HitFlyParam3);
         AddVetical(_vetical, true);
 
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "击退参数1 击退距离");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitBackParam1 = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackParam1.ToString()), skilLCompData.HitBackParam1);
+        skilLCompData.HitBackParam1 = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackParam1.ToString()), skilLCompData.HitBackParam1);
         AddVetical(_vetical, true);
 
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "击退参数2 击退后停滞时间");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitBackParam2 = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackParam2.ToString()), skilLCompData.HitBackParam2);
+        skilLCompData.HitBackParam2 = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackParam2.ToString()), skilLCompData.HitBackParam2);
         AddVetical(_vetical, true);
 
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "击退参数3 击退速度");
         AddVetical(_vetical - 10, false);
-        skilLCompData.HitBackParam3 = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackParam3.ToString()), skilLCompData.HitBackParam3);
+        skilLCompData.HitBackParam3 = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitBackParam3.ToString()), skilLCompData.HitBackParam3);
         AddVetical(_vetical, true);
 
         skilLCompData.HitToCharacterBack = GUI.Toggle(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitToCharacterBack, "击中是否是往角色后面运行");
@@ -234,12 +222,12 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "buff类型(1.定身; 2.无敌; 3.加速; 4.减速; 5.回血 6.中毒)");
         AddVetical(_vetical - 10, false);
-        skilLCompData.BuffType1 = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BuffType1.ToString()), skilLCompData.BuffType1);
+        skilLCompData.BuffType1 = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BuffType1.ToString()), skilLCompData.BuffType1);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "buff作用类型 1友方 2自己 3敌方 4全体");
         AddVetical(_vetical - 10, false);
-        skilLCompData.BuffEffectType1 = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BuffEffectType1.ToString()), skilLCompData.BuffEffectType1);
+        skilLCompData.BuffEffectType1 = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BuffEffectType1.ToString()), skilLCompData.BuffEffectType1);
         AddVetical(_vetical, true);
 
         BuffParamGUIBase buffParamGUI = null;
@@ -261,12 +249,12 @@ public class SkillCompDataGUI : DataGUI
         // ordinal.
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "碎裂方向(2下 3上 5左 7右\n15左上 21右上 14右下 10 左下)");
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.BreakDirection = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakDirection.ToString()), skilLCompData.BreakDirection);
+        skilLCompData.BreakDirection = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakDirection.ToString()), skilLCompData.BreakDirection);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "碎裂程度");
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.BreakRate = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakRate.ToString()), skilLCompData.BreakRate);
+        skilLCompData.BreakRate = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakRate.ToString()), skilLCompData.BreakRate);
         AddVetical(_vetical, true);
 
 
@@ -322,22 +310,22 @@ public class SkillCompDataGUI : DataGUI
             cameraShakeInfo.Parse(skilLCompData.CameraShakeParam);
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动X轴幅度");
             AddVetical(_vetical - 10, false);
-            cameraShakeInfo.AmplitudeX = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.AmplitudeX.ToString()), cameraShakeInfo.AmplitudeX);
+            cameraShakeInfo.AmplitudeX = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.AmplitudeX.ToString()), cameraShakeInfo.AmplitudeX);
             AddVetical(_vetical, true);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动Y轴幅度");
             AddVetical(_vetical - 10, false);
-            cameraShakeInfo.AmplitudeY = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.AmplitudeY.ToString()), cameraShakeInfo.AmplitudeY);
+            cameraShakeInfo.AmplitudeY = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.AmplitudeY.ToString()), cameraShakeInfo.AmplitudeY);
             AddVetical(_vetical, true);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动时间");
             AddVetical(_vetical - 10, false);
-            cameraShakeInfo.Duration = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.Duration.ToString()), cameraShakeInfo.Duration);
+            cameraShakeInfo.Duration = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.Duration.ToString()), cameraShakeInfo.Duration);
             AddVetical(_vetical, true);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动次数");
             AddVetical(_vetical - 10, false);
-            cameraShakeInfo.Times = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.Times.ToString()), cameraShakeInfo.Times);
+            cameraShakeInfo.Times = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.Times.ToString()), cameraShakeInfo.Times);
             AddVetical(_vetical, true);
 
             cameraShakeInfo.Damp = GUI.Toggle(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.Damp, "震动是否衰减");
@@ -364,22 +352,22 @@ public class SkillCompDataGUI : DataGUI
             cameraShakeInfo.Parse(skilLCompData.CameraShakeParam);
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动X轴幅度");
             AddVetical(_vetical - 10, false);
-            cameraShakeInfo.amplitudeX = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.amplitudeX.ToString()), cameraShakeInfo.amplitudeX);
+            cameraShakeInfo.amplitudeX = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.amplitudeX.ToString()), cameraShakeInfo.amplitudeX);
             AddVetical(_vetical, true);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动Y轴幅度");
             AddVetical(_vetical - 10, false);
-            cameraShakeInfo.amplitudeY = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.amplitudeY.ToString()), cameraShakeInfo.amplitudeY);
+            cameraShakeInfo.amplitudeY = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.amplitudeY.ToString()), cameraShakeInfo.amplitudeY);
             AddVetical(_vetical, true);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动时间");
             AddVetical(_vetical - 10, false);
-            cameraShakeInfo.duration = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.duration.ToString()), cameraShakeInfo.duration);
+            cameraShakeInfo.duration = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.duration.ToString()), cameraShakeInfo.duration);
             AddVetical(_vetical, true);
 
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "相机震动次数");
             AddVetical(_vetical - 10, false);
-            cameraShakeInfo.times = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.times.ToString()), cameraShakeInfo.times);
+            cameraShakeInfo.times = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.times.ToString()), cameraShakeInfo.times);
             AddVetical(_vetical, true);
 
             cameraShakeInfo.isFixed = GUI.Toggle(new Rect(_curHorizonal, _curVetical, 200, 30), cameraShakeInfo.isFixed, "固定震动不随机位置");
@@ -388,7 +376,7 @@ public class SkillCompDataGUI : DataGUI
             GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical), "震动类型 1位置偏移 2大小变化");
             AddVetical(_vetical - 10, false);
             // The shake type is entered as its underlying int and cast back to ShakeType.
-            cameraShakeInfo.shakeType = (ShakeType)ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), ((int)cameraShakeInfo.shakeType).ToString()), (int)cameraShakeInfo.shakeType);
+            cameraShakeInfo.shakeType = (ShakeType)Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), ((int)cameraShakeInfo.shakeType).ToString()), (int)cameraShakeInfo.shakeType);
             AddVetical(_vetical, true);
 
 
@@ -412,12 +400,12 @@ public class SkillCompDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "碎裂震动程度");
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.BreakShakeLevel = ParseInt(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakShakeLevel.ToString()), skilLCompData.BreakShakeLevel);
+        skilLCompData.BreakShakeLevel = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.BreakShakeLevel.ToString()), skilLCompData.BreakShakeLevel);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 600, _vetical + _vetical), "卡帧时间");
         AddVetical(_vetical - 10 + _vetical - 10, false);
-        skilLCompData.HitFeeling = ParseFloat(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFeeling.ToString()), skilLCompData.HitFeeling);
+        skilLCompData.HitFeeling = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 200, 30), skilLCompData.HitFeeling.ToString()), skilLCompData.HitFeeling);
         AddVetical(_vetical, true);
 
     }

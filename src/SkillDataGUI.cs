@@ -19,7 +19,7 @@ public class SkillDataGUI : DataGUI
         // from the rest; the field rows all advance with true.
         AddVetical(_vetical, true);
         // A number field keeps its previous value while its text is not a valid number.
-        _skillData.Index = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Index.ToString()), _skillData.Index);
+        _skillData.Index = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Index.ToString()), _skillData.Index);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "技能名称");
@@ -36,22 +36,22 @@ public class SkillDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 300, _vetical), "技能使用范围(0表示原地释放)");
         AddVetical(_vetical - 10, false);
-        _skillData.UseSkillRange = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.UseSkillRange.ToString()), _skillData.UseSkillRange);
+        _skillData.UseSkillRange = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.UseSkillRange.ToString()), _skillData.UseSkillRange);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "冷却类型 0时间 1点数");
         AddVetical(_vetical - 10, false);
-        _skillData.CDType = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CDType.ToString()), _skillData.CDType);
+        _skillData.CDType = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CDType.ToString()), _skillData.CDType);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "冷却时间（储备点数）");
         AddVetical(_vetical - 10, false);
-        _skillData.CoolDown = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CoolDown.ToString()), _skillData.CoolDown);
+        _skillData.CoolDown = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CoolDown.ToString()), _skillData.CoolDown);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "魔法消耗");
         AddVetical(_vetical - 10, false);
-        _skillData.MagicCost = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.MagicCost.ToString()), _skillData.MagicCost);
+        _skillData.MagicCost = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.MagicCost.ToString()), _skillData.MagicCost);
         AddVetical(_vetical, true);
 
 
@@ -118,27 +118,27 @@ public class SkillDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "组件1数量");
         AddVetical(_vetical - 10, false);
-        _skillData.Comp1Count = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp1Count.ToString()), _skillData.Comp1Count);
+        _skillData.Comp1Count = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp1Count.ToString()), _skillData.Comp1Count);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "组件2数量");
         AddVetical(_vetical - 10, false);
-        _skillData.Comp2Count = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp2Count.ToString()), _skillData.Comp2Count);
+        _skillData.Comp2Count = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp2Count.ToString()), _skillData.Comp2Count);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "组件3数量");
         AddVetical(_vetical - 10, false);
-        _skillData.Comp3Count = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp3Count.ToString()), _skillData.Comp3Count);
+        _skillData.Comp3Count = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp3Count.ToString()), _skillData.Comp3Count);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "组件4数量");
         AddVetical(_vetical - 10, false);
-        _skillData.Comp4Count = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp4Count.ToString()), _skillData.Comp4Count);
+        _skillData.Comp4Count = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.Comp4Count.ToString()), _skillData.Comp4Count);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "连接技能");
         AddVetical(_vetical - 10, false);
-        _skillData.LinkSkill = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.LinkSkill.ToString()), _skillData.LinkSkill);
+        _skillData.LinkSkill = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.LinkSkill.ToString()), _skillData.LinkSkill);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "技能移动距离");
@@ -163,12 +163,12 @@ public class SkillDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "击中等级");
         AddVetical(_vetical - 10, false);
-        _skillData.HitLevel = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.HitLevel.ToString()), _skillData.HitLevel);
+        _skillData.HitLevel = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.HitLevel.ToString()), _skillData.HitLevel);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "受伤等级(加血不成立)");
         AddVetical(_vetical - 10, false);
-        _skillData.DamageHealthLevel = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.DamageHealthLevel.ToString()), _skillData.DamageHealthLevel);
+        _skillData.DamageHealthLevel = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.DamageHealthLevel.ToString()), _skillData.DamageHealthLevel);
         AddVetical(_vetical, true);
 
         _skillData.CanTriggerWhenHit = GUI.Toggle(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CanTriggerWhenHit, "被打中的时候是否可以触发");
@@ -176,7 +176,7 @@ public class SkillDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "技能伤害参数(负数:回血)");
         AddVetical(_vetical - 10, false);
-        _skillData.SkillDamageParam = ParseFloatOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.SkillDamageParam.ToString()), _skillData.SkillDamageParam);
+        _skillData.SkillDamageParam = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.SkillDamageParam.ToString()), _skillData.SkillDamageParam);
         AddVetical(_vetical, true);
 
         _skillData.CommitSuicideWhenAttack = GUI.Toggle(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CommitSuicideWhenAttack, "攻击到后是否自杀");
@@ -190,29 +190,18 @@ public class SkillDataGUI : DataGUI
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "pvp技能伤害参数(负数:回血)");
         AddVetical(_vetical - 10, false);
-        _skillData.PvpSkillDamageParam = ParseFloatOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.PvpSkillDamageParam.ToString()), _skillData.PvpSkillDamageParam);
+        _skillData.PvpSkillDamageParam = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.PvpSkillDamageParam.ToString()), _skillData.PvpSkillDamageParam);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "震动优先级");
         AddVetical(_vetical - 10, false);
-        _skillData.ShakeLevel = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.ShakeLevel.ToString()), _skillData.ShakeLevel);
+        _skillData.ShakeLevel = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.ShakeLevel.ToString()), _skillData.ShakeLevel);
         AddVetical(_vetical, true);
 
         GUI.Label(new Rect(_curHorizonal, _curVetical, 200, _vetical), "1可移动,0不可");
         AddVetical(_vetical - 10, false);
-        _skillData.CanMove = ParseIntOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CanMove.ToString()), _skillData.CanMove);
+        _skillData.CanMove = Util.ParseOrKeep(GUI.TextField(new Rect(_curHorizonal, _curVetical, 60, 30), _skillData.CanMove.ToString()), _skillData.CanMove);
         AddVetical(_vetical, true);
     }
 
-    private static int ParseIntOrKeep(string text, int current)
-    {
-        int value;
-        return int.TryParse(text, out value) ? value : current;
-    }
-
-    private static float ParseFloatOrKeep(string text, float current)
-    {
-        float value;
-        return float.TryParse(text, out value) ? value : current;
-    }
 }

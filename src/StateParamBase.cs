@@ -98,22 +98,6 @@ public class StateParamBase {
     }
 
     /// <summary>
-    /// Reads an edited text control back into a number field; text that cannot be read, such as
-    /// an empty or half-typed number, keeps the current value.
-    /// </summary>
-    public static float ParseOrKeep(string text, float current)
-    {
-        float value;
-        return float.TryParse(text, out value) ? value : current;
-    }
-
-    public static int ParseOrKeep(string text, int current)
-    {
-        int value;
-        return int.TryParse(text, out value) ? value : current;
-    }
-
-    /// <summary>
     /// 改变纵坐标的位置
     /// </summary>
     public virtual void AddVetical(int fuhao = 1)
