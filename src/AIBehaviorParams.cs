@@ -482,7 +482,7 @@ public class AIBehaviorFindOpponent : AIBehaviorBase
     private Vector2 _targetPos;
     private Vector2 FollowCaseOffsetsXY;
 
-	private bool _tempBool = false;
+	private bool _targetPicked = false;
     private bool _handleInEdge = false;
     private float _cameraBanLength;
 
@@ -524,7 +524,7 @@ public class AIBehaviorFindOpponent : AIBehaviorBase
                 End(true);
                 return false;
             }
-            _tempBool = false;
+            _targetPicked = false;
             _handleInEdge = false;
             if (FightManager.Instance.CurFightMode != null)
             {
@@ -564,9 +564,9 @@ public class AIBehaviorFindOpponent : AIBehaviorBase
 
         if (_paramP.FollowTarget == false)
         {
-			// Non-follow mode picks one target point once and walks to it; _tempBool marks that
+			// Non-follow mode picks one target point once and walks to it; _targetPicked marks that
 			// the move has been issued.
-			if (_tempBool == false)
+			if (_targetPicked == false)
 			{
 	            _targetPos = _target.GetPlanePosition2D();
 	            if (_paramP.OffsetRandom)
@@ -581,7 +581,7 @@ public class AIBehaviorFindOpponent : AIBehaviorBase
 	            // _dir is kept only for reference here; MovingTo does the pathing.
 	            _dir = (_targetPos - _character.GetPlanePosition2D()).normalized;
 				_character.MoveCtrl.MovingTo(_targetPos, NoFollowEndCallback, null, null, _moveSpeed);
-				_tempBool = true;
+				_targetPicked = true;
 			}
 			else
 			{

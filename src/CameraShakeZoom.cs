@@ -13,7 +13,7 @@ public class CameraShakeZoom : MonoBehaviour
     Vector2 meicibodongshuaijian = Vector2.zero;
     int times;
     bool damp;
-    int temp;
+    int _lastPeriod;
     bool InitPos = false;
     public bool IsPlaying
     {
@@ -79,7 +79,7 @@ public class CameraShakeZoom : MonoBehaviour
         }
         // Shakes around the local origin, keeping only the current depth.
         Shakeinit = new Vector3(0, 0, transform.localPosition.z);
-        temp = -1;
+        _lastPeriod = -1;
         _shaking = true;
     }
 
@@ -150,13 +150,13 @@ public class CameraShakeZoom : MonoBehaviour
             {
                 // Without damping the Y amplitude flips each time the period index changes; X
                 // keeps its sign.
-                if (temp == -1)
+                if (_lastPeriod == -1)
                 {
-                    temp = (int)(ShakeTimeTemp / (ShakeTime / times));
+                    _lastPeriod = (int)(ShakeTimeTemp / (ShakeTime / times));
                 }
-                else if (temp != (int)(ShakeTimeTemp / (ShakeTime / times)))
+                else if (_lastPeriod != (int)(ShakeTimeTemp / (ShakeTime / times)))
                 {
-                    temp = (int)(ShakeTimeTemp / (ShakeTime / times));
+                    _lastPeriod = (int)(ShakeTimeTemp / (ShakeTime / times));
                     ShakeAmplitude.y = -ShakeAmplitude.y;
                     ShakeAmplitudeTempY = Mathf.Lerp(ShakeAmplitude.y, -ShakeAmplitude.y, ShakeTimeTemp % (ShakeTime / times) / (ShakeTime / times));
                     ShakeAmplitudeTempX = Mathf.Lerp(ShakeAmplitude.x, -ShakeAmplitude.x, ShakeTimeTemp % (ShakeTime / times) / (ShakeTime / times));

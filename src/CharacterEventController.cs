@@ -79,15 +79,15 @@ public class CharacterEventController : MonoBehaviour
     public void PlaySoundByName(string name)
     {
         // Volume is 1 when no fight mode is running or no character is bound.
-        _tempValue = 1.0f;
+        _volume = 1.0f;
         if(FightManager.Instance.CurFightMode != null && _character != null)
         {
-            _tempValue = FightManager.Instance.CurFightMode.GetCharacterSoundVolumn(_character.transform);
+            _volume = FightManager.Instance.CurFightMode.GetCharacterSoundVolumn(_character.transform);
         }
-        AudioManager.PlaySound("Sounds/" + name, 0, _tempValue);
+        AudioManager.PlaySound("Sounds/" + name, 0, _volume);
     }
 
-    private float _tempValue;
+    private float _volume;
 
     private SkillCompController _skillCompCtrl;
 

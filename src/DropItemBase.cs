@@ -171,15 +171,15 @@ public class DropItemBase : WorldGoods
         _scaleParamB = Common.MoveLimitY1 * scaleFactor - _scaleParamA * Common.MoveLimitX1;
         ScaleLimitLogic(true);
     }
-    private float _tempValue = 0f;
+    private float _depthScale = 0f;
     protected void ScaleLimitLogic(bool force = false)
     {
         if (!NeedLimitScale && force == false)
         {
             return;
         }
-        _tempValue = (_scaleParamA * this.transform.position.y + _scaleParamB) * scaleFactor;
-        transform.localScale = new Vector3(_tempValue, _tempValue, _tempValue);
+        _depthScale = (_scaleParamA * this.transform.position.y + _scaleParamB) * scaleFactor;
+        transform.localScale = new Vector3(_depthScale, _depthScale, _depthScale);
 
     }
     #endregion

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class EventCtrl : MonoBehaviour
 {
-    private float _tempValue = 1.0f;
+    private float _volume = 1.0f;
 
     public void PlaySoundByName(string name)
     {
@@ -20,6 +20,6 @@ public class EventCtrl : MonoBehaviour
             return;
         }
 
-        AudioManager.PlaySound("Sounds/" + name, 0, _tempValue);
+        AudioManager.PlaySound("Sounds/" + name, 0, _volume);
     }
 }

@@ -281,7 +281,7 @@ public class FightMode3vs3 : FightModeBase
     private int _winUserId = 0;
     private int _loseUserId = 0;
     private float _attackRate = 1;
-    private float _tempValue;
+    private float _damage;
 
     /// <summary>
     /// 角色死亡
@@ -376,17 +376,17 @@ public class FightMode3vs3 : FightModeBase
 
         // Each effect is borrowed and handed straight back, so it passes through the pool at load
         // time rather than first in combat.
-        GameObject ef1 = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Anim_ChuXian", true, 0);
-        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Anim_ChuXian", ef1, true);
+        GameObject chuXianFx = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Anim_ChuXian", true, 0);
+        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Anim_ChuXian", chuXianFx, true);
 
-        GameObject ef2 = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/Smoke", true, 0);
-        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/Smoke", ef2, true);
+        GameObject smokeFx = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/Smoke", true, 0);
+        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/Smoke", smokeFx, true);
 
-        GameObject ef3 = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Buff_WuDi", true, 0);
-        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Buff_WuDi", ef3, true);
+        GameObject wuDiBuffFx = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Buff_WuDi", true, 0);
+        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Buff_WuDi", wuDiBuffFx, true);
 
-        GameObject ef4 = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Anim_XiaoShi", true, 0);
-        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Anim_XiaoShi", ef4, true);
+        GameObject xiaoShiFx = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Anim_XiaoShi", true, 0);
+        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Anim_XiaoShi", xiaoShiFx, true);
     }
 
     /// <summary>
@@ -452,16 +452,16 @@ public class FightMode3vs3 : FightModeBase
     {
         // Attacker passives change the value first, then the target's; both work on the same float
         // and the result is cut toward zero, e.g. 99.7 becomes 99.
-        _tempValue = base.GetDamageValue(attackCharacter, skillData, compData, damageCharacter, ref passiveSkillTypes);
+        _damage = base.GetDamageValue(attackCharacter, skillData, compData, damageCharacter, ref passiveSkillTypes);
         _tempPassiveSkillType.Clear();
 
-        attackCharacter.PassiveSkillCtrl.TriggerAttack(ref _tempValue, ref _tempPassiveSkillType, damageCharacter);
-        damageCharacter.PassiveSkillCtrl.TriggerBeAttack(ref _tempValue, ref _tempPassiveSkillType, attackCharacter);
+        attackCharacter.PassiveSkillCtrl.TriggerAttack(ref _damage, ref _tempPassiveSkillType, damageCharacter);
+        damageCharacter.PassiveSkillCtrl.TriggerBeAttack(ref _damage, ref _tempPassiveSkillType, attackCharacter);
 
         // The caller gets this shared list, which is cleared on the next call; copy it to keep it.
         passiveSkillTypes = _tempPassiveSkillType;
 
-        return (int)_tempValue;
+        return (int)_damage;
     }
 
     /// <summary>

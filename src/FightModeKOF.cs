@@ -320,17 +320,17 @@ public class FightModeKOF : FightModeBase
     {
         base.LoadRoomResources();
 
-        GameObject o = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Anim_ChuXian", true);
-        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Anim_ChuXian", o, true);
+        GameObject chuXianFx = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Anim_ChuXian", true);
+        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Anim_ChuXian", chuXianFx, true);
 
-        GameObject o1 = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/Smoke", true);
-        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/Smoke", o1, true);
+        GameObject smokeFx = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/Smoke", true);
+        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/Smoke", smokeFx, true);
 
-        GameObject o2 = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Buff_WuDi", true);
-        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Buff_WuDi", o2, true);
+        GameObject wuDiBuffFx = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Buff_WuDi", true);
+        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Buff_WuDi", wuDiBuffFx, true);
 
-        GameObject o3 = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Anim_XiaoShi", true);
-        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Anim_XiaoShi", o3, true);
+        GameObject xiaoShiFx = PoolManager.Instance.BorrowResource(ResourceType.Fx + "/EF_Anim_XiaoShi", true);
+        PoolManager.Instance.ReturnResource(ResourceType.Fx + "/EF_Anim_XiaoShi", xiaoShiFx, true);
     }
 
     /// <summary>

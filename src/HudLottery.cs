@@ -40,7 +40,7 @@ public class HudLottery : HudBase {
 
     private bool _isWeapon = false;
 
-    private bool _tempBool = false;
+    private bool _bagDrawn = false;
 
     private int _fightGiftBagId = 0;
     private float _minLotteryTime = 0;
@@ -203,8 +203,8 @@ public class HudLottery : HudBase {
         {
             if (i < _datas.Count)
             {
-                _tempBool = _hasGiftBagIds.Contains(_datas[i].GiftBagId);
-                if (_tempBool)
+                _bagDrawn = _hasGiftBagIds.Contains(_datas[i].GiftBagId);
+                if (_bagDrawn)
                 {
                     _hasLotteryCount++;
                 }

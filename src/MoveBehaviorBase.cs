@@ -689,7 +689,7 @@ public class MoveBehaviorBase
         _scaleParamB = Common.MoveLimitY1 * _character.OneCharacterData.SceneCharacterData.ScaleFactor - _scaleParamA * Common.MoveLimitX1;
     }
 
-    float _tempValue;
+    float _depthScale;
     protected void ScaleLimitLogic()
     {
         if (NeedLimitScale == false)
@@ -698,9 +698,9 @@ public class MoveBehaviorBase
         }
         // The scale is uniform on all three axes and is multiplied by the character's initial
         // scale.
-        _tempValue = (_scaleParamA * _character.transform.position.y + _scaleParamB) * _character.InitScale;
+        _depthScale = (_scaleParamA * _character.transform.position.y + _scaleParamB) * _character.InitScale;
         _character.transform.localScale =
-            new Vector3(_tempValue, _tempValue, _tempValue);
+            new Vector3(_depthScale, _depthScale, _depthScale);
     }
     #endregion
 
