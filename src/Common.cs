@@ -1906,19 +1906,19 @@ public class Common
     public static GiftBagData RandomGiftBagByRule(GiftBagType giftBagType)
     {
         GiftBagData randomData = null;
-        List<GiftBagData> datas = DataManager.GetGiftBagData(giftBagType, true, true);
-        List<GiftBagData> datas2 = DataManager.GetGiftBagData(giftBagType, true, false);
+        List<GiftBagData> unownedCharBags = DataManager.GetGiftBagData(giftBagType, true, true);
+        List<GiftBagData> allCharBags = DataManager.GetGiftBagData(giftBagType, true, false);
         
-        ServerControlSomeGiftBags(ref datas);
-        ServerControlSomeGiftBags(ref datas2);
+        ServerControlSomeGiftBags(ref unownedCharBags);
+        ServerControlSomeGiftBags(ref allCharBags);
 
-        if (datas.Count != 0)
+        if (unownedCharBags.Count != 0)
         {
-            randomData = datas[UnityEngine.Random.Range(0, datas.Count)];
+            randomData = unownedCharBags[UnityEngine.Random.Range(0, unownedCharBags.Count)];
         }
         else
         {
-            randomData = datas2[UnityEngine.Random.Range(0, datas2.Count)];
+            randomData = allCharBags[UnityEngine.Random.Range(0, allCharBags.Count)];
         }
 
         return randomData;

@@ -191,10 +191,10 @@ public static class DataManager
     /// </summary>
     public static string RandomPlayerName()
     {
-        int index = UnityEngine.Random.Range(0, PlayerNames.Objects.Count);
-        int index2 = UnityEngine.Random.Range(0, PlayerNames.Objects.Count);
+        int nameIndex = UnityEngine.Random.Range(0, PlayerNames.Objects.Count);
+        int name2Index = UnityEngine.Random.Range(0, PlayerNames.Objects.Count);
 
-        string result = PlayerNames.Objects[index].Name + PlayerNames.Objects[index2].Name2;
+        string result = PlayerNames.Objects[nameIndex].Name + PlayerNames.Objects[name2Index].Name2;
 
         return result;
     }

@@ -990,14 +990,14 @@ public class FightModeBase
 
     #region 音效处理
 
-    private float SountCtrlParamA = 0;
-    private float SountCtrlParamB = 0;
+    private float _leftRampSlope = 0;
+    private float _leftRampIntercept = 0;
 
-    private float SountCtrlParamAA = 0;
-    private float SountCtrlParamBB = 0;
+    private float _rightRampSlope = 0;
+    private float _rightRampIntercept = 0;
 
-    private float _tempValue;
-    private float _tempValue2;
+    private float _leftRampWidth;
+    private float _rightRampWidth;
 
     private bool _initSOundCtrl = false;
 
@@ -1025,26 +1025,26 @@ public class FightModeBase
         // Left and right span widths of the volume ramp. They run from the camera's inner range
         // (camera x ± _soundMaxRangeOffset) out to the follower's edge widened by
         // _soundMinRangeOffset.
-        _tempValue = CameraManager.Instance.Camera.transform.position.x - _soundMaxRangeOffset - (CameraManager.Instance.CameraFollower._edgeX.x - _soundMinRangeOffset);
-        _tempValue2 = CameraManager.Instance.Camera.transform.position.x + _soundMaxRangeOffset - (CameraManager.Instance.CameraFollower._edgeX.y + _soundMinRangeOffset);
+        _leftRampWidth = CameraManager.Instance.Camera.transform.position.x - _soundMaxRangeOffset - (CameraManager.Instance.CameraFollower._edgeX.x - _soundMinRangeOffset);
+        _rightRampWidth = CameraManager.Instance.Camera.transform.position.x + _soundMaxRangeOffset - (CameraManager.Instance.CameraFollower._edgeX.y + _soundMinRangeOffset);
 
         // A zero width would make the slope a division by zero. Returning false makes the caller
         // fall back to full volume.
-        if (_tempValue == 0 || _tempValue2 == 0)
+        if (_leftRampWidth == 0 || _rightRampWidth == 0)
             return false;
 
         // Linear ramp: volume is 1 at camX - offset and 0 at _edgeX.x - minOffset. Example: camX
-        // 0, offsets 1 and edge.x -5 give width 5, A = 0.2, B = 1.2, so x = -1 gives 1 and x = -6
-        // gives 0.
-        SountCtrlParamA = 1f / _tempValue;
+        // 0, offsets 1 and edge.x -5 give width 5, slope 0.2 and intercept 1.2, so x = -1 gives 1
+        // and x = -6 gives 0.
+        _leftRampSlope = 1f / _leftRampWidth;
 
-        SountCtrlParamB = 1f - SountCtrlParamA * (CameraManager.Instance.Camera.transform.position.x - _soundMaxRangeOffset);
+        _leftRampIntercept = 1f - _leftRampSlope * (CameraManager.Instance.Camera.transform.position.x - _soundMaxRangeOffset);
 
         // Mirror ramp for the right side, reaching 1 at camX + offset and 0 at _edgeX.y +
         // minOffset.
-        SountCtrlParamAA = 1f / _tempValue2;
+        _rightRampSlope = 1f / _rightRampWidth;
 
-        SountCtrlParamBB = 1f - SountCtrlParamAA * (CameraManager.Instance.Camera.transform.position.x + _soundMaxRangeOffset);
+        _rightRampIntercept = 1f - _rightRampSlope * (CameraManager.Instance.Camera.transform.position.x + _soundMaxRangeOffset);
 
         _initSOundCtrl = true;
 
@@ -1069,11 +1069,11 @@ public class FightModeBase
 
             if (trans.position.x <= CameraManager.Instance.Camera.transform.position.x - _soundMaxRangeOffset)
             {
-                return SountCtrlParamA * trans.position.x + SountCtrlParamB;
+                return _leftRampSlope * trans.position.x + _leftRampIntercept;
             }
             else if (trans.position.x >= CameraManager.Instance.Camera.transform.position.x + _soundMaxRangeOffset)
             {
-                return SountCtrlParamAA * trans.position.x + SountCtrlParamBB;
+                return _rightRampSlope * trans.position.x + _rightRampIntercept;
             }
             else
             {

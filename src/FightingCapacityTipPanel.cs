@@ -19,8 +19,6 @@ public class FightingCapacityTipPanel : MonoBehaviour
 
     DG.Tweening.Tweener tweener;
 
-    private int _temp = 268874;
-
     public void Init()
     {
         Reset();

@@ -707,7 +707,7 @@ public class GameRunningData : MonoBehaviour
             return _resourcePool;
         }
     }
-    private UnityEngine.Object _temp;
+    private UnityEngine.Object _lastLoaded;
 
     private int _advanceCount = 6; 
     private List<AdvanceResources> _advanceResourcePool = new List<AdvanceResources>(); 
@@ -727,12 +727,12 @@ public class GameRunningData : MonoBehaviour
         {
             return _resourcePool[path];
         }
-        _temp = Resources.Load(path);
-        if(_temp != null)
+        _lastLoaded = Resources.Load(path);
+        if(_lastLoaded != null)
         {
-            _resourcePool.Add(path,_temp);
+            _resourcePool.Add(path,_lastLoaded);
         }
-        return _temp;
+        return _lastLoaded;
     }
 
     public UnityEngine.Object Load(string path, Type systemTypeInstance, int advanceLv = 0)
@@ -745,12 +745,12 @@ public class GameRunningData : MonoBehaviour
         {
             return _resourcePool[path];
         }
-        _temp = Resources.Load(path,systemTypeInstance);
-        if (_temp != null)
+        _lastLoaded = Resources.Load(path,systemTypeInstance);
+        if (_lastLoaded != null)
         {
-            _resourcePool.Add(path, _temp);
+            _resourcePool.Add(path, _lastLoaded);
         }
-        return _temp;
+        return _lastLoaded;
     }
     public UnityEngine.Object LoadAdvance(string path,int advanceLv = 1)
     {
@@ -763,13 +763,13 @@ public class GameRunningData : MonoBehaviour
                 return _advanceResourcePool[i].AdvanceObj;
             }
         }
-        _temp = Resources.Load(path);
-        if (_temp != null)
+        _lastLoaded = Resources.Load(path);
+        if (_lastLoaded != null)
         {
-            AdvanceResources _temp2 = new AdvanceResources();
-            _temp2.Name = path;
-            _temp2.AdvanceLv = advanceLv;
-            _temp2.AdvanceObj = _temp;
+            AdvanceResources newEntry = new AdvanceResources();
+            newEntry.Name = path;
+            newEntry.AdvanceLv = advanceLv;
+            newEntry.AdvanceObj = _lastLoaded;
 
             int i = 0;
             bool _insertBefore = false;
@@ -777,9 +777,9 @@ public class GameRunningData : MonoBehaviour
             // entry with an equal or higher level, so among equal levels the newest comes first.
             for (int j = 0; j < _advanceResourcePool.Count; j++)
             {
-                if (_temp2.AdvanceLv <= _advanceResourcePool[j].AdvanceLv)
+                if (newEntry.AdvanceLv <= _advanceResourcePool[j].AdvanceLv)
                 {
-                    _advanceResourcePool.Insert(i, _temp2);
+                    _advanceResourcePool.Insert(i, newEntry);
                     _insertBefore = true;
                     break;
                 }
@@ -788,10 +788,10 @@ public class GameRunningData : MonoBehaviour
             }
             if (!_insertBefore)
             {
-                _advanceResourcePool.Insert(_advanceResourcePool.Count, _temp2);
+                _advanceResourcePool.Insert(_advanceResourcePool.Count, newEntry);
             }
         }
-        return _temp;
+        return _lastLoaded;
     }
 
     public UnityEngine.Object LoadAdvance(string path, Type systemTypeInstance, int advanceLv = 1)
@@ -803,21 +803,21 @@ public class GameRunningData : MonoBehaviour
                 return _advanceResourcePool[i].AdvanceObj;
             }
         }
-        _temp = Resources.Load(path, systemTypeInstance);
-        if (_temp != null)
+        _lastLoaded = Resources.Load(path, systemTypeInstance);
+        if (_lastLoaded != null)
         {
-            AdvanceResources _temp2 = new AdvanceResources();
-            _temp2.Name = path;
-            _temp2.AdvanceLv = advanceLv;
-            _temp2.AdvanceObj = _temp;
+            AdvanceResources newEntry = new AdvanceResources();
+            newEntry.Name = path;
+            newEntry.AdvanceLv = advanceLv;
+            newEntry.AdvanceObj = _lastLoaded;
 
             int i = 0;
             bool _insertBefore = false;
             for (int j = 0; j < _advanceResourcePool.Count; j++ )
             {
-                if (_temp2.AdvanceLv <= _advanceResourcePool[j].AdvanceLv)
+                if (newEntry.AdvanceLv <= _advanceResourcePool[j].AdvanceLv)
                 {
-                    _advanceResourcePool.Insert(i, _temp2);
+                    _advanceResourcePool.Insert(i, newEntry);
                     _insertBefore = true;
                     break;
                 }
@@ -826,7 +826,7 @@ public class GameRunningData : MonoBehaviour
             }
             if (!_insertBefore)
             {
-                _advanceResourcePool.Insert(_advanceResourcePool.Count, _temp2);
+                _advanceResourcePool.Insert(_advanceResourcePool.Count, newEntry);
             }
 
             Debug.LogError("缓存 : " + path);
@@ -835,27 +835,27 @@ public class GameRunningData : MonoBehaviour
                 Debug.LogError(t1.AdvanceLv + "_" + t1.Name);
             }
         }
-        return _temp;
+        return _lastLoaded;
     }
 
     public void ClearResourcePool()
     {
         _resourcePool.Clear();
 
-        List<AdvanceResources> _temp2 = new List<AdvanceResources>();
+        List<AdvanceResources> releasedEntries = new List<AdvanceResources>();
         for (int i = 0; i < _advanceResourcePool.Count; i++)
         {
             // Only the last _advanceCount entries survive, which are the highest levels. For
             // example, with 9 entries and a count of 6, indices 0 to 2 are released.
             if (i < _advanceResourcePool.Count - _advanceCount)
             {
-                _temp2.Add(_advanceResourcePool[i]);
+                releasedEntries.Add(_advanceResourcePool[i]);
             }
         }
-        for (int i = 0; i < _temp2.Count; i++)
+        for (int i = 0; i < releasedEntries.Count; i++)
         {
-            Debug.LogError("解除缓存 : " + _temp2[i]);
-            _advanceResourcePool.Remove(_temp2[i]);
+            Debug.LogError("解除缓存 : " + releasedEntries[i]);
+            _advanceResourcePool.Remove(releasedEntries[i]);
         }
     }
 

@@ -56,11 +56,11 @@ public class HudIntegralMatch : HudBase {
 		base.ReqWeb();
 		ReqGetIntegralData reqOpenData = new ReqGetIntegralData();
 		AddReq(reqOpenData);
-		ReqGetUserIntegralData reqOpenData1 = new ReqGetUserIntegralData();
-		reqOpenData1.DeviceId = Common.GetReallyDeviceId();
-		AddReq(reqOpenData1);
-		ReqIntegralRankAward reqOpenData2 = new ReqIntegralRankAward();
-		AddReq(reqOpenData2);
+		ReqGetUserIntegralData reqUserIntegralData = new ReqGetUserIntegralData();
+		reqUserIntegralData.DeviceId = Common.GetReallyDeviceId();
+		AddReq(reqUserIntegralData);
+		ReqIntegralRankAward reqIntegralRankAward = new ReqIntegralRankAward();
+		AddReq(reqIntegralRankAward);
 		ReqWebBase req = ProxyUser.Instance.ReqEquipChangeFashion(false, ItemType.Weapon);
 		if (req != null) AddReq(req);
 		HttpRequest();

@@ -37,8 +37,8 @@ public class HudPaiHangBang : HudBase
     public override void ReqWeb()
     {
         base.ReqWeb();
-        ReqAttackDefenceHealth req0 = ProxyUser.Instance.ReqAttackDefenceHealth();
-        AddReq(req0);
+        ReqAttackDefenceHealth req = ProxyUser.Instance.ReqAttackDefenceHealth();
+        AddReq(req);
         HttpRequest();
     }
 
@@ -62,8 +62,8 @@ public class HudPaiHangBang : HudBase
     public override void RequestSuccessCallback()
     {
         base.RequestSuccessCallback();
-        ReqCombatPowerRankList req0 = new ReqCombatPowerRankList { ForceReq = true, ReqSuccessCallback = UpdateRankData, ReqFailedCallback = OnReqFailedCallback };
-        req0.HttpRequest();
+        ReqCombatPowerRankList req = new ReqCombatPowerRankList { ForceReq = true, ReqSuccessCallback = UpdateRankData, ReqFailedCallback = OnReqFailedCallback };
+        req.HttpRequest();
     }
 
     public void OnPraiseSuccess(int praiseId)

@@ -89,9 +89,9 @@ public class LoginScript : MonoBehaviour
             // A name is picked only for a first-time player, with no stored id. It joins the Name
             // of one random entry with the Name2 of another, and the two may be the same entry. An
             // empty name table makes the indexing throw.
-            int i = UnityEngine.Random.Range(0, DataManager.PlayerNames.Objects.Count);
-            int i2 = UnityEngine.Random.Range(0, DataManager.PlayerNames.Objects.Count);
-            userName = DataManager.PlayerNames.Objects[i].Name + DataManager.PlayerNames.Objects[i2].Name2;
+            int nameIndex = UnityEngine.Random.Range(0, DataManager.PlayerNames.Objects.Count);
+            int name2Index = UnityEngine.Random.Range(0, DataManager.PlayerNames.Objects.Count);
+            userName = DataManager.PlayerNames.Objects[nameIndex].Name + DataManager.PlayerNames.Objects[name2Index].Name2;
         }
 
 

@@ -59,25 +59,25 @@ public class LoveGetTiLiItem : MonoBehaviour
         System.DateTime now = ServerTime.Instance.GetTime();
         _getted = getted;
         // Hours go straight into DateTime, so configured values must lie in 0..23 or this throws.
-        System.DateTime yd1 = new System.DateTime(now.Year, now.Month, now.Day, _getTime, 0, 0);
-        System.DateTime yd2 = new System.DateTime(now.Year, now.Month, now.Day, _endTime, 0, 0);
+        System.DateTime windowStart = new System.DateTime(now.Year, now.Month, now.Day, _getTime, 0, 0);
+        System.DateTime windowEnd = new System.DateTime(now.Year, now.Month, now.Day, _endTime, 0, 0);
 
-        double gap1 = (ServerTime.Instance.GetTime() - yd1).TotalSeconds;
-        double gap2 = (ServerTime.Instance.GetTime() - yd2).TotalSeconds;
+        double sinceStart = (ServerTime.Instance.GetTime() - windowStart).TotalSeconds;
+        double sinceEnd = (ServerTime.Instance.GetTime() - windowEnd).TotalSeconds;
 
         // For a window of 12 to 14, 11:30 is before it, 13:00 is inside it and 14:00:01 is past
         // it.
-        if (gap1 > 0 && gap2 > 0)
+        if (sinceStart > 0 && sinceEnd > 0)
         {
             _inTime = false;
             _beyongTime = true;
         }
-        else if (gap1 < 0)
+        else if (sinceStart < 0)
         {
             _inTime = false;
             _beyongTime = false;
         }
-        else if (gap1 >= 0 && gap2 <= 0)
+        else if (sinceStart >= 0 && sinceEnd <= 0)
         {
             _inTime = true;
             _beyongTime = false;

@@ -119,15 +119,15 @@ public class LoverPanel : MonoBehaviour
         // the rest.
         for (int i = 0; i < partners.Count; i++)
         {
-            List<Lover> partners1 = new List<Lover>();
+            List<Lover> otherPartners = new List<Lover>();
             for (int j = 0; j < partners.Count; j++)
             {
                 if (partners[i] != partners[j])
                 {
-                    partners1.Add(partners[j]);
+                    otherPartners.Add(partners[j]);
                 }
             }
-            partners[i].Init(_manager, partners1, _loveData);
+            partners[i].Init(_manager, otherPartners, _loveData);
         }
 
         MaskCloth.SetActive(ShowMaskCloth());

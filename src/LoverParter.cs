@@ -65,8 +65,8 @@ public class LoverParter : MonoBehaviour
         {
             _uiEventTrigger = GetComponent<UIEventTrigger>();
             _uiEventTrigger.onClick = new List<EventDelegate>();
-            EventDelegate type2 = new EventDelegate(this, "Invoke_Click");
-            _uiEventTrigger.onClick.Add(type2);
+            EventDelegate clickDelegate = new EventDelegate(this, "Invoke_Click");
+            _uiEventTrigger.onClick.Add(clickDelegate);
         }
     }
 }

@@ -50,17 +50,17 @@ public class PassiveSkillController
 	/// </summary>
 	public void AddPassiveSkill(PassiveSkillBase passiveSkill)
 	{
-		bool flag = false;
+		bool replaced = false;
 		for (int i = 0; i < this._passiveSkills.Count; i++)
 		{
 			if (this._passiveSkills[i].PassiveSkillType == passiveSkill.PassiveSkillType)
 			{
 				this._passiveSkills[i] = passiveSkill;
-				flag = true;
+				replaced = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!replaced)
 		{
 			this._passiveSkills.Add(passiveSkill);
 		}

@@ -1,6 +1,5 @@
 public class PassiveSkillGanDian : PassiveSkillAttack
 {
-	private int _temp;
 	public PassiveSkillGanDian()
 	{
 	}

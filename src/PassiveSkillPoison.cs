@@ -1,6 +1,5 @@
 public class PassiveSkillPoison : PassiveSkillAttack
 {
-	private int _temp;
 	public PassiveSkillPoison()
 	{
 	}

@@ -1,6 +1,5 @@
 public class PassiveSkillReduceOppoSpeed : PassiveSkillAttack
 {
-	private int _temp;
 	public PassiveSkillReduceOppoSpeed()
 	{
 	}

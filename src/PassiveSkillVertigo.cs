@@ -7,8 +7,6 @@ using UnityEngine;
 */
 public class PassiveSkillVertigo : PassiveSkillAttack
 {
-    private int _temp;
-
     public PassiveSkillVertigo()
     {   
     }

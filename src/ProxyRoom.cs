@@ -441,15 +441,15 @@ public class ProxyRoom : ProxyBase
         }
         if (Instance.GetUserInfoLength() > 1)
         {
-            bool flag = true;
+            bool allWaiting = true;
             for (int i = 0; i < Instance.GetUserInfoLength(); i++)
             {
                 if (Instance.RoomState.RoomUserInfos[i].UserState != RoomUserState.Waiting)
                 {
-                    flag = false;
+                    allWaiting = false;
                 }
             }
-            if (flag)
+            if (allWaiting)
             {
                 if (HudManager.Instance.GetHud(HudType.Hud3vs3Ready) != null)
                 {

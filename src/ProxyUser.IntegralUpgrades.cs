@@ -150,7 +150,7 @@ public partial class ProxyUser : ProxyBase
 				ReqGetCard(RecGetUserIntegralData.info.Card3.CardId, RecGetUserIntegralData.info.Card3.CardStar, true);
 			}
 		}
-		bool flag = false;
+		bool starsChanged = false;
 		CardInfo card = new CardInfo();
 		CardInfo card2 = new CardInfo();
 		CardInfo card3 = new CardInfo();
@@ -158,7 +158,7 @@ public partial class ProxyUser : ProxyBase
 		{
 			if (RecLogin.UserInfo.Cards[RecGetUserIntegralData.info.Card1.CardId] != RecGetUserIntegralData.info.Card1.CardStar)
 			{
-				flag = true;
+				starsChanged = true;
 			}
 			card.CardId = RecGetUserIntegralData.info.Card1.CardId;
 			card.CardStar = RecLogin.UserInfo.Cards[RecGetUserIntegralData.info.Card1.CardId];
@@ -167,7 +167,7 @@ public partial class ProxyUser : ProxyBase
 		{
 			if (RecLogin.UserInfo.Cards[RecGetUserIntegralData.info.Card2.CardId] != RecGetUserIntegralData.info.Card2.CardStar)
 			{
-				flag = true;
+				starsChanged = true;
 			}
 			card2.CardId = RecGetUserIntegralData.info.Card2.CardId;
 			card2.CardStar = RecLogin.UserInfo.Cards[RecGetUserIntegralData.info.Card2.CardId];
@@ -176,12 +176,12 @@ public partial class ProxyUser : ProxyBase
 		{
 			if (RecLogin.UserInfo.Cards[RecGetUserIntegralData.info.Card3.CardId] != RecGetUserIntegralData.info.Card3.CardStar)
 			{
-				flag = true;
+				starsChanged = true;
 			}
 			card3.CardId = RecGetUserIntegralData.info.Card3.CardId;
 			card3.CardStar = RecLogin.UserInfo.Cards[RecGetUserIntegralData.info.Card3.CardId];
 		}
-		if (flag)
+		if (starsChanged)
 		{
 			ReqJiFenShaiChangeMember(card, card2, card3);
 		}

@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class TriggerEvent_CreateCharacter : TriggerEventBase
 {
-    private int _temp;
-
     public override void Init(CharacterBase character)
     {
         base.Init(character);

@@ -425,30 +425,30 @@ public class WebServerMonitor : MonoBehaviour {
         }
         // Marks ids that appear more than once in BattleCards, and ids not placed in any of the
         // three team slots. One occurrence of each marked id is then removed.
-        List<int> sameIds2 = new List<int>();
+        List<int> cardsToRemove = new List<int>();
         if (LoginData.UserInfo.BattleCards != null)
         {
             for (int i = 0; i < LoginData.UserInfo.BattleCards.Count; i++)
             {
                 for (int h = 0; h < LoginData.UserInfo.BattleCards.Count; h++)
                 {
-                    if (i != h && LoginData.UserInfo.BattleCards[i] == LoginData.UserInfo.BattleCards[h] && !sameIds2.Contains(LoginData.UserInfo.BattleCards[i]))
+                    if (i != h && LoginData.UserInfo.BattleCards[i] == LoginData.UserInfo.BattleCards[h] && !cardsToRemove.Contains(LoginData.UserInfo.BattleCards[i]))
                     {
-                        sameIds2.Add(LoginData.UserInfo.BattleCards[i]);
+                        cardsToRemove.Add(LoginData.UserInfo.BattleCards[i]);
                     }
-                    if (LoginData.UserInfo.CurCard1 != LoginData.UserInfo.BattleCards[i] && LoginData.UserInfo.CurCard2 != LoginData.UserInfo.BattleCards[i] && LoginData.UserInfo.CurCard3 != LoginData.UserInfo.BattleCards[i] && !sameIds2.Contains(LoginData.UserInfo.BattleCards[i]))
+                    if (LoginData.UserInfo.CurCard1 != LoginData.UserInfo.BattleCards[i] && LoginData.UserInfo.CurCard2 != LoginData.UserInfo.BattleCards[i] && LoginData.UserInfo.CurCard3 != LoginData.UserInfo.BattleCards[i] && !cardsToRemove.Contains(LoginData.UserInfo.BattleCards[i]))
                     {
-                        sameIds2.Add(LoginData.UserInfo.BattleCards[i]);
+                        cardsToRemove.Add(LoginData.UserInfo.BattleCards[i]);
                     }
                 }
             }
             // List.Remove deletes only the first match. An id listed three times loses one copy
             // per pass of this loop.
-            for (int i = 0; i < sameIds2.Count; i++)
+            for (int i = 0; i < cardsToRemove.Count; i++)
             {
-                if (LoginData.UserInfo.BattleCards.Contains(sameIds2[i]))
+                if (LoginData.UserInfo.BattleCards.Contains(cardsToRemove[i]))
                 {
-                    LoginData.UserInfo.BattleCards.Remove(sameIds2[i]);
+                    LoginData.UserInfo.BattleCards.Remove(cardsToRemove[i]);
                 }
             }
         }
@@ -2067,15 +2067,15 @@ public class WebServerMonitor : MonoBehaviour {
                     Dictionary<int, int> rewards = ChangeToDictionary(Common.GetRewardItemsByStr(lastBeautyReward));
                     // Keys are copied out first because values cannot be changed while the
                     // dictionary is being enumerated.
-                    List<int> sameIds2 = new List<int>();
+                    List<int> rewardIds = new List<int>();
                     foreach (var item in rewards)
                     {
-                        sameIds2.Add(item.Key);
+                        rewardIds.Add(item.Key);
                     }
 
-                    for (int i=0;i< sameIds2.Count;i++)
+                    for (int i=0;i< rewardIds.Count;i++)
                     {
-                        rewards[sameIds2[i]] *= reqBeautyShuangxiu.Count;
+                        rewards[rewardIds[i]] *= reqBeautyShuangxiu.Count;
                     }
                     rec.Attach = _addItem(ref rewards);
                     SaveLoginMsg();
