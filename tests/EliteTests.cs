@@ -111,7 +111,11 @@ public class EliteTests
             Assert.True(play.AttackUntil(Result, "银币"));
             Assert.Contains("RewardNumLbl \"x 530\"", play.Do("show " + Result));
             Assert.Equal(silver + 530, (int)play.UserInfo["Silver"]);
-            play.Do("wait 2.5", "click " + Result + "/HudLevelResourceResult/CloseBtn", "wait 8");
+            // The result ignores a close in its first 2 s after its requests are answered, which a busy machine delays: tap again.
+            for (int i = 0; i < 5 && play.Do("show").StartsWith("scene Test\n"); i++)
+            {
+                play.Do("wait 2.5", "click " + Result + "/HudLevelResourceResult/CloseBtn", "wait 8");
+            }
             for (int i = 0; i < 10 && !play.Shows(Silver, "今日剩余"); i++) play.Do("wait 1");
             string back = play.Do("show " + Silver);
             Assert.Contains("今日剩余[-][ef1e02]2[-]", back);
