@@ -8,8 +8,8 @@ public class PathTool
 {
     public static string Platform = "Android/";
     public static string AssetBundlePath = "AssetBundle/";
-    public const string versionfilepath = "http://resources.example/condorheroes/VersionNum/VersionMD5.txt";
-    public const string versionfilepathtest = "http://resources.example/condorheroes/VersionNumTest/VersionMD5.txt";
+    public const string versionfilepath = "https://resources.example/condorheroes/VersionNum/VersionMD5.txt";
+    public const string versionfilepathtest = "https://resources.example/condorheroes/VersionNumTest/VersionMD5.txt";
     public static string versionfileurl;
 	#region URL
 	public const string EffectPath = "Effect/";
