@@ -61,7 +61,7 @@ public class Common
     //血量颜色
     public static Color BlueHealthColor = new Color(0.3254902f, 0.4117647f, 0.8784314f);
     public static Color GreenHealthColor = new Color(0.6470588f, 0.9098039f, 0.3647059f);
-    public static Color RedHealthColor = new Color(0.8823529f, 0f, float.NaN);
+    public static Color RedHealthColor = new Color(0.8823529f, 0f, 0f);
 
     //卡牌返回之后位置
     public static Vector3 CardReturnPos = new Vector3(10000f, 10000f, 1000f);
@@ -114,13 +114,13 @@ public class Common
 
     public static List<int> FuLiGiftIds = new List<int>() { 1, 4 };
 
+    public static int SmallPayGiftId = 1;
+
     public static Dictionary<string, List<int>> BanLiBaoByChannels = new Dictionary<string, List<int>>() {
         {"4399", new List<int>(){ SmallPayGiftId } },
     };
 
     public static List<int> ManCardIds = new List<int>() { 102, 138 };
-
-    public static int SmallPayGiftId = 1;
 
     public static int RECOVER_TIME_TIME0 = 4 * 60;
     public static int RECOVER_TIME_TIME1 = 8 * 60;
@@ -664,7 +664,8 @@ public class Common
         }
         else if (itemData.ItemType == (int)ItemType.GoldVIP)
         {
-            if (ProxyUser.Instance.RecLogin.UserInfo.VipType != VipType.GoldVip)
+            // Gold is granted only below gold, so it never lowers a diamond member.
+            if (ProxyUser.Instance.RecLogin.UserInfo.VipType < VipType.GoldVip)
             {
                 ProxyUser.Instance.RecLogin.UserInfo.VipType = VipType.GoldVip;
                 ResetAllVipRefreshData(ProxyUser.Instance.RecLogin);
@@ -791,7 +792,7 @@ public class Common
 
                 Dictionary<int, int> getItems = new Dictionary<int, int>();
                 Dictionary<int, int> costItems = new Dictionary<int, int>();
-                costItems.Add((int)ItemType.WeaponCoin, tempFashionData.CostThisCoin / 2);
+                costItems.Add((int)fashionCoinItemType, (int)(tempFashionData.CostThisCoin * (tempFashionData.ReleaseRate / 100f)));
                 ProxyUser.Instance.ReqExchangeItem(getItems, costItems, 1f, false, null, null, true);
             }
             else

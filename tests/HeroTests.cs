@@ -120,4 +120,22 @@ public class HeroTests
             Assert.DoesNotContain("Exception", play.Errors);
         }
     }
+
+    [Fact]
+    public void AWeaponDrawnAgainTurnsIntoTheWeaponCoinsItsTipShows()
+    {
+        // Four of the five weapons owned, gold for two weapon draws: at least one draw is a weapon already owned.
+        using (var play = Play.InTown(Play.Device(5, "{\"Weapons\":[801,802,803,804],\"WeaponCoin\":0,\"Gold\":300}")))
+        {
+            play.Do("click " + Town + "/MainMiddlePanel/FashionShop", "wait 2", "click " + Shop + "/Tabs/WeaponTab", "wait 0.5",
+                "click " + Shop + "/WeaponPanel/ItemRoot/FashionShopItem(Clone)/Root/BuyBtn", "wait 0.5", "click " + Buy + "/GoToBtn", "wait 1",
+                "click " + Huds + "/HudLottery/PanelRoot/LotteryBtn", "wait 12", "click " + Huds + "/HudLottery/PanelRoot/LotteryBtn", "wait 12");
+            var user = play.UserInfo;
+            Assert.Equal(2, ((Newtonsoft.Json.Linq.JArray)user["DrawedGifts"]["101"]).Count);
+            // The tip shows CostThisCoin x ReleaseRate / 100 weapon coins, 0 for every weapon in the table.
+            Assert.Equal(0, (int)user["WeaponCoin"]);
+            Assert.Contains("CoinNum \"0\"", play.Do("show " + Shop + "/WeaponPanel/CoinNum"));
+            Assert.DoesNotContain("Exception", play.Errors);
+        }
+    }
 }
