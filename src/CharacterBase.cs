@@ -221,8 +221,7 @@ public class CharacterBase : WorldGoods
 	    }
 	    set
 	    {
-	        bool test = true;
-	        value = test;
+	        bool test = value;
 	        
 	        if (test)
 	        {
@@ -335,7 +334,8 @@ public class CharacterBase : WorldGoods
         {
             _skinCtrl = new CharSkinController();
         }
-        _skinCtrl.Init(this, weaponId);
+        _skinId = skinId;
+        _skinCtrl.Init(this, skinId);
         
         AnimaCtrl.Init(this, needFight);
         
@@ -845,7 +845,7 @@ public class CharacterBase : WorldGoods
             skillCompCtrl.SkillCtrl.CurSkillData = null;
         }
         
-        if (skillCompCtrl.Data.HitFeeling > 0f)
+        if (skillCompCtrl.Data.HitFeeling > 0f && FightManager.Instance.CurFightMode != null)
         {
             FightManager.Instance.CurFightMode.TriggerHitFeeling(this, skillCompCtrl.Data.HitFeeling);
         }
@@ -1348,7 +1348,7 @@ public class CharacterBase : WorldGoods
         } 
         else
         {
-            _justDie = true;
+            _justDie = false;
         }
         if (_justDie)
         {
@@ -1370,7 +1370,7 @@ public class CharacterBase : WorldGoods
         CharacterUIController.UpdateUI();
         
         // Reaching 0 health hands death to the fight mode, which decides how Die is called.
-        if (CharacterUnit.CurHealth <= 0)
+        if (CharacterUnit.CurHealth <= 0 && FightManager.Instance.CurFightMode != null)
         {
             FightManager.Instance.CurFightMode.CharacterDie(attackCharacter, this, commitSuicide, breakDir, breakRate);
         }
@@ -1824,11 +1824,12 @@ public class CharacterBase : WorldGoods
         
         OneCharacterData.CharacterState = CharacterState.Fighting;
         OneCharacterData.InitPos = GetPosition3D();
-        // Re-runs the full Init with the stored attack, defence, max health, passive skills,
-        // weapon and skin, so every controller is rebuilt from the current state. InitPos is set
+        // Re-runs the full Init with the stored base attack, defence, base max health, passive
+        // skills, weapon and skin, so every controller is rebuilt from the current state; the
+        // fight mode adjusts the base values again, as on the first Init. InitPos is set
         // to the current position first, so the character revives where it fell rather than at its
         // spawn point.
-        Init(OneCharacterData, CharacterUnit.Attack, CharacterUnit.Defence, CharacterUnit.MaxHealth, IsBoss,
+        Init(OneCharacterData, CharacterUnit.OldAttack, CharacterUnit.Defence, CharacterUnit.MaxOldHealth, IsBoss,
             LevelSpawner, true, true, _passiveSkillCtrl.PassiveSkillParams,
             _weaponCtrl.WeaponId, _skinId);
         BroadcastMsg.Instance.Broadcast<CharacterBase>(MSG_HUD.UPDATE_HEALTH.ToString(), this);
