@@ -6,7 +6,7 @@ using System;
 /// </summary>
 public class AIBehaviorParamTalkPaoPao : AIBehaviorParamBase
 {
-    public string TalkContent;
+    public string TalkContent = string.Empty;
     public bool OnlyOnce;
     public float Duration = 3f;
     /// <summary>
@@ -36,9 +36,9 @@ public class AIBehaviorParamTalkPaoPao : AIBehaviorParamBase
     public override string ToString()
     {
         // Field order is TalkContent;OnlyOnce;Duration;AutoTalk;Scale;Audio. Bools are written as
-        // True/False, which bool.Parse reads back. A ';' inside TalkContent shifts every later
-        // field.
-        return string.Format("{0};{1};{2};{3};{4};{5}", TalkContent, OnlyOnce, Duration, AutoTalk, Scale, Audio);
+        // True/False, which bool.Parse reads back. A ';' inside TalkContent is written full-width,
+        // so it does not shift the later fields.
+        return string.Format("{0};{1};{2};{3};{4};{5}", TalkContent.Replace(';', '；'), OnlyOnce, Duration, AutoTalk, Scale, Audio);
     }
 
     /// <summary>

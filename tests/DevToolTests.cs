@@ -138,9 +138,12 @@ public class DevToolTests
                 Assert.Contains("Title \"行为_喊话泡泡\"", editor);
 
                 play.Do("type " + Panel + "/PlotDirectorEditController/StateRoot/StateGUIItem(Clone)#1/Content/InputField(Clone)#1 2.5", "wait 0.1",
+                    "type " + Panel + "/PlotDirectorEditController/StateRoot/StateGUIItem(Clone)/Content/InputField(Clone) 山贼已除;风陵渡总算太平了。", "wait 0.1",
                     "click " + Panel + "/PlotDirectorEditController/SavePlot", "wait 0.2");
                 Assert.Contains("保存成功\t剧情Id:300001\t描述:风陵渡-过关", play.Do("show " + Tips));
                 Assert.Equal("3000012,300001,风陵渡-过关,0,0,1,1.5;2.5,0", Row("PlotDirectorData", "3000012"));
+                // A ';' in the talk text is saved full-width, so the later fields keep their places.
+                Assert.Equal("3000011,300001,风陵渡-过关,0,0,9,山贼已除；风陵渡总算太平了。;False;2;False;1;,0", Row("PlotDirectorData", "3000011"));
             }
         });
     }
