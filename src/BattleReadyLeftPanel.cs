@@ -50,7 +50,8 @@ public class BattleReadyLeftPanel : MonoBehaviour
     void RefreshMrtData()
     {
         if (ProxyUser.Instance.RecGetMrtData != null &&
-                ProxyUser.Instance.RecGetMrtData.ranklist != null)
+                ProxyUser.Instance.RecGetMrtData.ranklist != null &&
+                ProxyUser.Instance.RecGetMrtData.ranklist.Count > 0)
         {
             _seasonIds.Clear();
             foreach (var item in ProxyUser.Instance.RecGetMrtData.ranklist)
@@ -59,7 +60,7 @@ public class BattleReadyLeftPanel : MonoBehaviour
             }
             _seasonIndex = _seasonIds.Count - 1;
             // The last key in the ranklist is treated as the current season and shown one-based,
-            // so key 0 displays as season 1; an empty ranklist would throw here.
+            // so key 0 displays as season 1; an empty ranklist leaves the label as it is.
             SeasonCountLbl.text = "(第" + (_seasonIds[_seasonIndex] + 1) + "赛季)";
         }
     }

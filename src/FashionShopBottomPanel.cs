@@ -100,7 +100,7 @@ public class FashionShopBottomPanel : MonoBehaviour
 
     public void Invoke_Get()
     {
-        // Any result other than "not equipped" counts as owned, so the buy request is never sent.
+        // Any result other than CanGet counts as owned, so the buy request is never sent.
         if (FashionUtil.GetFashionEquipType(_fashionData, _manager.CurFashionType) != FashionEquipType.CanGet)
         {
             HudTips.Instance.PlayTip("已拥有该" + FashionUtil.GetFashionName(_manager.CurFashionType));

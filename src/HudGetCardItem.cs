@@ -20,8 +20,7 @@ public class HudGetCardItem : HudBase
     public GameObject WaitingFlag;
 
     /// <summary>
-    /// The id is cast to byte for the lookup. If no hero is found, UpdateUI then reads a null
-    /// _characterData.
+    /// The id is cast to byte for the lookup. If no hero is found, nothing is loaded or shown.
     /// </summary>
     public void SetData(int itemId)
     {
@@ -29,10 +28,10 @@ public class HudGetCardItem : HudBase
         if (_characterData != null)
         {
             StartDownLoad(_characterData.ModelName);
+
+
+            UpdateUI();
         }
-
-
-        UpdateUI();
     }
 
 

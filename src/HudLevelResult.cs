@@ -106,7 +106,7 @@ public class HudLevelResult : HudBase
 				
 					rewardItemId = 5;
 					
-					if (FightManager.Instance.CurFightMode.DropItems.ContainsKey (5)) {
+					if (FightManager.Instance.CurFightMode != null && FightManager.Instance.CurFightMode.DropItems.ContainsKey (5)) {
 						rewardItemNum = FightManager.Instance.CurFightMode.DropItems [5];
 					}
 				
@@ -114,7 +114,7 @@ public class HudLevelResult : HudBase
 				
 					rewardItemId = 2;
 				
-					if (FightManager.Instance.CurFightMode.DropItems.ContainsKey (2)) {
+					if (FightManager.Instance.CurFightMode != null && FightManager.Instance.CurFightMode.DropItems.ContainsKey (2)) {
 						rewardItemNum = FightManager.Instance.CurFightMode.DropItems [2];
 					}
 				}

@@ -595,9 +595,8 @@ public static class Util
         catch
         {
             Debug.LogError("解压失败");
-            // On failure the result is 1024 zero bytes, not null, so callers cannot detect failure
-            // by a null check.
-            return new byte[1024];
+            // On failure the result is null, so callers can tell it from data.
+            return null;
         }
         finally
         {

@@ -118,12 +118,12 @@ public class PassiveSkillStateHealthReduceToPS : PassiveSkillState
         {
             return false;
         }
-        // This removes by this state's own type, not by _passiveSkillTypeInt, so the inner skill
-        // added in Update is not the one targeted here.
-        if (_passiveSkillType != 0)
+        // The inner skill added in Update goes with this state, and is added again on a later drop.
+        if (_passiveSkillTypeInt != 0)
         {
-            _manager.Character.PassiveSkillCtrl.RemovePassiveSkill(_passiveSkillType);
+            _manager.Character.PassiveSkillCtrl.RemovePassiveSkill((PassiveSkillType)_passiveSkillTypeInt);
         }
+        _createBuff = false;
         return true;
     }
 }

@@ -106,10 +106,8 @@ public class Street : MonoBehaviour
 					    _go.name = "street" + _data.Type;
 					    _go.transform.parent = transform;
 					    StaticObjectRandomGenerator _generate = _go.AddComponent<StaticObjectRandomGenerator>();
-					    // Init runs before TYPE is assigned here, so the generator filters rows
-					    // with whatever TYPE it already has.
-					    _generate.Init(StreetId);
 					    _generate.TYPE = _data.Type;
+					    _generate.Init(StreetId);
 				    }
 			    }
 		    }

@@ -81,11 +81,12 @@ public class TextContentPlayer : MonoBehaviour
     {
         // Always shows the full text, so an early stop or skip never leaves it half typed.
         ContentLbl.text = _content;
+        // Cleared before the callback, so a callback that plays the next text keeps it playing.
+        _playing = false;
+
         if (_endCallback != null)
         {
             _endCallback();
         }
-
-        _playing = false;
     }
 }
