@@ -787,12 +787,13 @@ public class Common
                 {
                     fashionCoinItemType = ItemType.SkinCoin;
                 }
+                int releaseCoin = (int)(tempFashionData.CostThisCoin * (tempFashionData.ReleaseRate / 100f));
                 HudCongratulate.Instance.PlayTips(string.Format("该{0}已拥有,分解获得[5bd202]{1}[-]枚{2}", FashionUtil.GetFashionName((ItemType)itemData.ItemType),
-                    ((int)(tempFashionData.CostThisCoin * (tempFashionData.ReleaseRate / 100f))).ToString(), FashionUtil.GetFashionName(fashionCoinItemType)), true, 1f);
+                    releaseCoin.ToString(), FashionUtil.GetFashionName(fashionCoinItemType)), true, 1f);
 
                 Dictionary<int, int> getItems = new Dictionary<int, int>();
                 Dictionary<int, int> costItems = new Dictionary<int, int>();
-                costItems.Add((int)fashionCoinItemType, (int)(tempFashionData.CostThisCoin * (tempFashionData.ReleaseRate / 100f)));
+                costItems.Add((int)fashionCoinItemType, releaseCoin);
                 ProxyUser.Instance.ReqExchangeItem(getItems, costItems, 1f, false, null, null, true);
             }
             else

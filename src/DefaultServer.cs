@@ -59,12 +59,12 @@ public class DefaultServer : MonoBehaviour
         // Type 0 marks a test server; it picks the test version file and tag.
         if (info.type == 0)
         {
-            PathTool.      versionfileurl = "https://resources.example/condorheroes/VersionNumTest/VersionMD5.txt";
+            PathTool.      versionfileurl = PathTool.versionfilepathtest;
             servername.text = info.name + "(测试服)";
         }
         else
         {
-            PathTool.versionfileurl = "https://resources.example/condorheroes/VersionNum/VersionMD5.txt";
+            PathTool.versionfileurl = PathTool.versionfilepath;
             servername.text = info.name + "(正式服)";
         }
 

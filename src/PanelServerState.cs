@@ -61,11 +61,11 @@ public class PanelServerState : MonoBehaviour
 
         if (ServerInfo.type == 0)
         {
-            PathTool.versionfileurl = "https://resources.example/condorheroes/VersionNumTest/VersionMD5.txt";
+            PathTool.versionfileurl = PathTool.versionfilepathtest;
         }
         else if (ServerInfo.type == 1)
         {
-            PathTool.versionfileurl = "https://resources.example/condorheroes/VersionNum/VersionMD5.txt";
+            PathTool.versionfileurl = PathTool.versionfilepath;
         }
         Debug.Log("下载MD5文件地址:" + PathTool.versionfileurl);
         manager.CloseHud();
