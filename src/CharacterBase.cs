@@ -221,9 +221,7 @@ public class CharacterBase : WorldGoods
 	    }
 	    set
 	    {
-	        bool test = value;
-	        
-	        if (test)
+	        if (value)
 	        {
 	            Debug.LogError("DontDestroy True : " + gameObject.name);
 	        }

@@ -28,8 +28,6 @@ public class HudGetCardItem : HudBase
         if (_characterData != null)
         {
             StartDownLoad(_characterData.ModelName);
-
-
             UpdateUI();
         }
     }
